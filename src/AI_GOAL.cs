@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Goal an AI racer is currently pursuing.
+/// </summary>
+public enum AI_GOAL {
+	WAITING_FOR_GOAL = 0,
+	MAINTAIN_POSITION,
+	MOVING_TO_POSITION
+}

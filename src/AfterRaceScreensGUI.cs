@@ -1,0 +1,23 @@
+using UnityEngine;
+
+#pragma warning disable 618
+
+
+/// <summary>
+/// Not a MonoBehaviour, so Unity never calls these private methods by itself.
+/// </summary>
+public class AfterRaceScreensGUI
+{
+    private void Start()
+    {
+    }
+
+    // Update is called once per frame
+    private void Update()
+    {
+    }
+
+    private void OnGUI()
+    {
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty screen with no behaviour.
+/// </summary>
+public class ChallengedGUI 
+{
+	void Start ()
+	{
+	}
+
+
+
+	void Update ()
+	{
+
+	}
+	
+
+	void OnGUI() 
+	{
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Tutorial checkpoints in the order the player reaches them; COUNT stays last.
+/// </summary>
+public enum TUTORIAL_State	{
+	NONE = 0,
+	FIRST_LAUNCH,
+	BEFORE_1ST_RACE_ONE,
+	BEFORE_1ST_RACE_TWO,
+	BEFORE_1ST_RACE_THREE,
+	AFTER_1ST_RACE,
+	AFTER_2ND_RACE,
+	AFTER_1ST_STAR,
+	AFTER_2ND_STAR,
+	AFTER_3RD_STAR,
+	AFTER_4TH_STAR,
+	AFTER_5TH_STAR,
+	AFTER_5TH_RACE_FINISH,
+	AFTER_10TH_RACE_FINISH,
+	AFTER_15TH_RACE_FINISH,
+	CONGRATS_BEATEN_OWN_RECORD,
+	UNLOCKED_NEW_RACE_TRACK,	// Unlocked a new race track
+	
+	COUNT
+}

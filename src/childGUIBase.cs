@@ -1,0 +1,35 @@
+using UnityEngine;
+
+//GUI callback types
+public enum GUI_TYPE
+{
+	GENERAL,
+	DETAILED,
+	LASTBUILDING,
+	BUYOIL
+};
+
+//GUI results
+public enum GUI_RESULT 
+{
+	CANCEL,
+	OK
+};
+
+// Base script for all GUI panels including "3rd event", 
+//	remote for custom building placing, oil notification etc...
+
+[ExecuteInEditMode]
+public class childGUIBase : MonoBehaviour
+{
+	
+	/// <summary>
+	/// Receives the panel that finished and whether the player confirmed (OK) or cancelled
+	/// (CANCEL).
+	/// </summary>
+	public delegate void OnJobDoneDelegate(MonoBehaviour obj,GUI_RESULT result);
+	/// <summary>
+	/// Stays null until a caller assigns a handler.
+	/// </summary>
+	public OnJobDoneDelegate jobDoneDel;
+}
