@@ -154,7 +154,7 @@ public class AnimationEventHandler : MonoBehaviour
 								return;
 						if (dinoController.driver != null) {
 								//play cutsier sounds
-								if (dinoController.driver.charType == GameTypes.CharType.MAX) {
+								if (dinoController.driver.charType == CHARACTERS.MAX) {
 										// Random.Range with int bounds excludes the max, so with
 										// Length - 1 the last clip is never picked; e.g. Length 3
 										// gives 0 or 1.
@@ -167,7 +167,7 @@ public class AnimationEventHandler : MonoBehaviour
 								dinoController.driver.audio.Play ();
 						}
 						//dino sounds
-						audio.clip = soundMgr.DinoSounds [currentController.dinoType].hurt;
+						audio.clip = soundMgr.DinoSounds [(int)currentController.dinoType].hurt;
 						audio.Play ();
 						
 						Transform pelvis = transform.Find ("pelvis_J/tail_01_J/tail_02_J/tail_03_J");
@@ -206,7 +206,7 @@ public class AnimationEventHandler : MonoBehaviour
 				if (dinoController.isJumping) {
 						if (dinoController.driver != null && dinoController != null && jumpSoundPlayed == false) {
 								//play cutsier sound
-								if (dinoController.driver.charType == GameTypes.CharType.MAX) {
+								if (dinoController.driver.charType == CHARACTERS.MAX) {
 										int random = Random.Range (0, soundMgr.MaxJumpSuccess.Length - 1);
 										dinoController.driver.audio.clip = soundMgr.MaxJumpSuccess [random];
 								} else {
@@ -228,7 +228,7 @@ public class AnimationEventHandler : MonoBehaviour
 				if (dinoController.isCrouching) {
 						if (dinoController.driver != null && dinoController != null && crouchSoundPlayed == false) {
 								//play cutsier sounds
-								if (dinoController.driver.charType == GameTypes.CharType.MAX) {
+								if (dinoController.driver.charType == CHARACTERS.MAX) {
 										int random = Random.Range (0, soundMgr.MaxJumpSuccess.Length - 1);
 										dinoController.driver.audio.clip = soundMgr.MaxJumpSuccess [random];
 								} else {

@@ -52,7 +52,7 @@ public class ApplicationManager : MonoBehaviour
     public RaceAgain raceAgain;
     public LevelCompletedState lvlCmpl;
     public LevelCompletedState2 lvlCmpl2;
-    public LevelCompletedState3 lvlCmpl3;
+    public LevelCompletedState2 lvlCmpl3;
     public Texture2D[] dimondFrames;
     public DinopenInterfacer dinoPenInterface;
     public TextDisplay textDisplay;

@@ -7,21 +7,22 @@ public class Controller : DinoConstants
 
     public const float METERS_TO_KILOMETERS = 3.6f;         //1 meter/sec = 3.6 km/h
     public const float KILOMETERS_TO_METERS = 0.27777778f;  //1 km/h = 0.2777778 meters/sec
-    public const string  IDLE               = "idle_01";
-    public const string  BOOST_RUN          = "boost_run_01";
-    public const string  BREAK_RUN          = "break_run_01";
-    public const string  DUCK_RUN           = "duck_run_01";
-    public const string  HURT_DOWN          = "hurt_down_01";
-    public const string  HURT_UP            = "hurt_up_01";
-    public const string  IN_AIR_IDLE        = "inAirIdle_01";
-    public const string  JUMP_END           = "jump_end_01";
-    public const string  JUMP_START         = "jump_start_01";
-    public const string  RUN                = "run_01";
-    public const string  RUN_LEFT           = "run_left_01";
-    public const string  RUN_RIGHT          = "run_right_01";
+    public readonly string  IDLE               = "idle_01";
+    public readonly string  BOOST_RUN          = "boost_run_01";
+    public readonly string  BREAK_RUN          = "break_run_01";
+    public readonly string  DUCK_RUN           = "duck_run_01";
+    public readonly string  HURT_DOWN          = "hurt_down_01";
+    public readonly string  HURT_UP            = "hurt_up_01";
+    public readonly string  IN_AIR_IDLE        = "inAirIdle_01";
+    public readonly string  JUMP_END           = "jump_end_01";
+    public readonly string  JUMP_START         = "jump_start_01";
+    public readonly string  RUN                = "run_01";
+    public readonly string  RUN_LEFT           = "run_left_01";
+    public readonly string  RUN_RIGHT          = "run_right_01";
    
     public enum PathState
     {
+        ON_NONE = -1,
         ON_INITIALIZE,
         ON_MAIN_PATH,
         ON_JUNCTION,

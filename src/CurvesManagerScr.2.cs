@@ -13,17 +13,3 @@ public class CurveData
 	public float diff = 10f;
 	public AnimationCurve curve = AnimationCurve.Linear(0, 0, 1, 1);
 }
-
-/// <summary>
-/// Found at runtime by ControlBase.Update, which waits and does nothing to animate until one exists
-/// in the scene.
-/// </summary>
-public class CurvesManagerScr : MonoBehaviour{
-	
-	
-	public CurveData transX = new CurveData();
-	public CurveData transY = new CurveData();
-	
-	public CurveData scaleX = new CurveData();
-	public CurveData scaleY = new CurveData();
-}

@@ -866,7 +866,7 @@ public class DinoAIController : Controller {
 			return;
 		}
 
-		if (lapNumber > TOTAL_LAPS) {
+		if (lapNumber > DinoConstants.MAX_LAPS) {
 			return;
 		}
 
@@ -935,17 +935,17 @@ public class DinoAIController : Controller {
 		}
 		// The race length is one lap's length, taken from the first distance entry, times the lap
 		// count.
-		totalRaceDistance = mainPath.distances [0] * TOTAL_LAPS;
+		totalRaceDistance = mainPath.distances [0] * DinoConstants.MAX_LAPS;
 		return true;
 	}
 
 	public float GetRemainingRaceDistance()
 	{
 		if (mainPath != null) {
-			if (lapNumber <= TOTAL_LAPS	) {
+			if (lapNumber <= DinoConstants.MAX_LAPS	) {
 				// Remaining distance is whole laps still to run plus the distance left within the
 				// current lap.
-				return (mainPath.distances [0] * (TOTAL_LAPS - lapNumber) + (distanceToNextNode + distanceToEndNode));
+				return (mainPath.distances [0] * (DinoConstants.MAX_LAPS - lapNumber) + (distanceToNextNode + distanceToEndNode));
 			}
 
 		}
@@ -1081,7 +1081,7 @@ public class DinoAIController : Controller {
 			
 			// With 3 laps this is 350/5 = 70 units of distance gap over which speedVariation ramps
 			// from zero to its limit.
-			skillVariationSpan = totalOffSetSpan/(float)(TOTAL_LAPS+2);
+			skillVariationSpan = totalOffSetSpan/(float)(DinoConstants.MAX_LAPS+2);
 
 			if (currAiGrp == AIGroups.ADVANCED_GROUP) {
 				minOffSet = 0.0f;

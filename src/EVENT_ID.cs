@@ -11,7 +11,7 @@ public enum EVENT_ID
 	ACHIVEMENTS_CLICK,				//	Achivements button is clicked on the main menu
 	FB_ICON_CLICK,					//	FB Icon on the top right coner of the screens is clicked
 	
-	PADDLEPOP_SELECT,				// avatar is clicked, else items below as appropriate
+	VELRINOR_SELECT,				// avatar is clicked, else items below as appropriate
 	LEENA_SELECT,
 	STEGOSAURUS_SELECT,
 	BABYTREX_SELECT,

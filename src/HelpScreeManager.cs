@@ -175,7 +175,7 @@ public class HelpScreeManager
 				}
 				else
 				{
-					currObject = new LevelCompletedState3();	
+					currObject = new LevelCompletedState2();	
 				}
 				break;
 			}//switch ends

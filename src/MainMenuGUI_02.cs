@@ -91,7 +91,7 @@ public class MainMenuGUI_02 : MonoBehaviour
 
     private float TimeSinceStart;
 
-    public PlayerProfileState lastState = PlayerProfileState.INIT_STATE;
+    public PlayerProfileState lastState = PlayerProfileState.NONE;
 
     public bool updateFromXML = false;
 
@@ -507,7 +507,7 @@ public class MainMenuGUI_02 : MonoBehaviour
             selectAvatarAndDino.enabled = false;
 
             // Results other than OK and BACK leave the menu hidden with no child GUI active.
-            if (result == GUI_RESULT.OK)
+            if (result == GUI_RESULT.SUCCESS)
             {
                 OnSelectTrack_02();
             }

@@ -1,17 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Decides what happens to an icon after it is taken.
-/// </summary>
-public enum PICKUP_BEHAVIOUR
-{
-    SPAWN_ONCE = 0,
-    RESPAWN_AFTER_INTERVAL,
-    RESPAWN_ON_LAP_START,
-    SPAWN_FOR_ONE_LAP
-};
-
 [AddComponentMenu("Third Person Props/Pickup")]
 public class PickupIcon : MonoBehaviour
 {

@@ -803,11 +803,11 @@ public class PlayerHUD : MonoBehaviour
 			currFriend = avatar.FriendAssist;
 			if (currFriend != lastFriend && pickUpsStyles[(int)currFriend] != null)
 			{
-				if (currFriend == PICKUPS.EMPTY)
+				if (currFriend == PICKUPS.NONE)
 				{
-					if (pickUpsStyles[(int)PICKUPS.EMPTY] != null)
+					if (pickUpsStyles[(int)PICKUPS.NONE] != null)
 					{
-						controls[FRIEND_ASSIST_IMAGE].style = pickUpsStyles[(int)PICKUPS.EMPTY];
+						controls[FRIEND_ASSIST_IMAGE].style = pickUpsStyles[(int)PICKUPS.NONE];
 					}
 				}
 				else

@@ -675,7 +675,7 @@ public class SetupGame : MonoBehaviour
 
 		for(int i = 0; i < pickUpMng.pickupsInfo.Length; i++)
 		{
-			if(pickUpMng.pickupsInfo[i].pickupTyp == PickupType.Normal)
+			if(pickUpMng.pickupsInfo[i].pickupTyp == PICKUPS.CRYSTAL)
 			{
 				pickupObj = pickUpMng.pickupsInfo[i].pickupPrefab;
 			}
@@ -700,7 +700,7 @@ public class SetupGame : MonoBehaviour
 		for(int j=0;j<obstAndPoint.Count;j++)
 		{					
 			ObstacleAndPathPoints colliInfo = obstAndPoint[j];
-			jumpObj.CreatePattern(colliInfo.obstacle.transform.position,colliInfo.obstacle.transform.forward,pickupObj,ref cryMng);			
+			jumpObj.CreatePattern(colliInfo.obstacle.transform.position,colliInfo.obstacle.transform.forward,pickupObj,ref cryMng,1);			
 		}
 
 		
@@ -722,7 +722,7 @@ public class SetupGame : MonoBehaviour
 		for(int j=0;j<obstAndPoint.Count;j++)
 		{					
 			ObstacleAndPathPoints colliInfo = obstAndPoint[j];
-			crouchObj.CreatePattern(colliInfo.obstacle.transform.position,colliInfo.obstacle.transform.forward,pickupObj,ref cryMng);						
+			crouchObj.CreatePattern(colliInfo.obstacle.transform.position,colliInfo.obstacle.transform.forward,pickupObj,ref cryMng,1);						
 		}		
 	}
 	
@@ -792,7 +792,7 @@ public class SetupGame : MonoBehaviour
 
 					for(int i = 0; i < pickUpMng.pickupsInfo.Length; i++)
 					{
-						if(pickUpMng.pickupsInfo[i].pickupTyp == PickupType.Normal)
+						if(pickUpMng.pickupsInfo[i].pickupTyp == PICKUPS.CRYSTAL)
 						{
 							pickupObj = pickUpMng.pickupsInfo[i].pickupPrefab;
 						}

@@ -9,13 +9,6 @@ public enum GUI_TYPE
 	BUYOIL
 };
 
-//GUI results
-public enum GUI_RESULT 
-{
-	CANCEL,
-	OK
-};
-
 // Base script for all GUI panels including "3rd event", 
 //	remote for custom building placing, oil notification etc...
 
