@@ -1,5 +1,5 @@
 // The host's part of each scene: the objects, components and inspector values a Unity scene
-// would hold, with blank placeholder art. All behaviour comes from the game's scripts.
+// would hold, with blank placeholder art and skins. All behaviour comes from the game's scripts.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -11,9 +11,139 @@ public static class Scenes
 	public static void Register()
 	{
 		Engine.scenes[First] = Launch;
+		Engine.scenes["MainMenu_02"] = MainMenu;
 	}
 
+	// Every style name the scripts look up in a skin; a blank skin holds them all, with no art.
+	static readonly string[] StyleNames = (
+		"1st 2nd 3rd 4th 5th 6th AchievLineSeprate Achievement_Overlay ButtonCommon Button_Achievements Button_Back " +
+		"Button_Close Button_Done Button_FaceBook Button_FullScr_Max Button_FullScr_Min Button_InviteFriend " +
+		"Button_LeaderBoard Button_Menu Button_Next Button_NextTrack Button_Play Button_Replay Button_Settings " +
+		"Button_shop Crc_Triceratop Crc_gallimimus Crc_leena Crc_max Crc_quanfeleena Crc_redcircle Crc_shadowMaster " +
+		"Crc_stegosaurus Crc_vico Crc_youngTrex Credits Crouch_01 Dot_Blue Dot_Orange Dot_Pink Dots_BG Font_Ability " +
+		"Font_Achie_Comp_Title Font_Achie_Desc Font_Achie_Max Font_Achie_Name Font_Achie_Val Font_Choose_Dino " +
+		"Font_Choose_Hero Font_Control_Keys Font_Controls_Title Font_Friend_Disc Font_GemCount Font_LvlCom " +
+		"Font_Msg_01 Font_Msg_SubTitle_01 Font_Msg_SubTitle_02 Font_Msg_Title Font_NotSelect Font_Objective " +
+		"Font_Objective_Title Font_Points Font_Points_Val Font_RacePosition Font_ScoreTitle Font_ScoreVal " +
+		"Font_Select Font_Stage_Select Font_Time_Values Font_Times Font_Track_No Font_pause_Title Higga HomePageBG " +
+		"Img_Achie_LineH Img_BTRex_Big Img_BTrex_Big_Locked Img_BTrex_Small Img_BTrex_Small_Select " +
+		"Img_Brightness_Big Img_Brightness_small Img_Clock Img_Galli_Big Img_Galli_Big_Locked Img_Galli_Small " +
+		"Img_Galli_Small_Select Img_Gem Img_Leena Img_LeenaFull Img_LeenaSelect Img_Logo Img_Max Img_MaxFull " +
+		"Img_MaxSelect Img_ShadowMasterFull Img_Sound_Big Img_Sound_small Img_Stage_Star Img_Stage_Star_PlaceHolder " +
+		"Img_Star_01_BG Img_Star_02 Img_Stg_Big Img_Stg_Big_Locked Img_Stg_Small Img_Stg_Small_Select Img_Tick " +
+		"Img_Track01 Img_Track01_Locked Img_Track01_Select Img_Track02 Img_Track02_Locked Img_Track02_Select " +
+		"Img_Track03 Img_Track03_Locked Img_Track03_Select Img_Vic_Big Img_Vic_Big_Locked Img_Vic_Small " +
+		"Img_Vic_Small_Select Imy_CrystalOfCharge LeenaFullSize_img LevelCompleteBG LoadingBG MainMenuBG " +
+		"MaxFullSize_img Nico_img Options_Overlay PauseMenu_Overlay PlayCircle Quit_Overlay RaceResult_Overlay " +
+		"Spike_img StageSelection_Overlay TESTBG Track01 Track02 Track03 Twich_img UI_BG UserSelection_Overlay " +
+		"YoungNico_img accessoryFrame after_race_10 after_race_15 crystal_img crystalchargesmall emptyPickup_img " +
+		"exit font_number font_time gemBG hud_new_bg lap1 lap2 lap3 loadingFont mediumTxtFont motionControl_txt " +
+		"pause_img pineapple_geo raceagain rateGame_txt roundButton_off roundButton_on soundButton_off " +
+		"soundButton_on spike_geo star_off star_on stripLap stripRecord stripTime testBG time_font titleFont " +
+		"wrongDirFnt").Split(' ');
+
+	public static GUISkin Skin(string name) { return new GUISkin(StyleNames) { name = name }; }
+	public static Texture2D Blank(string name) { return new Texture2D(8, 8) { name = name }; }
+	static Texture2D[] Blanks(string name, int n) { return Enumerable.Range(0, n).Select(i => Blank(name + i)).ToArray(); }
+
+	// The first scene: the application object that lives through every scene, and the splash.
 	static void Launch()
 	{
+		var app = new GameObject("ApplicationManager");
+		ApplicationManager am = app.AddComponent<ApplicationManager>();
+		app.AddComponent<DinopenInterfacer>();
+		app.AddComponent<TextDisplay>().gSkin = Skin("TextSkin");
+		am.gMainSkin = Skin("MainSkin");
+		am.gMainSkinFeb = Skin("MainSkinFeb");
+		am.blackTexture = Blank("black");
+		am.dimondFrames = Blanks("diamond", 8);
+		am.trackInfo = Enumerable.Range(1, 3).Select(i => new TrackInfo {
+			gameMode = GAME_MODE.DINO_CHARGE, levelName = "track_0" + i, track = (TRACK)i,
+			imageUnlocked = Blank("track" + i), imageLocked = Blank("track" + i + "_locked") }).ToArray();
+		am.characterLib.charInfo[5] = new CharacterInfo { charType = CHARACTERS.SHADOW_MASTER };
+		am.characterLib.charInfo[6] = new CharacterInfo { charType = CHARACTERS.QUEEN_FELINA };
+		new GameObject("OnLaunchAppUI").AddComponent<OnLaunchAppUI>();
+	}
+
+	static readonly string[] DinoClips = { "idle_01", "run_01", "run_left_01", "run_right_01", "jump_start_01",
+		"jump_end_01", "duck_run_01", "break_run_01", "hurt_down_01", "hurt_up_01" };
+
+	static Animation Clips(GameObject go, params string[] names)
+	{
+		Animation a = go.AddComponent<Animation>();
+		foreach (string n in names) a.AddClip(n, 1f);
+		return a;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		return go;
+	}
+
+	// A dino as its prefab holds it: body, capsule, clips, both controllers and the rider's seat.
+	static GameObject Dino(DINOS type)
+	{
+		var go = new GameObject("Dino_" + type);
+		go.AddComponent<Rigidbody>().freezeRotation = true;
+		CapsuleCollider cap = go.AddComponent<CapsuleCollider>();
+		cap.center = new Vector3(0, 1.5f, 0); cap.radius = 1f; cap.height = 3f;
+		Clips(go, DinoClips);
+		go.AddComponent<AudioSource>();
+		DinoController dc = go.AddComponent<DinoController>();
+		dc.dinoType = type;
+		dc.jumpY = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.4f, 3f), new Keyframe(0.8f, 0));
+		dc.runAnimSpeed = AnimationCurve.Linear(0, 1, 1, 1);
+		go.AddComponent<DinoAIController>().dinoType = type;
+		go.AddComponent<AnimationEventHandler>();
+		GameObject pelvis = Child(go, "pelvis_J");
+		Child(pelvis, "chest_J");
+		Child(Child(Child(Child(pelvis, "tail_01_J"), "tail_02_J"), "tail_03_J"), "tail_end_J");
+		return go;
+	}
+
+	static GameObject Rider(CHARACTERS type)
+	{
+		var go = new GameObject("Rider_" + type);
+		DriverController d = go.AddComponent<DriverController>();
+		d.charType = type;
+		d.DinoTransforms = new DriverTranforms[0];
+		Clips(go, DinoClips);
+		go.AddComponent<AudioSource>();
+		return go;
+	}
+
+	static GameObject SoundManager()
+	{
+		var go = new GameObject("SoundManager");
+		SoundManager sm = go.AddComponent<SoundManager>();
+		sm.DinoSounds = Enumerable.Range(0, (int)DINOS.COUNT).Select(i => new DinoSFX { type = (DINOS)i }).ToArray();
+		sm.MaxHurt = new[] { new AudioClip() }; sm.LeenaHurt = new[] { new AudioClip() };
+		sm.MaxJumpSuccess = new[] { new AudioClip() }; sm.LeenaJumpSuccess = new[] { new AudioClip() };
+		return go;
+	}
+
+	static void MainMenu()
+	{
+		var go = new GameObject("MainMenu");
+		go.AddComponent<AudioSource>();
+		MainMenuGUI_02 menu = go.AddComponent<MainMenuGUI_02>();
+		menu.gSkin = Skin("Skin");
+		menu.gMainSkinFeb = Skin("SkinFeb");
+		menu.charAndDinoSkin = Skin("CharAndDinoSkin");
+		Engine.Asset(() =>
+		{
+			menu.prefabBABY_TREX = Dino(DINOS.BABY_TREX);
+			menu.prefabSTEGOSAURUS = Dino(DINOS.STEGOSAURUS);
+			menu.prefabGALLIMIMUS = Dino(DINOS.GALLIMIMUS);
+			menu.prefabVELECIRAPTOR = Dino(DINOS.VELECIRAPTOR);
+			menu.prefabTRICERATOPS = Dino(DINOS.TRICERATOPS);
+			menu.prefabMax = Rider(CHARACTERS.MAX);
+			menu.prefabLeena = Rider(CHARACTERS.LEENA);
+			return 0;
+		});
+		SoundManager();
 	}
 }

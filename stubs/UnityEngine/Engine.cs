@@ -278,28 +278,39 @@ namespace UnityEngine
 				Type t = f.FieldType;
 				object v = f.GetValue(o);
 				if (t == typeof(string)) { if (v == null) f.SetValue(o, ""); }
-				else if (t.IsArray && Serial(t.GetElementType()))
+				else if (t.IsArray)
 				{
 					var a = (Array)v;
 					if (a == null) f.SetValue(o, a = Array.CreateInstance(t.GetElementType(), 0));
-					for (int i = 0; i < a.Length; i++)
-					{
-						if (a.GetValue(i) == null) a.SetValue(Activator.CreateInstance(t.GetElementType()), i);
-						Deserialize(a.GetValue(i), depth + 1);
-					}
+					if (Serial(t.GetElementType()))
+						for (int i = 0; i < a.Length; i++)
+						{
+							if (a.GetValue(i) == null) a.SetValue(New(t.GetElementType()), i);
+							Deserialize(a.GetValue(i), depth + 1);
+						}
+				}
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				{
+					if (v == null) f.SetValue(o, Activator.CreateInstance(t));
 				}
 				else if (Serial(t))
 				{
-					if (v == null) f.SetValue(o, v = Activator.CreateInstance(t));
+					if (v == null) f.SetValue(o, v = New(t));
 					Deserialize(v, depth + 1);
 				}
 			}
 		}
 
+		static object New(Type t)
+		{
+			return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+		}
+
 		static bool Serial(Type t)
 		{
-			return t.IsClass && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && t.IsSerializable
-				&& !t.IsArray && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null && !(t.Namespace ?? "").StartsWith("System");
+			return t.IsClass && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t != typeof(string) && t.IsSerializable
+				&& !t.IsArray && !t.IsAbstract && !(t.Namespace ?? "").StartsWith("System");
 		}
 
 		/// After Instantiate: references into the copied hierarchy point at the copies.

@@ -185,6 +185,7 @@ namespace UnityEngine
 	}
 
 	// Keys joined by straight lines (the stand-in keeps no tangents).
+	[Serializable]
 	public class AnimationCurve
 	{
 		public Keyframe[] keys = new Keyframe[0];
