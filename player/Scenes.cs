@@ -12,6 +12,7 @@ public static class Scenes
 	{
 		Engine.scenes[First] = Launch;
 		Engine.scenes["MainMenu_02"] = MainMenu;
+		for (int i = 1; i <= 3; i++) { int n = i; Engine.scenes["track_0" + n] = () => Track(n); }
 	}
 
 	// Every style name the scripts look up in a skin; a blank skin holds them all, with no art.
@@ -144,6 +145,94 @@ public static class Scenes
 			menu.prefabLeena = Rider(CHARACTERS.LEENA);
 			return 0;
 		});
+		SoundManager();
+	}
+
+	static GameObject Particle(string name)
+	{
+		var go = new GameObject(name);
+		go.AddComponent<ParticleSystem>();
+		return go;
+	}
+
+	static void Particles(ParticleManager pm, GameObject[] hit, GameObject spike, GameObject fireworks, GameObject nico, GameObject twitch, GameObject run)
+	{
+		pm.dinoHitParticle = hit; pm.SpikeParticle = spike; pm.FireWorks = fireworks;
+		pm.NicoTrail = nico; pm.TwitchTrail = twitch; pm.DinoRun = run;
+	}
+
+	static GameObject Marker(string name, Vector3 at)
+	{
+		var go = new GameObject(name);
+		go.transform.position = at;
+		return go;
+	}
+
+	// A track scene: flat ground named "Terrain", one closed path of marker nodes (a circle, run
+	// in node order), spawn points just before node 0, the race camera object with its scripts,
+	// the particle and sound managers, and the pick-up prefabs. Placeholder geometry only.
+	public const float TrackRadius = 60f;
+	public static readonly Vector3 TrackCentre = new Vector3(200, 0, 200);
+	const int Nodes = 24;
+
+	static Vector3 OnTrack(float angle, float height)
+	{
+		float a = angle * Mathf.Deg2Rad;
+		return TrackCentre + new Vector3((float)Math.Sin(a) * TrackRadius, height, (float)Math.Cos(a) * TrackRadius);
+	}
+
+	static void Track(int number)
+	{
+		var ground = new GameObject("Terrain");
+		ground.transform.position = new Vector3(TrackCentre.x, -0.5f, TrackCentre.z);
+		ground.AddComponent<BoxCollider>().size = new Vector3(1000, 1, 1000);
+
+		var path = new GameObject("MainPath");
+		GameObject markers = Child(path, "Markers");
+		for (int i = 0; i < Nodes; i++)
+			Marker("Node" + i, OnTrack(i * 360f / Nodes, 4f)).transform.parent = markers.transform;
+
+		var categories = new[] { CHARACTER_CATEGORY.AVATAR, CHARACTER_CATEGORY.ENEMY, CHARACTER_CATEGORY.FRIEND, CHARACTER_CATEGORY.ENEMY };
+		for (int i = 0; i < categories.Length; i++)
+		{
+			GameObject sp = Marker("SpawnPoint" + i, OnTrack(-6f - 4f * i, 4f) + new Vector3((i % 2) * 4f - 2f, 0, 0));
+			SpawnPointScript s = sp.AddComponent<SpawnPointScript>();
+			s.idNumber = i; s.category = categories[i];
+		}
+		Marker("Race_End_Explosion_Position", OnTrack(0, 2f));
+		Marker("Smoke_Spawn_Position_00", OnTrack(0, 0) + new Vector3(-8, 0, 0));
+		Marker("Smoke_Spawn_Position_01", OnTrack(0, 0) + new Vector3(8, 0, 0));
+
+		GameObject[] particles = null;
+		GameObject crystal = null, nico = null, twich = null;
+		Engine.Asset(() =>
+		{
+			particles = new[] { "Hit", "SpikeParticle", "FireWorks", "NicoTrail", "TwitchTrail", "DinoRun" }.Select(Particle).ToArray();
+			crystal = new GameObject("Crystal");
+			crystal.AddComponent<SphereCollider>().isTrigger = true;
+			crystal.AddComponent<CrystalScr>().pickupType = PICKUPS.CRYSTAL;
+			var fruit = new GameObject("NicoFruit");
+			fruit.AddComponent<NicoFruitScr>();
+			nico = new GameObject("Nico");
+			Clips(nico, "young_nico_01");
+			nico.AddComponent<Nico>().fruitGO = fruit;
+			twich = new GameObject("Twich");
+			twich.AddComponent<Twich>();
+			return 0;
+		});
+
+		var cam = new GameObject("DC_Cam_prefab");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		SetupGame setup = cam.AddComponent<SetupGame>();
+		cam.AddComponent<ThirdPersonCamera>();
+		setup.tracks = new[] { new trackPath { pathTrans = path.transform, isMainPath = true, loopPath = true, uniqueID = 0 } };
+		setup.pickUpMng.pickupsInfo[(int)PICKUPS.CRYSTAL].pickupPrefab = crystal;
+		setup.pickUpMng.pickupsInfo[(int)PICKUPS.TWICH_PICKUP].pickupPrefab = twich;
+		setup.pickUpMng.pickupsInfo[(int)PICKUPS.NICO_PICKUP].pickupPrefab = nico;
+		cam.GetComponent<PlayerHUD>().gSkin = Skin("HudSkin");
+		Particles(cam.GetComponent<ParticleManager>(), new[] { particles[0] }, particles[1], particles[2], particles[3], particles[4], particles[5]);
+		Particles(new GameObject("ParticleManager").AddComponent<ParticleManager>(), new[] { particles[0] }, particles[1], particles[2], particles[3], particles[4], particles[5]);
 		SoundManager();
 	}
 }

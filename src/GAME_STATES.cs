@@ -292,6 +292,12 @@ public class GAME_OBJECTIVE_1 : HelpScreenBase, IGUI_State
     {
         done = true;
 
+        for (int i = 0; i < controls.Length; i++) 
+        {
+            if (controls[i] == null)
+				controls[i] = new ControlBase();
+		}
+
         if (PlayerProfile.profile != null)
         {
             if (PlayerProfile.profile.currGame != null)
@@ -306,8 +312,6 @@ public class GAME_OBJECTIVE_1 : HelpScreenBase, IGUI_State
                         {
                             if (PlayerProfile.profile.currGame.tracks[2].isLocked == true)
                             {
-                                // These calls index controls before the loop that fills nulls, so
-                                // they rely on the serialized array already holding instances.
                                 controls[GAME_OBJECT_STRING].SetRatio("Objective", 51, 68, 18, 8);
                                 TextList.GetString(AppStrings.WIN_CRYSTAL_OF_CHARGE, ref controls[GAME_OBJECT_STRING].text);
                                 done = false;
@@ -327,12 +331,6 @@ public class GAME_OBJECTIVE_1 : HelpScreenBase, IGUI_State
                 }
             }
         }
-
-		for (int i = 0; i < controls.Length; i++) 
-        {
-            if (controls[i] == null)
-				controls[i] = new ControlBase();
-		}
 
         controls[BACKGROUND].SetRatio("BACKGROUND", 51, 50, 80, 65);
         
