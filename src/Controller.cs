@@ -134,15 +134,13 @@ public class Controller : DinoConstants
 		sortedPlayers.Clear();
         foreach (Controller ctr in allControllers)
         {
-            // wasInserted is never set on the higher-lap branch, so a racer inserted there is also
-            // appended at the end and appears twice in sortedPlayers. Its race position ends up as
-            // the later index.
             bool wasInserted = false;
             for (int i = 0; i < sortedPlayers.Count; i++)
             {
                 if (ctr.lapNumber > sortedPlayers[i].lapNumber)
                 {
                     sortedPlayers.Insert(i, ctr);
+                    wasInserted = true;
                     break;
                 }
                 else if (ctr.lapNumber == sortedPlayers[i].lapNumber)

@@ -214,6 +214,9 @@ public class DinopenInterfacer : MonoBehaviour
 				XmlNode root		 = xmlDoc.SelectSingleNode("/rest");
 
 				external_MaxAdventuresLink = root.SelectSingleNode("MaxAdventuresLink").InnerText;		
+				getWorldProgressCall = root.SelectSingleNode("GetWorldProgressCall").InnerText;
+				getAssetsCall = root.SelectSingleNode("GetAssetsCall").InnerText;
+				setWorldProgressCall = root.SelectSingleNode("SetWorldProgressCall").InnerText;
 				
 				linksUpdated = true;
 				levelDataUpdated = true;

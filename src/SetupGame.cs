@@ -433,6 +433,7 @@ public class SetupGame : MonoBehaviour
 				if(friendAvatars.Count > friendId)
 				{
 					ch_enum = friendAvatars[friendId++];
+					isPlayer = true;
 					// With canDuplicate on, the index wraps so characters are reused. With it off,
 					// points left over once the list runs out keep CHARACTERS.MAX.
 					if(canDuplicate && friendId >= friendAvatars.Count)
@@ -443,6 +444,7 @@ public class SetupGame : MonoBehaviour
 				if(enemies.Count > enemyId)
 				{
 					ch_enum = enemies[enemyId++];
+					isPlayer = true;
 					if(canDuplicate && enemyId >= enemies.Count)
 					{ enemyId =0;}
 				}
@@ -451,6 +453,7 @@ public class SetupGame : MonoBehaviour
 				if(enemieBosses.Count > enemyBossId)
 				{
 					ch_enum = enemieBosses[enemyBossId++];
+					isPlayer = true;
 					if(canDuplicate && enemyBossId >= enemieBosses.Count)
 					{ enemyBossId =0;}
 				}

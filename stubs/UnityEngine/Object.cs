@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 		string m_name = "";
 		internal bool destroyed;
-		public string name { get { return m_name; } set { m_name = value; } }
+		public virtual string name { get { return m_name; } set { m_name = value; } }
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -174,6 +174,7 @@ namespace UnityEngine
 	{
 		internal GameObject go;
 		public GameObject gameObject { get { return go; } }
+		public override string name { get { return go.name; } set { go.name = value; } }
 		public Transform transform { get { return go.transform; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
@@ -227,6 +228,8 @@ namespace UnityEngine
 			get { return parentT; }
 			set
 			{
+				for (Transform t = value; t != null; t = t.parentT)
+					if (t == this) { Debug.LogError("Setting the parent of " + name + " would create a cycle"); return; }
 				Vector3 p = position; Quaternion r = rotation;
 				if (parentT != null) parentT.children.Remove(this);
 				parentT = value;

@@ -186,7 +186,7 @@ namespace UnityEngine
 					if (headers != null)
 						foreach (DictionaryEntry h in headers)
 							if (string.Equals((string)h.Key, "Content-Type", StringComparison.OrdinalIgnoreCase)) type = (string)h.Value;
-							else req.Headers.TryAddWithoutValidation((string)h.Key, (string)h.Value);
+							else if (!string.Equals((string)h.Key, "Content-Length", StringComparison.OrdinalIgnoreCase)) req.Headers.TryAddWithoutValidation((string)h.Key, Convert.ToString(h.Value));
 					if (postData != null) { req.Content = new ByteArrayContent(postData); req.Content.Headers.TryAddWithoutValidation("Content-Type", type); }
 					HttpResponseMessage res = http.Send(req);
 					bytes = res.Content.ReadAsByteArrayAsync().Result;

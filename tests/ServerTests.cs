@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// The page's LoginCallBack and SetWorldProgress against the game server stand-in (stubs/GameServer).
+public class ServerTests : IDisposable
+{
+	const string Login = "send ApplicationManager LoginCallBack <xml><PlayerID>7</PlayerID><CountryID>ind</CountryID><LanguageID>eng</LanguageID></xml>";
+	int port = FreePort();
+	string data = Directory.CreateTempSubdirectory("dino-server").FullName;
+	string page = Directory.CreateTempSubdirectory("dino-page").FullName;
+	HttpListener server;
+
+	static int FreePort()
+	{
+		var l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int p = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return p;
+	}
+
+	/// The game at the main menu, its settings.xml pointing at this test's port.
+	Run Game()
+	{
+		var run = new Run();
+		foreach (string f in Directory.GetFiles(Application.dataPath)) File.Copy(f, Path.Combine(page, Path.GetFileName(f)));
+		string settings = Path.Combine(page, "settings.xml");
+		File.WriteAllText(settings, File.ReadAllText(settings).Replace(":8765/", ":" + port + "/"));
+		Application.dataPath = page;
+		run.Do("frames 30");
+		return run;
+	}
+
+	static DinopenInterfacer Dinopen { get { return ApplicationManager.appMng.dinoPenInterface; } }
+
+	public void Dispose()
+	{
+		if (server != null) server.Close();
+		Directory.Delete(data, true);
+		Directory.Delete(page, true);
+	}
+
+	[Fact]
+	public void LoginCallBackFetchesWorldProgressAndAssets()
+	{
+		server = GameServer.Program.Start(port, data);
+		var run = Game();
+		run.Do(Login, "frames 2");
+		Assert.True(PlayerProfile.profile.isRegistered);
+		Assert.True(Dinopen.levelDataUpdated && Dinopen.assetsUpdated);
+		Assert.False(Dinopen.bGetWorldDataErr || Dinopen.bGetAssetDataErr);
+		Assert.Equal(new[] { "BABY_TREX", "STEGOSAURUS", "GALLIMIMUS", "VELECIRAPTOR" }, Array.ConvertAll(Dinopen.DinoData, d => d.name));
+		Assert.False(Dinopen.DinoData[3].isUnlocked);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void SetWorldProgressIsStoredAndReadBackByALaterLogin()
+	{
+		server = GameServer.Program.Start(port, data);
+		var run = Game();
+		run.Do(Login, "frames 2");
+		PlayerProfile p = PlayerProfile.profile;
+		p.currTrack = p.currGame.tracks[1];
+		int track = (int)p.currTrack.track;
+		PlayerStatus s = p.playerStatus;
+		s.gameDuration = 95.5f; s.total_points = 5000; s.crystalPicked = 12; s.finishedAt = 1;
+		run.Do("send ApplicationManager SetWorldProgress", "frames 2");
+		Assert.False(Dinopen.bSetWorldDataErr);
+		GameServer.LevelRecord stored = new GameServer.Store(Path.Combine(data, "progress.json")).Find(7, 4).Levels[track];
+		Assert.Equal((95, 5000, 12), (stored.BestTime, stored.Score, stored.BestStars));
+
+		run.Do(Login, "frames 2");
+		var level = ((LevelData[])typeof(DinopenInterfacer).GetField("levels", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Dinopen))[0];
+		Assert.Equal((track, 95, 5000, 12), (level.LevelID, level.BestTime, level.Score, level.MaxStars));
+		Assert.True(Dinopen.DinoData[3].isUnlocked);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void ServerDownSetsErrorFlagsAndTheGameGoesOn()
+	{
+		var run = Game();
+		run.Do(Login, "frames 2");
+		PlayerProfile.profile.currTrack = PlayerProfile.profile.currGame.tracks[0];
+		run.Do("send ApplicationManager SetWorldProgress", "frames 2");
+		Assert.True(Dinopen.bGetWorldDataErr && Dinopen.bGetAssetDataErr && Dinopen.bSetWorldDataErr);
+		Assert.False(Dinopen.serverDataResponse || Dinopen.assetsUpdated);
+		run.Do("frames 30", "click Button_Play", "frames 20");
+		Assert.True(run.Shows("Button_Next"));
+		Assert.Empty(Engine.errors);
+	}
+}
