@@ -181,6 +181,15 @@ public static class Scenes
 		return TrackCentre + new Vector3((float)Math.Sin(a) * TrackRadius, height, (float)Math.Cos(a) * TrackRadius);
 	}
 
+	// A friend's pick-up icon on the track, with the points the friend appears at and walks to.
+	static void Icon<T>(string name, float angle) where T : PickupIcon
+	{
+		GameObject icon = Marker(name, OnTrack(angle, 1.5f));
+		icon.AddComponent<SphereCollider>().isTrigger = true;
+		icon.GetComponent<SphereCollider>().radius = 6f;
+		icon.AddComponent<T>().spawnPoint = new[] { Marker(name + "Spawn0", OnTrack(angle + 20f, 1f)).transform, Marker(name + "Spawn1", OnTrack(angle + 60f, 1f)).transform };
+	}
+
 	static void Track(int number)
 	{
 		var ground = new GameObject("Terrain");
@@ -199,6 +208,8 @@ public static class Scenes
 			SpawnPointScript s = sp.AddComponent<SpawnPointScript>();
 			s.idNumber = i; s.category = categories[i];
 		}
+		Icon<NicoPickupScr>("NicoIcon", 60f);
+		Icon<TwichPickupScr>("TwichIcon", 150f);
 		Marker("Race_End_Explosion_Position", OnTrack(0, 2f));
 		Marker("Smoke_Spawn_Position_00", OnTrack(0, 0) + new Vector3(-8, 0, 0));
 		Marker("Smoke_Spawn_Position_01", OnTrack(0, 0) + new Vector3(8, 0, 0));

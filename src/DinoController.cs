@@ -208,9 +208,7 @@ public class DinoController : Controller
         bool flag = false;
         if (this.pickupMng != null)
         {
-            // The CanTakePickup result is always overwritten by the handler below, so it has no
-            // effect on what is returned.
-            flag = this.pickupMng.CanTakePickup(pickupTyp);
+            if (this.pickupMng.CanTakePickup(pickupTyp))
             switch (pickupTyp)
             {
                 case PICKUPS.CRYSTAL:
