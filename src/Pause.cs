@@ -264,7 +264,7 @@ public class Pause : childGUIBase
 		TextList.GetString(AppStrings.YES,ref controls[(int)ControlsEnum.BUTTON_YES].text);
 	
 		// NO button.
-		controls[(int)ControlsEnum.BUTTON_NO].rectRatio.x = 20.0f;
+		controls[(int)ControlsEnum.BUTTON_NO].rectRatio.x = 40.0f;
 		controls[(int)ControlsEnum.BUTTON_NO].rectRatio.y = 50.0f;
 		controls[(int)ControlsEnum.BUTTON_NO].rectRatio.width = 18.0f;
 		controls[(int)ControlsEnum.BUTTON_NO].rectRatio.height = 20.0f;
