@@ -186,8 +186,23 @@ public static class Scenes
 	{
 		GameObject icon = Marker(name, OnTrack(angle, 1.5f));
 		icon.AddComponent<SphereCollider>().isTrigger = true;
-		icon.GetComponent<SphereCollider>().radius = 6f;
+		icon.GetComponent<SphereCollider>().radius = 12f;
 		icon.AddComponent<T>().spawnPoint = new[] { Marker(name + "Spawn0", OnTrack(angle + 20f, 1f)).transform, Marker(name + "Spawn1", OnTrack(angle + 60f, 1f)).transform };
+	}
+
+	// Spike's pick-up: his model and the icon he throws from, under one parent.
+	static void Spike(float angle, GameObject fruit)
+	{
+		GameObject spot = Marker("Spike", OnTrack(angle, 1.5f));
+		Child(spot, "spike_model").AddComponent<Renderer>();
+		GameObject icon = Child(spot, "SpikeIcon");
+		icon.AddComponent<SphereCollider>().isTrigger = true;
+		icon.GetComponent<SphereCollider>().radius = 12f;
+		Clips(icon, "throwing_01");
+		SpikeScr s = icon.AddComponent<SpikeScr>();
+		s.spawnPoint = new[] { Marker("SpikeThrow", OnTrack(angle + 5f, 1.5f)).transform };
+		s.fruitGO = fruit;
+		s.amount = 20f;
 	}
 
 	static void Track(int number)
@@ -215,7 +230,7 @@ public static class Scenes
 		Marker("Smoke_Spawn_Position_01", OnTrack(0, 0) + new Vector3(8, 0, 0));
 
 		GameObject[] particles = null;
-		GameObject crystal = null, nico = null, twich = null;
+		GameObject crystal = null, nico = null, twich = null, spikeFruit = null;
 		Engine.Asset(() =>
 		{
 			particles = new[] { "Hit", "SpikeParticle", "FireWorks", "NicoTrail", "TwitchTrail", "DinoRun" }.Select(Particle).ToArray();
@@ -229,8 +244,11 @@ public static class Scenes
 			nico.AddComponent<Nico>().fruitGO = fruit;
 			twich = new GameObject("Twich");
 			twich.AddComponent<Twich>();
+			spikeFruit = new GameObject("SpikeFruit");
+			spikeFruit.AddComponent<SpikeFruitScr>();
 			return 0;
 		});
+		Spike(240f, spikeFruit);
 
 		var cam = new GameObject("DC_Cam_prefab");
 		cam.tag = "MainCamera";

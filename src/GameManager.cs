@@ -360,7 +360,6 @@ public class GameManager
 		case PlayerProfileState.GAME_OBJECTIVE_COMPLETED:
 			if (HelpScreeManager.tut.helpProcessDone)
 			{
-				PlayerProfile.profile.UpdateObjective();
 				PlayerProfile.profile.EvaluateCurrentRace();
 				ApplicationManager.appMng.ShowMainMenu();
 				PlayerProfile.profile.profileState = PlayerProfileState.GAME_BEFORE_LOADING;

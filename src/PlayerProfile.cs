@@ -669,11 +669,6 @@ public class PlayerProfile {
 			
 			finishedFirstCount++;
 			finishedFirstInRowCount++;
-			
-			if(finishedFirstInRowCount > finishedFirstInRowMaxCount) {
-				
-				finishedFirstInRowMaxCount = finishedFirstInRowCount;
-			}
 		}
 		else {
 			

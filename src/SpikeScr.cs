@@ -194,8 +194,6 @@ public class SpikeScr : PickupIcon
 	
 	private void SetPosition()
 	{
-		moveToPosition = false;
-		
 		// Moves to the first spawn point, if set, before creating and throwing so the fruit starts
 		// from there.
 		if (spawnPoint[0] != null) {

@@ -1,0 +1,218 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class AfterRaceTests
+{
+	static PlayerProfile Fresh()
+	{
+		Player.Prepare(null);
+		PlayerProfile p = PlayerProfile.profile;
+		p.ReadApplicationProfile();
+		p.currGame = p.games[0];
+		p.currTrack = p.currGame.tracks[0];
+		return p;
+	}
+
+	static void Result(PlayerProfile p, int pos, int crystals, float secs)
+	{
+		p.playerStatus.finishedAt = pos;
+		p.playerStatus.crystalPicked = crystals;
+		p.playerStatus.gameDuration = secs;
+	}
+
+	[Theory]
+	[InlineData(1, 100, 100f, 300, 1000, 700, 3)]   // everything: 2000 of 2000
+	[InlineData(2, 50, 180f, 200, 500, 700, 3)]     // 1400 = 70%
+	[InlineData(3, 30, 270f, 100, 300, 350, 1)]     // 90 s over a 180 s reference: 750 = 37.5%
+	[InlineData(4, 0, 360f, 0, 0, 0, 0)]            // no bonus at twice the reference
+	[InlineData(2, 150, 400f, 200, 1000, 0, 2)]     // crystals are capped at the track's total
+	public void ComputePointsGivesPointsAndMedalsForPositionCrystalsAndTime(int pos, int crystals, float secs, int posPts, int gemPts, int timePts, int medals)
+	{
+		PlayerProfile p = Fresh();
+		Result(p, pos, crystals, secs);
+		p.ComputePoints();
+		Assert.Equal(posPts, p.playerStatus.race_Pos_points);
+		Assert.Equal(gemPts, p.playerStatus.gem_collected_points);
+		Assert.Equal(timePts, p.playerStatus.time_bonus_points);
+		Assert.Equal(posPts + gemPts + timePts, p.playerStatus.total_points);
+		Assert.Equal(medals, p.playerStatus.medals);
+		Assert.Equal(crystals >= 100, p.playerStatus.pickedAllGems);
+	}
+
+	[Fact]
+	public void TrackKeepsBestTimeAndFlagsOnlyABeatenEarlierRecord()
+	{
+		PlayerProfile p = Fresh();
+		TrackProgress t = p.currTrack;
+		var s = new PlayerStatus();
+		s.finishedAt = 2; s.gameDuration = 80f;
+		t.OnRaceComplete(s);
+		Assert.Equal(80f, t.bestRaceTime);
+		Assert.False(s.beatenOwnRecord);
+
+		s = new PlayerStatus(); s.finishedAt = 3; s.gameDuration = 95f;
+		t.OnRaceComplete(s);
+		Assert.Equal(80f, t.bestRaceTime);
+		Assert.False(s.beatenOwnRecord);
+
+		s = new PlayerStatus(); s.finishedAt = 1; s.gameDuration = 75f;
+		t.OnRaceComplete(s);
+		Assert.Equal(75f, t.bestRaceTime);
+		Assert.True(s.beatenOwnRecord);
+		Assert.Equal(1, t.finishedAt);
+		Assert.Equal(3, t.playedCount);
+	}
+
+	[Fact]
+	public void ObjectiveMovesOnByOneAndRegisteredPlayersUnlockTheNextTrack()
+	{
+		PlayerProfile p = Fresh();
+		TrackProgress t1 = p.currTrack, t2 = p.currGame.tracks[1];
+		Assert.Equal(RACE_OBJECTIVES.ATLEAST_3RD, t1.currObjective);
+		p.playerStatus.objectiveCompleted = true;
+		p.UpdateObjective();
+		Assert.Equal(RACE_OBJECTIVES.PICKUP_CRYSTALS_1, t1.currObjective);
+		p.UpdateObjective();
+		Assert.Equal(RACE_OBJECTIVES.ATLEAST_2ND, t1.currObjective);
+
+		// ATLEAST_2ND completes the track; a guest does not unlock the next one.
+		Assert.True(t2.isLocked);
+		p.isRegistered = false;
+		t1.OnObjectiveComplete(RACE_OBJECTIVES.ATLEAST_2ND);
+		Assert.True(t1.completed);
+		Assert.True(t2.isLocked);
+		Assert.Equal(RACE_OBJECTIVES.ATLEAST_2ND, t1.currObjective);   // last objective stays
+
+		p.isRegistered = true;
+		t1.OnObjectiveComplete(RACE_OBJECTIVES.ATLEAST_2ND);
+		Assert.False(t2.isLocked);
+		Assert.True(p.currGame.tracks[2].isLocked);
+	}
+
+	[Fact]
+	public void ObjectiveMetInRaceMovesOnByOneThroughOnRaceCompleted()
+	{
+		PlayerProfile p = Fresh();
+		p.profileState = PlayerProfileState.GAME_IN_PROGRESS;
+		Result(p, 2, 10, 150f);
+		p.OnRaceCompleted();
+		Assert.Equal(PlayerProfileState.GAME_ENDED, p.profileState);
+		Assert.True(p.playerStatus.objectiveCompleted);
+		Assert.Equal(RACE_OBJECTIVES.ATLEAST_3RD, p.currTrack.currObjective);
+		p.UpdateObjective();
+		Assert.Equal(RACE_OBJECTIVES.PICKUP_CRYSTALS_1, p.currTrack.currObjective);
+	}
+
+	static int Streaks(PlayerProfile p, params int[] places)
+	{
+		int awards = 0;
+		foreach (int place in places)
+		{
+			p.playerStatus.achievements.Clear();
+			p.profileState = PlayerProfileState.GAME_IN_PROGRESS;
+			Result(p, place, 0, 150f);
+			p.playerStatus.objectiveCompleted = false;
+			p.OnRaceCompleted();
+			awards += p.playerStatus.achievements.Count(a => a.myType == ACHIEVEMENT_TYPES.FIRST_IN_ROW);
+		}
+		return awards;
+	}
+
+	[Fact]
+	public void ThreeFirstPlacesInARowAwardTheStreakOnce()
+	{
+		PlayerProfile p = Fresh();
+		Assert.Equal(0, Streaks(p, 1, 1));
+		Assert.Equal(1, Streaks(p, 1));
+		Assert.Equal(3, p.finishedFirstInRowCount);
+		Assert.Equal(0, Streaks(p, 1, 2, 1, 1, 1));   // a later streak of three is not awarded again
+		Assert.Equal(4, p.finishedFirstInRowMaxCount);
+	}
+
+	[Fact]
+	public void ProfileWrittenToPlayerPrefsReadsBack()
+	{
+		PlayerProfile p = Fresh();
+		p.profileState = PlayerProfileState.GAME_IN_PROGRESS;
+		Result(p, 1, 42, 120f);
+		p.OnRaceCompleted();
+		p.playerStatus.objectiveCompleted = true;
+		p.UpdateObjective();   // writes the profile
+		int points = p.totalGamePointsEarned;
+		Assert.True(PlayerPrefs.HasKey(p.playerName));
+
+		PlayerProfile q = p;
+		TrackProgress t = q.games[0].tracks[0];
+		q.totalGamePointsEarned = q.totalGameCrystals = q.finishedFirstCount = q.finishedFirstInRowCount = q.totalRaceCount = 0;
+		t.bestRaceTime = 0; t.currObjective = RACE_OBJECTIVES.NONE;
+		Assert.True(q.ReadProfile());
+		Assert.Equal(points, q.totalGamePointsEarned);
+		Assert.Equal(42, q.totalGameCrystals);
+		Assert.Equal(1, q.finishedFirstCount);
+		Assert.Equal(1, q.finishedFirstInRowCount);
+		Assert.Equal(1, q.totalRaceCount);
+		Assert.Equal(120f, t.bestRaceTime);
+		Assert.Equal(RACE_OBJECTIVES.PICKUP_CRYSTALS_1, t.currObjective);
+	}
+
+	[Fact]
+	public void RaceEndsShowsResultsAndMenuButtonReturnsToMainMenu()
+	{
+		var run = Race.Start();
+		Race.Drive(run, 6000);
+		PlayerProfile p = PlayerProfile.profile;
+		Assert.Equal(PlayerProfileState.GAME_ENDED, p.profileState);
+		RACE_OBJECTIVES before = p.currTrack.currObjective;
+		int index = p.currTrack.objectives.IndexOf(before);
+		bool met = p.playerStatus.objectiveCompleted;
+
+		for (int i = 0; i < 60 && !run.Shows("Button_Menu"); i++) run.Do("frames 10");
+		Assert.True(run.Shows("Button_Menu"), run.Screen());
+		Assert.True(run.Shows("Button_Replay"));
+		Assert.Equal(p.playerStatus.finishedAt <= 2, run.Shows("Button_NextTrack"));   // hidden from third down
+		Assert.True(p.playerStatus.total_points > 0);
+		// The points label counts up toward total_points; the screen drawn here is a fresh instance
+		// nobody updates, so it holds its first step.
+		var label = GUI.screen.Single(d => d.style == "Font_Points_Val");
+		int shown = int.Parse(label.text);
+		Assert.InRange(shown, 1, p.playerStatus.total_points);
+
+		string clicked = run.Do("click Button_Menu");
+		Assert.True(clicked == "", clicked);
+		for (int i = 0; i < 100 && Engine.loadedLevel != "MainMenu_02"; i++)
+		{
+			run.Do("frames 10");
+			if (run.Shows("Log in")) run.Do("click Log in");   // the guest's registration notice
+			if (run.Shows("Button_Next")) run.Do("click Button_Next");
+		}
+		Assert.True("MainMenu_02" == Engine.loadedLevel, Engine.loadedLevel + " " + Engine.pendingLevel + " " + p.profileState + " " + HelpScreeManager.tut.helpProcessDone + "\n" + string.Join("\n", Engine.errors) + "\n" + run.Screen());
+		if (met) Assert.Equal(p.currTrack.objectives[index + 1], p.currTrack.currObjective);
+		else Assert.Equal(before, p.currTrack.currObjective);
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+	}
+
+	[Fact]
+	public void ObjectiveMetInARaceMovesOnByOneThroughTheResultScreens()
+	{
+		var run = Race.Start();
+		Race.Drive(run, 6000);
+		PlayerProfile p = PlayerProfile.profile;
+		Assert.Equal(PlayerProfileState.GAME_ENDED, p.profileState);
+		Assert.Equal(RACE_OBJECTIVES.ATLEAST_3RD, p.currTrack.currObjective);
+		// The bot driver rarely places third; mark the objective as OnRaceCompleted does when it is met.
+		p.playerStatus.objectiveCompleted = true;
+
+		for (int i = 0; i < 60 && !run.Shows("Button_Menu"); i++) run.Do("frames 10");
+		run.Do("click Button_Menu");
+		for (int i = 0; i < 200 && Engine.loadedLevel != "MainMenu_02"; i++)
+		{
+			run.Do("frames 10");
+			foreach (string b in new[] { "Log in", "NEXT", "Next", "Button_Next" })
+				if (run.Shows(b)) run.Do("click " + b);
+		}
+		Assert.True("MainMenu_02" == Engine.loadedLevel, p.profileState + "\n" + run.Screen());
+		Assert.Equal(RACE_OBJECTIVES.PICKUP_CRYSTALS_1, p.currTrack.currObjective);
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+	}
+}
