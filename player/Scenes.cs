@@ -54,6 +54,7 @@ public static class Scenes
 		ApplicationManager am = app.AddComponent<ApplicationManager>();
 		app.AddComponent<DinopenInterfacer>();
 		app.AddComponent<TextDisplay>().gSkin = Skin("TextSkin");
+		am.updateHelpScreens = true;
 		am.gMainSkin = Skin("MainSkin");
 		am.gMainSkinFeb = Skin("MainSkinFeb");
 		am.blackTexture = Blank("black");

@@ -172,11 +172,9 @@ public class AfterRaceTests
 		Assert.True(run.Shows("Button_Replay"));
 		Assert.Equal(p.playerStatus.finishedAt <= 2, run.Shows("Button_NextTrack"));   // hidden from third down
 		Assert.True(p.playerStatus.total_points > 0);
-		// The points label counts up toward total_points; the screen drawn here is a fresh instance
-		// nobody updates, so it holds its first step.
-		var label = GUI.screen.Single(d => d.style == "Font_Points_Val");
-		int shown = int.Parse(label.text);
-		Assert.InRange(shown, 1, p.playerStatus.total_points);
+		// The points label counts up to the race's total.
+		run.Do("frames 300");
+		Assert.Equal(p.playerStatus.total_points.ToString(), GUI.screen.Single(d => d.style == "Font_Points_Val").text);
 
 		string clicked = run.Do("click Button_Menu");
 		Assert.True(clicked == "", clicked);

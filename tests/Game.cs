@@ -7,6 +7,8 @@ public class Run
 {
 	public StringWriter output = new StringWriter();
 	public Player player;
+	/// Everything printed since the start.
+	public string log = "";
 
 	public Run(string src = null) { player = new Player(output, src); }
 
@@ -15,6 +17,7 @@ public class Run
 	{
 		output.GetStringBuilder().Clear();
 		foreach (string c in commands) player.Do(c);
+		log += output.ToString();
 		return output.ToString();
 	}
 

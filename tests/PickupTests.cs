@@ -28,7 +28,6 @@ public class PickupTests
 		Run run = Race.Start();
 		var boost = typeof(DinoController).GetField("isBoostOn", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 		bool rivalHit = false, rivalHeld = false, boosted = false;
-		string printed = "";
 		Race.Drive(run, 6000, () =>
 		{
 			foreach (DinoAIController ai in Controller.allControllers.OfType<DinoAIController>())
@@ -38,13 +37,12 @@ public class PickupTests
 			}
 			DinoController d = Race.Avatar();
 			if (d != null) boosted |= (bool)boost.GetValue(d);
-			printed += run.output.ToString();
 		});
 		PlayerStatus status = PlayerProfile.profile.playerStatus;
 		Assert.Equal((1, 1, 1), (status.nicoUsed, status.twichUsed, status.spikeUsed));
 		Assert.True(rivalHit && rivalHeld && boosted, $"hit {rivalHit} held {rivalHeld} boost {boosted}");
 		foreach (string friend in new[] { "Nikko", "Twitch", "Spike" })
-			Assert.Contains("\"Game Friend Assist Selected\", \"Dino Charge - " + friend + "\"", printed);
+			Assert.Contains("\"Game Friend Assist Selected\", \"Dino Charge - " + friend + "\"", run.log);
 		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,21 +10,48 @@ public class RaceTests
 	{
 		Run run = Race.Start();
 		Assert.Equal(RACE_STATES.RACE_RUNNING, SetupGame.setupGame.rm.raceState);
+		Assert.True(run.Shows("lap1") && run.Shows("crystal_img"));
 		int racers = Controller.allControllers.Count;
 		Assert.True(racers >= 4);
-		string printed = "";
+		var shown = new HashSet<string>();
 		Race.Drive(run, 6000, () =>
 		{
+			foreach (Drawn d in GUI.screen) shown.Add(d.text == "" ? d.style : d.text);
 			if (PlayerProfile.profile.profileState != PlayerProfileState.GAME_IN_PROGRESS) return;
 			int[] pos = Controller.allControllers.Select(c => c.GetRacePosition()).OrderBy(p => p).ToArray();
 			Assert.Equal(Enumerable.Range(0, racers), pos);
-			printed += run.output.ToString();
 		});
 		Assert.Equal(PlayerProfileState.GAME_ENDED, PlayerProfile.profile.profileState);
 		PlayerStatus status = PlayerProfile.profile.playerStatus;
 		Assert.InRange(status.finishedAt, 1, racers);
 		Assert.InRange(status.gameDuration, 1f, 1000f);
 		Assert.Equal(PlayerProfile.profile.playerDino, status.dinoTyp);
+		Assert.Subset(shown, new HashSet<string> { "Lap 2", "Final lap", "lap2", "lap3" });
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+
+		// The page hears the run's analytics in the order they happen.
+		string[] events = run.log.Split('\n').Where(l => l.StartsWith("ExternalCall trackGameEvent")).ToArray();
+		string[] expected = { "Game Character Selected", "Game Dino Selected", "Game Level Selected", "Game Level Load\", \"Dino Charge - Track 1\", \"Task Start",
+			"Game Level Load\", \"Dino Charge - Track 1\", \"Task Complete", "Game Levels Played\", \"Dino Charge - Track 1\", \"Task Start",
+			"Game Levels Played\", \"Dino Charge - Track 1\", \"Task Complete" };
+		int at = 0;
+		foreach (string e in events) if (at < expected.Length && e.Contains(expected[at])) at++;
+		Assert.Equal(expected.Length, at);
+	}
+
+	[Theory]
+	[InlineData(2)]
+	[InlineData(3)]
+	public void OtherTracksLoadAndStartTheSameWay(int track)
+	{
+		var run = new Run();
+		run.Do("frames 30");
+		foreach (TrackProgress t in PlayerProfile.profile.currGame.tracks) t.isLocked = false;
+		run.Do("click Button_Play", "frames 20", "click Button_Next", "frames 20", $"click Img_Track0{track}", "frames 20",
+			"click Button_Done", "frames 60", "key Space", "frames 150", "key Space", "frames 150", "key Space", "frames 400");
+		Assert.Equal("track_0" + track, Engine.loadedLevel);
+		Assert.Equal(RACE_STATES.RACE_RUNNING, SetupGame.setupGame.rm.raceState);
+		Assert.Equal(PlayerProfileState.GAME_IN_PROGRESS, PlayerProfile.profile.profileState);
 		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
 }
