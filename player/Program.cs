@@ -74,6 +74,7 @@ public class Player
 					GUI.Click(c.rect.x + c.rect.width / 2, c.rect.y + c.rect.height / 2);
 				}
 				Engine.Frame();
+				Engine.Frame();
 				break;
 			case "key":
 				Input.Press(Key(w[1]));

@@ -213,4 +213,74 @@ public class AfterRaceTests
 		Assert.Equal(RACE_OBJECTIVES.PICKUP_CRYSTALS_1, p.currTrack.currObjective);
 		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
+
+	// Waits for the result screen of a finished race.
+	static void Results(Run run)
+	{
+		for (int i = 0; i < 60 && !run.Shows("Button_Menu"); i++) run.Do("frames 10");
+		Assert.True(run.Shows("Button_Menu"), run.Screen());
+	}
+
+	// Moves past the screens after the results (a guest's register prompt) until a scene loads.
+	static void Until(Run run, string level)
+	{
+		string from = Engine.loadedLevel;
+		SetupGame before = SetupGame.setupGame;
+		for (int i = 0; i < 100 && (Engine.loadedLevel != level || SetupGame.setupGame == before && level != "MainMenu_02"); i++)
+		{
+			run.Do("frames 10");
+			if (run.Shows("Log in")) run.Do("click Log in");
+		}
+		Assert.Equal(level, Engine.loadedLevel);
+	}
+
+	[Fact]
+	public void ReplayLoadsTheSameTrackAgain()
+	{
+		var run = Race.Start();
+		Race.Drive(run, 6000);
+		Results(run);
+		run.Do("click Button_Replay");
+		Until(run, "track_01");
+		run.Do("frames 60", "key Space", "frames 150", "key Space", "frames 150", "key Space", "frames 400");
+		Assert.Equal(RACE_STATES.RACE_RUNNING, SetupGame.setupGame.rm.raceState);
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+	}
+
+	[Fact]
+	public void NextLoadsTheNextTrackWhenItIsOpen()
+	{
+		var run = Race.Start();
+		Race.Drive(run, 6000);
+		PlayerProfile p = PlayerProfile.profile;
+		p.playerStatus.finishedAt = 1;
+		p.currGame.tracks[1].isLocked = false;
+		Results(run);
+		run.Do("click Button_NextTrack");
+		Until(run, "track_02");
+		Assert.Equal(TRACK.TRACK_2, p.currTrack.track);
+	}
+
+	[Fact]
+	public void AwardWonInTheRaceIsShownAndAKeyMovesOn()
+	{
+		var run = Race.Start();
+		PlayerProfile.profile.totalGameCrystals = 999;
+		Race.Drive(run, 6000);
+		Results(run);
+		run.Do("click Button_Menu", "frames 20");
+		Assert.True(run.Shows("Gem Lover") && run.Shows("Pick up 1000 gems"), run.Screen());
+		run.Do("frames 100", "key Space", "frames 20");
+		Assert.False(run.Shows("Gem Lover"));
+		Until(run, "MainMenu_02");
+	}
+
+	[Fact]
+	public void PageAddressWithPlayerIdMarksThePlayerRegistered()
+	{
+		new Run("http://page.example/game?PlayerID=7&CountryID=1&LanguageID=1").Do("frames 5");
+		Assert.True(PlayerProfile.profile.isRegistered);
+		new Run().Do("frames 5");
+		Assert.False(PlayerProfile.profile.isRegistered);
+	}
 }

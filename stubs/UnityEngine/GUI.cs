@@ -69,28 +69,30 @@ namespace UnityEngine
 	{
 		static GUISkin defaultSkin = new GUISkin();
 		static List<Drawn> recording = new List<Drawn>();
-		static List<Vector2> clicks = new List<Vector2>();
+		static List<Vector2> clicks = new List<Vector2>(), ups = new List<Vector2>();
 		static float layoutY;
 		/// What the last frame's Repaint pass drew.
 		public static List<Drawn> screen = new List<Drawn>();
 		public static GUISkin skin = defaultSkin;
 		public static Color color = Color.white;
 
-		internal static void Reset() { screen = new List<Drawn>(); clicks.Clear(); skin = defaultSkin; color = Color.white; }
+		internal static void Reset() { screen = new List<Drawn>(); clicks.Clear(); ups.Clear(); skin = defaultSkin; color = Color.white; }
 
-		/// Host side: a mouse click at a screen point (top-left origin) in the next frame.
+		/// Host side: a mouse click at a screen point (top-left origin): the button goes down in the
+		/// next frame and comes up in the frame after.
 		public static void Click(float x, float y) { clicks.Add(new Vector2(x, y)); Input.Press(KeyCode.Mouse0); }
 
 		internal static void Frame(Func<IEnumerable<MonoBehaviour>> live)
 		{
-			foreach (Vector2 p in clicks)
+			foreach (Vector2 p in ups) Pass(live, EventType.MouseUp, p);
+			ups = clicks;
+			clicks = new List<Vector2>();
+			foreach (Vector2 p in ups)
 			{
 				Input.mousePosition = new Vector3(p.x, Screen.height - p.y, 0);
 				Pass(live, EventType.MouseDown, p);
-				Pass(live, EventType.MouseUp, p);
 			}
-			if (clicks.Count > 0) Input.Release(KeyCode.Mouse0);
-			clicks.Clear();
+			if (ups.Count > 0) Input.Release(KeyCode.Mouse0);
 			Pass(live, EventType.Layout, Vector2.zero);
 			recording = new List<Drawn>();
 			Pass(live, EventType.Repaint, Vector2.zero);
