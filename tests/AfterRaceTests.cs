@@ -187,6 +187,11 @@ public class AfterRaceTests
 		Assert.True("MainMenu_02" == Engine.loadedLevel, Engine.loadedLevel + " " + Engine.pendingLevel + " " + p.profileState + " " + HelpScreeManager.tut.helpProcessDone + "\n" + string.Join("\n", Engine.errors) + "\n" + run.Screen());
 		if (met) Assert.Equal(p.currTrack.objectives[index + 1], p.currTrack.currObjective);
 		else Assert.Equal(before, p.currTrack.currObjective);
+
+		// The track screen shows the new best time and high score.
+		run.Do("frames 30", "click Button_Play", "frames 20", "click Button_Next", "frames 20");
+		Assert.True(run.Shows(p.playerStatus.total_points + " points"), run.Screen());
+		Assert.NotEqual("00:00 min", GUI.screen.First(d => d.style == "Font_ScoreVal").text);
 		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
 
