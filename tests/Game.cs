@@ -32,7 +32,14 @@ public static class Race
 	public static Run Start(int track = 1, string src = null)
 	{
 		var run = new Run(src);
-		run.Do("frames 30", "click Button_Play", "frames 20", "click Button_Next", "frames 20");
+		run.Do("frames 30");
+		return Begin(run, track);
+	}
+
+	/// From the main menu into a running race.
+	public static Run Begin(Run run, int track = 1)
+	{
+		run.Do("click Button_Play", "frames 20", "click Button_Next", "frames 20");
 		if (track > 1) run.Do($"click Img_Track0{track}_Select", "frames 20");
 		run.Do("click Button_Done", "frames 60", "key Space", "frames 150", "key Space", "frames 150", "key Space", "frames 400");
 		return run;

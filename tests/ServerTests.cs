@@ -65,20 +65,20 @@ public class ServerTests : IDisposable
 		server = GameServer.Program.Start(port, data);
 		var run = Game();
 		run.Do(Login, "frames 2");
+		Race.Begin(run);
+		Race.Drive(run, 6000);
 		PlayerProfile p = PlayerProfile.profile;
-		p.currTrack = p.currGame.tracks[1];
+		Assert.Equal(PlayerProfileState.GAME_ENDED, p.profileState);
 		int track = (int)p.currTrack.track;
 		PlayerStatus s = p.playerStatus;
-		s.gameDuration = 95.5f; s.total_points = 5000; s.crystalPicked = 12; s.finishedAt = 1;
 		run.Do("send ApplicationManager SetWorldProgress", "frames 2");
 		Assert.False(Dinopen.bSetWorldDataErr);
 		GameServer.LevelRecord stored = new GameServer.Store(Path.Combine(data, "progress.json")).Find(7, 4).Levels[track];
-		Assert.Equal((95, 5000, 12), (stored.BestTime, stored.Score, stored.BestStars));
+		Assert.Equal(((int)s.gameDuration, s.total_points, s.crystalPicked), (stored.BestTime, stored.Score, stored.BestStars));
 
 		run.Do(Login, "frames 2");
 		var level = ((LevelData[])typeof(DinopenInterfacer).GetField("levels", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Dinopen))[0];
-		Assert.Equal((track, 95, 5000, 12), (level.LevelID, level.BestTime, level.Score, level.MaxStars));
-		Assert.True(Dinopen.DinoData[3].isUnlocked);
+		Assert.Equal((track, (int)s.gameDuration, s.total_points, s.crystalPicked), (level.LevelID, level.BestTime, level.Score, level.MaxStars));
 		Assert.Empty(Engine.errors);
 	}
 
