@@ -224,8 +224,8 @@ public static class Scenes
 			SpawnPointScript s = sp.AddComponent<SpawnPointScript>();
 			s.idNumber = i; s.category = categories[i];
 		}
-		Icon<NicoPickupScr>("NicoIcon", 60f);
-		Icon<TwichPickupScr>("TwichIcon", 150f);
+		Icon<NicoPickupScr>("NicoIcon", 120f);
+		Icon<TwichPickupScr>("TwichIcon", 200f);
 		Marker("Race_End_Explosion_Position", OnTrack(0, 2f));
 		Marker("Smoke_Spawn_Position_00", OnTrack(0, 0) + new Vector3(-8, 0, 0));
 		Marker("Smoke_Spawn_Position_01", OnTrack(0, 0) + new Vector3(8, 0, 0));
@@ -249,7 +249,7 @@ public static class Scenes
 			spikeFruit.AddComponent<SpikeFruitScr>();
 			return 0;
 		});
-		Spike(240f, spikeFruit);
+		Spike(280f, spikeFruit);
 
 		var cam = new GameObject("DC_Cam_prefab");
 		cam.tag = "MainCamera";

@@ -13,8 +13,10 @@ public class RaceTests
 		Assert.True(run.Shows("lap1") && run.Shows("crystal_img"));
 		int racers = Controller.allControllers.Count;
 		Assert.True(racers >= 4);
+		run.Do("hold UpArrow", "frames 20", "key Space", "frames 15");
+		Assert.True(Race.Avatar().transform.position.y > 1f);   // Space jumps
 		var shown = new HashSet<string>();
-		Race.Drive(run, 6000, () =>
+		Race.Drive(run, 12000, () =>
 		{
 			foreach (Drawn d in GUI.screen) shown.Add(d.text == "" ? d.style : d.text);
 			if (PlayerProfile.profile.profileState != PlayerProfileState.GAME_IN_PROGRESS) return;

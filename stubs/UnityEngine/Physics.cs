@@ -114,6 +114,9 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public static float friction = 10f;
+		// Colliders closer than this are in contact (as Unity's contact offset), so a body resting
+		// on the ground keeps touching it.
+		public static float contactOffset = 0.01f;
 		static HashSet<string> ignored = new HashSet<string>();
 		static Dictionary<string, KeyValuePair<Collider, Collider>> touching = new Dictionary<string, KeyValuePair<Collider, Collider>>();
 		internal static void Reset() { ignored.Clear(); touching.Clear(); }
@@ -146,12 +149,12 @@ namespace UnityEngine
 			normal = Vector3.up; depth = 0;
 			Vector3 pa = a0, pb = b.Closest(pa);
 			for (int i = 0; i < 3; i++) { pa = OnSegment(pb, a0, a1); pb = b.Closest(pa); }
-			if (!(b is BoxCollider)) { b.Core(out b0, out b1, out rb); Vector3 cb = OnSegment(pa, b0, b1); pa = OnSegment(cb, a0, a1); cb = OnSegment(pa, b0, b1); Vector3 d0 = pa - cb; float dist = d0.magnitude; depth = ra + rb - dist; normal = dist > 1e-5f ? d0 / dist : Vector3.up; return depth > 0; }
+			if (!(b is BoxCollider)) { b.Core(out b0, out b1, out rb); Vector3 cb = OnSegment(pa, b0, b1); pa = OnSegment(cb, a0, a1); cb = OnSegment(pa, b0, b1); Vector3 d0 = pa - cb; float dist = d0.magnitude; depth = ra + rb - dist; normal = dist > 1e-5f ? d0 / dist : Vector3.up; return depth > -contactOffset; }
 			Vector3 d = pa - pb;
 			if (d.magnitude < 1e-5f) { normal = Vector3.up; depth = ((BoxCollider)b).Top - (pa.y - ra); return true; }
 			depth = ra - d.magnitude;
 			normal = d.normalized;
-			return depth > 0;
+			return depth > -contactOffset;
 		}
 
 		internal static void Step()
@@ -178,7 +181,7 @@ namespace UnityEngine
 					if (!Overlap(a, b, out n, out depth)) continue;
 					now[Key(a, b)] = new KeyValuePair<Collider, Collider>(a, b);
 					if (a.isTrigger || b.isTrigger || ra.isKinematic) continue;
-					ra.transform.position += n * depth;
+					if (depth > 0) ra.transform.position += n * depth;
 					float into = Vector3.Dot(ra.velocity, n);
 					if (into < 0) ra.velocity -= n * into;
 					if (n.y > 0.5f)
