@@ -21,7 +21,7 @@ public static class Scenes
 		"Button_Close Button_Done Button_FaceBook Button_FullScr_Max Button_FullScr_Min Button_InviteFriend " +
 		"Button_LeaderBoard Button_Menu Button_Next Button_NextTrack Button_Play Button_Replay Button_Settings " +
 		"Button_shop Crc_Triceratop Crc_gallimimus Crc_leena Crc_max Crc_quanfeleena Crc_redcircle Crc_shadowMaster " +
-		"Crc_stegosaurus Crc_vico Crc_youngTrex Credits Crouch_01 Dot_Blue Dot_Orange Dot_Pink Dots_BG Font_Ability " +
+		"Crc_stegosaurus Crc_vico Crc_youngTrex Credits Dot_Blue Dot_Orange Dot_Pink Dots_BG Font_Ability " +
 		"Font_Achie_Comp_Title Font_Achie_Desc Font_Achie_Max Font_Achie_Name Font_Achie_Val Font_Choose_Dino " +
 		"Font_Choose_Hero Font_Control_Keys Font_Controls_Title Font_Friend_Disc Font_GemCount Font_LvlCom " +
 		"Font_Msg_01 Font_Msg_SubTitle_01 Font_Msg_SubTitle_02 Font_Msg_Title Font_NotSelect Font_Objective " +
@@ -39,12 +39,12 @@ public static class Scenes
 		"Spike_img StageSelection_Overlay TESTBG Track01 Track02 Track03 Twich_img UI_BG UserSelection_Overlay " +
 		"YoungNico_img accessoryFrame after_race_10 after_race_15 crystal_img crystalchargesmall emptyPickup_img " +
 		"exit font_number font_time gemBG hud_new_bg lap1 lap2 lap3 loadingFont mediumTxtFont motionControl_txt " +
-		"pause_img pineapple_geo raceagain rateGame_txt roundButton_off roundButton_on soundButton_off " +
-		"soundButton_on spike_geo star_off star_on stripLap stripRecord stripTime testBG time_font titleFont " +
+		"pause_img raceagain rateGame_txt roundButton_off roundButton_on soundButton_off " +
+		"soundButton_on star_off star_on stripLap stripRecord stripTime testBG time_font titleFont " +
 		"wrongDirFnt").Split(' ');
 
-	public static GUISkin Skin(string name) { return new GUISkin(StyleNames) { name = name }; }
-	public static Texture2D Blank(string name) { return new Texture2D(8, 8) { name = name }; }
+	static GUISkin Skin(string name) { return new GUISkin(StyleNames) { name = name }; }
+	static Texture2D Blank(string name) { return new Texture2D(8, 8) { name = name }; }
 	static Texture2D[] Blanks(string name, int n) { return Enumerable.Range(0, n).Select(i => Blank(name + i)).ToArray(); }
 
 	// The first scene: the application object that lives through every scene, and the splash.
