@@ -167,8 +167,7 @@ public class AfterRaceTests
 		int index = p.currTrack.objectives.IndexOf(before);
 		bool met = p.playerStatus.objectiveCompleted;
 
-		for (int i = 0; i < 60 && !run.Shows("Button_Menu"); i++) run.Do("frames 10");
-		Assert.True(run.Shows("Button_Menu"), run.Screen());
+		Results(run);
 		Assert.True(run.Shows("Button_Replay"));
 		Assert.Equal(p.playerStatus.finishedAt <= 2, run.Shows("Button_NextTrack"));   // hidden from third down
 		Assert.True(p.playerStatus.total_points > 0);
@@ -178,13 +177,7 @@ public class AfterRaceTests
 
 		string clicked = run.Do("click Button_Menu");
 		Assert.True(clicked == "", clicked);
-		for (int i = 0; i < 100 && Engine.loadedLevel != "MainMenu_02"; i++)
-		{
-			run.Do("frames 10");
-			if (run.Shows("Log in")) run.Do("click Log in");   // the guest's registration notice
-			if (run.Shows("Button_Next")) run.Do("click Button_Next");
-		}
-		Assert.True("MainMenu_02" == Engine.loadedLevel, Engine.loadedLevel + " " + Engine.pendingLevel + " " + p.profileState + " " + HelpScreeManager.tut.helpProcessDone + "\n" + string.Join("\n", Engine.errors) + "\n" + run.Screen());
+		Until(run, "MainMenu_02");
 		if (met) Assert.Equal(p.currTrack.objectives[index + 1], p.currTrack.currObjective);
 		else Assert.Equal(before, p.currTrack.currObjective);
 
@@ -206,15 +199,9 @@ public class AfterRaceTests
 		// The bot driver rarely places third; mark the objective as OnRaceCompleted does when it is met.
 		p.playerStatus.objectiveCompleted = true;
 
-		for (int i = 0; i < 60 && !run.Shows("Button_Menu"); i++) run.Do("frames 10");
+		Results(run);
 		run.Do("click Button_Menu");
-		for (int i = 0; i < 200 && Engine.loadedLevel != "MainMenu_02"; i++)
-		{
-			run.Do("frames 10");
-			foreach (string b in new[] { "Log in", "NEXT", "Next", "Button_Next" })
-				if (run.Shows(b)) run.Do("click " + b);
-		}
-		Assert.True("MainMenu_02" == Engine.loadedLevel, p.profileState + "\n" + run.Screen());
+		Until(run, "MainMenu_02");
 		Assert.Equal(RACE_OBJECTIVES.PICKUP_CRYSTALS_1, p.currTrack.currObjective);
 		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
@@ -229,7 +216,6 @@ public class AfterRaceTests
 	// Moves past the screens after the results (a guest's register prompt) until a scene loads.
 	static void Until(Run run, string level)
 	{
-		string from = Engine.loadedLevel;
 		SetupGame before = SetupGame.setupGame;
 		for (int i = 0; i < 100 && (Engine.loadedLevel != level || SetupGame.setupGame == before && level != "MainMenu_02"); i++)
 		{

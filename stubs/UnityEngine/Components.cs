@@ -74,7 +74,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1f;
 		bool playing;
 		public bool isPlaying { get { return playing && clip != null; } }
 		public void Play() { playing = true; }

@@ -211,9 +211,6 @@ namespace UnityEngine
 		internal void ResetState() { awoken = false; started = false; }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component
@@ -241,7 +238,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return lpos; } set { lpos = value; } }
 		public Quaternion localRotation { get { return lrot; } set { lrot = value; } }
 		public Vector3 localScale { get { return lscale; } set { lscale = value; } }
-		public Vector3 localEulerAngles { get { return lrot.eulerAngles; } set { lrot = Quaternion.Euler(value); } }
 		public Vector3 position
 		{
 			get { return parentT == null ? lpos : parentT.position + parentT.rotation * lpos; }
@@ -257,7 +253,6 @@ namespace UnityEngine
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
-		public int childCount { get { return children.Count; } }
 		public int GetChildCount() { return children.Count; }
 		public Transform GetChild(int i) { return children[i]; }
 		public Transform Find(string path)

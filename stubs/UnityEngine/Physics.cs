@@ -14,7 +14,7 @@ namespace UnityEngine
 	{
 		public Vector3 velocity, angularVelocity;
 		public bool isKinematic, useGravity = true, freezeRotation;
-		public float mass = 1f, drag;
+		public float mass = 1f;
 		internal Vector3? moveTo;
 		public Vector3 position { get { return transform.position; } }
 		public void AddForce(Vector3 f, ForceMode mode)
@@ -81,9 +81,8 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		internal Vector3 p, n;
+		internal Vector3 p;
 		public Vector3 point { get { return p; } }
-		public Vector3 normal { get { return n; } }
 	}
 
 	public class Collision
@@ -96,18 +95,14 @@ namespace UnityEngine
 		public Transform transform { get { return other.transform; } }
 		public ContactPoint[] contacts { get { return points; } }
 		public Vector3 impactForceSum { get { return impulse; } }
-		public Vector3 relativeVelocity { get { return impulse; } }
 	}
 
 	public struct RaycastHit
 	{
 		internal Collider c;
 		internal Vector3 p;
-		internal float d;
 		public Collider collider { get { return c; } }
 		public Vector3 point { get { return p; } }
-		public float distance { get { return d; } }
-		public Transform transform { get { return c.transform; } }
 	}
 
 	public static class Physics
@@ -210,7 +205,7 @@ namespace UnityEngine
 				if (!trigger)
 				{
 					Vector3 p = other.Closest(self.worldCenter);
-					arg = new Collision { other = other, points = new[] { new ContactPoint { p = p, n = (self.worldCenter - p).normalized } }, impulse = self.body != null ? self.body.velocity : Vector3.zero };
+					arg = new Collision { other = other, points = new[] { new ContactPoint { p = p } }, impulse = self.body != null ? self.body.velocity : Vector3.zero };
 				}
 				var targets = new List<GameObject> { self.gameObject };
 				if (self.body != null && self.body.gameObject != self.gameObject) targets.Add(self.body.gameObject);
@@ -229,7 +224,7 @@ namespace UnityEngine
 			foreach (Collider c in Live())
 			{
 				float t = Cast(c, origin, d, Math.Min(distance, 1e4f));
-				if (t >= 0 && t < best) { best = t; hit = new RaycastHit { c = c, p = origin + d * t, d = t }; }
+				if (t >= 0 && t < best) { best = t; hit = new RaycastHit { c = c, p = origin + d * t }; }
 			}
 			return best <= distance;
 		}

@@ -26,9 +26,9 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, B = 98, C = 99, F = 102, Y = 121,
+		None = 0, Tab = 9, Return = 13, Escape = 27, Space = 32, B = 98, C = 99, F = 102, Y = 121,
 		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, RightShift = 303,
-		Mouse0 = 323, Mouse1 = 324
+		Mouse0 = 323
 	}
 
 	public static class Input
@@ -109,7 +109,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Print("Log: " + message); }
-		public static void LogWarning(object message) { Engine.Print("Warning: " + message); }
 		public static void LogError(object message) { Engine.Print("Error: " + message); }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 	}
