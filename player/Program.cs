@@ -53,6 +53,7 @@ public class Player
 	{
 		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0 || w[0].StartsWith("#")) return true;
+		KeyCode k;
 		switch (w[0])
 		{
 			case "frames":
@@ -77,12 +78,14 @@ public class Player
 				Engine.Frame();
 				break;
 			case "key":
-				Input.Press(Key(w[1]));
+				if (!Key(w, out k)) break;
+				Input.Press(k);
 				Engine.Frame();
-				Input.Release(Key(w[1]));
+				Input.Release(k);
+				Engine.Frame();
 				break;
-			case "hold": Input.Press(Key(w[1])); break;
-			case "release": Input.Release(Key(w[1])); break;
+			case "hold": if (Key(w, out k)) Input.Press(k); break;
+			case "release": if (Key(w, out k)) Input.Release(k); break;
 			case "send":
 				if (!Engine.SendMessage(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null))
 					output.WriteLine("send: no receiver " + w[1] + "." + w[2]);
@@ -93,7 +96,13 @@ public class Player
 		return true;
 	}
 
-	static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name, true); }
+	bool Key(string[] w, out KeyCode k)
+	{
+		k = KeyCode.None;
+		if (w.Length > 1 && Enum.TryParse(w[1], true, out k) && Enum.IsDefined(typeof(KeyCode), k)) return true;
+		output.WriteLine(w[0] + ": unknown key " + string.Join(" ", w.Skip(1)));
+		return false;
+	}
 
 	public static void Main(string[] args)
 	{

@@ -36,7 +36,7 @@ public static class Scenes
 		"Img_Track03 Img_Track03_Locked Img_Track03_Select Img_Vic_Big Img_Vic_Big_Locked Img_Vic_Small " +
 		"Img_Vic_Small_Select Imy_CrystalOfCharge LeenaFullSize_img LevelCompleteBG LoadingBG MainMenuBG " +
 		"MaxFullSize_img Nico_img Options_Overlay PauseMenu_Overlay PlayCircle Quit_Overlay RaceResult_Overlay " +
-		"Spike_img StageSelection_Overlay TESTBG Track01 Track02 Track03 Twich_img UI_BG UserSelection_Overlay " +
+		"Spike_img StageSelection_Overlay TESTBG TipsAndTricks_Overlay Track01 Track02 Track03 Twich_img UI_BG UserSelection_Overlay " +
 		"YoungNico_img accessoryFrame after_race_10 after_race_15 crystal_img crystalchargesmall emptyPickup_img " +
 		"exit font_number font_time gemBG hud_new_bg lap1 lap2 lap3 loadingFont mediumTxtFont motionControl_txt " +
 		"pause_img raceagain rateGame_txt roundButton_off roundButton_on soundButton_off " +

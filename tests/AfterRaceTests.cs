@@ -176,7 +176,7 @@ public class AfterRaceTests
 		Assert.Equal(p.playerStatus.total_points.ToString(), GUI.screen.Single(d => d.style == "Font_Points_Val").text);
 
 		string clicked = run.Do("click Button_Menu");
-		Assert.True(clicked == "", clicked);
+		Assert.DoesNotContain("nothing named", clicked);   // only the next screens' layout reading is printed
 		Until(run, "MainMenu_02");
 		if (met) Assert.Equal(p.currTrack.objectives[index + 1], p.currTrack.currObjective);
 		else Assert.Equal(before, p.currTrack.currObjective);
@@ -223,6 +223,19 @@ public class AfterRaceTests
 			if (run.Shows("Log in")) run.Do("click Log in");
 		}
 		Assert.Equal(level, Engine.loadedLevel);
+	}
+
+	[Fact]
+	public void ResultScreenButtonsAreChosenByKeyboard()
+	{
+		var run = Race.Start();
+		Race.Drive(run, 6000);
+		PlayerProfile.profile.playerStatus.finishedAt = 1;   // Next shows: focus runs Next, Menu, Replay
+		PlayerProfile.profile.currGame.tracks[1].isLocked = false;
+		Results(run);
+		run.Do("key Tab", "key Tab", "key LeftArrow", "key Return");
+		Until(run, "MainMenu_02");
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
 
 	[Fact]

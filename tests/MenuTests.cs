@@ -55,5 +55,8 @@ public class MenuTests
 		Assert.True(run.Shows("Button_FullScr_Min"));
 		run.Do("frames 20", "click Button_FullScr_Min", "frames 2");
 		Assert.False(Screen.fullScreen);
+		// Each key is one press: five Tabs reach the button, and Return toggles once.
+		run.Do("frames 20", "key Tab", "key Tab", "key Tab", "key Tab", "key Tab", "key Return");
+		Assert.True(Screen.fullScreen);
 	}
 }

@@ -32,7 +32,7 @@ namespace UnityEngine
 			frameCount = 0;
 			Time.Reset(); Input.Reset(); GUI.Reset(); PlayerPrefs.Reset(); Physics.Reset();
 			Random.rng = new System.Random(1);
-			Application.Reset(); Screen.fullScreen = false; AudioListener.volume = 1; AudioListener.pause = false;
+			Application.Reset(); Screen.Reset(); AudioListener.volume = 1; AudioListener.pause = false;
 		}
 
 		public static void Print(string line) { if (Output != null) Output(line); }
@@ -180,6 +180,7 @@ namespace UnityEngine
 			Each("LateUpdate");
 			GUI.Frame(Live);
 			Input.EndFrame();
+			Screen.EndFrame();
 			RunDestroys();
 			LoadPending();
 		}

@@ -77,8 +77,12 @@ namespace UnityEngine
 	{
 		public static int width { get { return 800; } }
 		public static int height { get { return 600; } }
-		public static bool fullScreen;
+		// As in Unity, a change takes effect at the end of the frame.
+		static bool current, next;
+		public static bool fullScreen { get { return current; } set { next = value; } }
 		public static void SetResolution(int w, int h, bool full) { fullScreen = full; }
+		internal static void Reset() { current = next = false; }
+		internal static void EndFrame() { current = next; }
 	}
 
 	public enum RuntimePlatform { OSXWebPlayer = 3, WindowsWebPlayer = 5, IPhonePlayer = 8, Android = 11 }
