@@ -62,8 +62,8 @@ public static class Scenes
 		am.trackInfo = Enumerable.Range(1, 3).Select(i => new TrackInfo {
 			gameMode = GAME_MODE.DINO_CHARGE, levelName = "track_0" + i, track = (TRACK)i,
 			imageUnlocked = Blank("track" + i), imageLocked = Blank("track" + i + "_locked") }).ToArray();
-		am.characterLib.charInfo[5] = new CharacterInfo { charType = CHARACTERS.SHADOW_MASTER };
-		am.characterLib.charInfo[6] = new CharacterInfo { charType = CHARACTERS.QUEEN_FELINA };
+		am.characterLib.charInfo[5] = new CharacterInfo { charType = CHARACTERS.SHADOW_MASTER, prefab = Engine.Asset(() => Rider(CHARACTERS.SHADOW_MASTER)) };
+		am.characterLib.charInfo[6] = new CharacterInfo { charType = CHARACTERS.QUEEN_FELINA, prefab = Engine.Asset(() => Rider(CHARACTERS.QUEEN_FELINA)) };
 		new GameObject("OnLaunchAppUI").AddComponent<OnLaunchAppUI>();
 	}
 
@@ -98,6 +98,7 @@ public static class Scenes
 		dc.dinoType = type;
 		dc.jumpY = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.4f, 3f), new Keyframe(0.8f, 0));
 		dc.runAnimSpeed = AnimationCurve.Linear(0, 1, 1, 1);
+		dc.MinTurnSpeed = 0f;
 		go.AddComponent<DinoAIController>().dinoType = type;
 		go.AddComponent<AnimationEventHandler>();
 		GameObject pelvis = Child(go, "pelvis_J");
@@ -172,13 +173,15 @@ public static class Scenes
 	// A track scene: flat ground named "Terrain", one closed path of marker nodes (a circle, run
 	// in node order), spawn points just before node 0, the race camera object with its scripts,
 	// the particle and sound managers, and the pick-up prefabs. Placeholder geometry only.
-	public const float TrackRadius = 60f;
+	public const float TrackRadius = 100f;
 	public static readonly Vector3 TrackCentre = new Vector3(200, 0, 200);
-	const int Nodes = 24;
+	const int Nodes = 72;
 
+	// A point of the middle line at an angle round the centre from the start, which lies west of
+	// the centre where the track runs along +z (the way SetupGame leaves a dino it seats a rider on).
 	static Vector3 OnTrack(float angle, float height)
 	{
-		float a = angle * Mathf.Deg2Rad;
+		float a = (angle - 90f) * Mathf.Deg2Rad;
 		return TrackCentre + new Vector3((float)Math.Sin(a) * TrackRadius, height, (float)Math.Cos(a) * TrackRadius);
 	}
 
@@ -217,10 +220,12 @@ public static class Scenes
 		for (int i = 0; i < Nodes; i++)
 			Marker("Node" + i, OnTrack(i * 360f / Nodes, 4f)).transform.parent = markers.transform;
 
-		var categories = new[] { CHARACTER_CATEGORY.AVATAR, CHARACTER_CATEGORY.ENEMY, CHARACTER_CATEGORY.FRIEND, CHARACTER_CATEGORY.ENEMY };
+		var categories = new[] { CHARACTER_CATEGORY.ENEMY, CHARACTER_CATEGORY.FRIEND, CHARACTER_CATEGORY.ENEMY, CHARACTER_CATEGORY.AVATAR };
 		for (int i = 0; i < categories.Length; i++)
 		{
-			GameObject sp = Marker("SpawnPoint" + i, OnTrack(-6f - 4f * i, 4f) + new Vector3((i % 2) * 4f - 2f, 0, 0));
+			// A start grid on the straight line behind the start, facing along the track (+z):
+			// three abreast, the avatar behind on the middle line.
+			GameObject sp = Marker("SpawnPoint" + i, OnTrack(0, 4f) + (i < 3 ? new Vector3(5f * i - 5f, 0, -4f) : new Vector3(0, 0, -12f)));
 			SpawnPointScript s = sp.AddComponent<SpawnPointScript>();
 			s.idNumber = i; s.category = categories[i];
 		}
@@ -237,6 +242,7 @@ public static class Scenes
 			particles = new[] { "Hit", "SpikeParticle", "FireWorks", "NicoTrail", "TwitchTrail", "DinoRun" }.Select(Particle).ToArray();
 			crystal = new GameObject("Crystal");
 			crystal.AddComponent<SphereCollider>().isTrigger = true;
+			crystal.GetComponent<SphereCollider>().radius = 4f;
 			crystal.AddComponent<CrystalScr>().pickupType = PICKUPS.CRYSTAL;
 			var fruit = new GameObject("NicoFruit");
 			fruit.AddComponent<NicoFruitScr>();

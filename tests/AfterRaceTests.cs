@@ -196,8 +196,7 @@ public class AfterRaceTests
 		PlayerProfile p = PlayerProfile.profile;
 		Assert.Equal(PlayerProfileState.GAME_ENDED, p.profileState);
 		Assert.Equal(RACE_OBJECTIVES.ATLEAST_3RD, p.currTrack.currObjective);
-		// The bot driver rarely places third; mark the objective as OnRaceCompleted does when it is met.
-		p.playerStatus.objectiveCompleted = true;
+		Assert.True(p.playerStatus.objectiveCompleted);
 
 		Results(run);
 		run.Do("click Button_Menu");
@@ -213,7 +212,7 @@ public class AfterRaceTests
 		Assert.True(run.Shows("Button_Menu"), run.Screen());
 	}
 
-	// Moves past the screens after the results (a guest's register prompt) until a scene loads.
+	// Moves past the screens after the results (a guest's register prompt, an award) until a scene loads.
 	static void Until(Run run, string level)
 	{
 		SetupGame before = SetupGame.setupGame;
@@ -221,6 +220,7 @@ public class AfterRaceTests
 		{
 			run.Do("frames 10");
 			if (run.Shows("Log in")) run.Do("click Log in");
+			if (run.Shows("You unlocked an achievement!")) run.Do("key Space");
 		}
 		Assert.Equal(level, Engine.loadedLevel);
 	}
@@ -230,8 +230,7 @@ public class AfterRaceTests
 	{
 		var run = Race.Start();
 		Race.Drive(run, 6000);
-		PlayerProfile.profile.playerStatus.finishedAt = 1;   // Next shows: focus runs Next, Menu, Replay
-		PlayerProfile.profile.currGame.tracks[1].isLocked = false;
+		Assert.Equal(1, PlayerProfile.profile.playerStatus.finishedAt);   // Next shows: focus runs Next, Menu, Replay
 		Results(run);
 		run.Do("key Tab", "key Tab", "key LeftArrow", "key Return");
 		Until(run, "MainMenu_02");
@@ -252,17 +251,26 @@ public class AfterRaceTests
 	}
 
 	[Fact]
-	public void NextLoadsTheNextTrackWhenItIsOpen()
+	public void ObjectivesMetByPlayUnlockTrackTwoAndNextLoadsIt()
 	{
-		var run = Race.Start();
-		Race.Drive(run, 6000);
+		var run = Race.Start(1, "http://page.example/game?PlayerID=7&CountryID=1&LanguageID=1");
 		PlayerProfile p = PlayerProfile.profile;
-		p.playerStatus.finishedAt = 1;
-		p.currGame.tracks[1].isLocked = false;
-		Results(run);
-		run.Do("click Button_NextTrack");
-		Until(run, "track_02");
+		foreach (RACE_OBJECTIVES objective in new[] { RACE_OBJECTIVES.ATLEAST_3RD, RACE_OBJECTIVES.PICKUP_CRYSTALS_1, RACE_OBJECTIVES.ATLEAST_2ND })
+		{
+			Assert.Equal(objective, p.currTrack.currObjective);
+			Assert.True(p.currGame.tracks[1].isLocked);
+			Race.Drive(run, 6000);
+			Assert.True(p.playerStatus.objectiveCompleted, objective + ": place " + p.playerStatus.finishedAt + ", crystals " + p.playerStatus.crystalPicked);
+			Results(run);
+			bool last = objective == RACE_OBJECTIVES.ATLEAST_2ND;
+			run.Do(last ? "click Button_NextTrack" : "click Button_Replay");
+			Until(run, last ? "track_02" : "track_01");
+			for (int i = 0; i < 8 && SetupGame.setupGame.rm.raceState != RACE_STATES.RACE_RUNNING; i++) run.Do("key Space", "frames 150");
+		}
+		Assert.False(p.currGame.tracks[1].isLocked);
 		Assert.Equal(TRACK.TRACK_2, p.currTrack.track);
+		Assert.Equal(RACE_STATES.RACE_RUNNING, SetupGame.setupGame.rm.raceState);
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
 
 	[Fact]

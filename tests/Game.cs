@@ -62,7 +62,7 @@ public static class Race
 			{
 				// Aim a little ahead along the circle the track's nodes lie on.
 				Vector3 c = Scenes.TrackCentre, p = d.transform.position - c;
-				float a = (float)System.Math.Atan2(p.x, p.z) + 0.5f;
+				float a = (float)System.Math.Atan2(p.x, p.z) + 0.2f;
 				Vector3 target = c + new Vector3((float)System.Math.Sin(a), 0, (float)System.Math.Cos(a)) * Scenes.TrackRadius;
 				Vector3 to = target - d.transform.position;
 				float side = Vector3.Cross(d.transform.forward, to).y;

@@ -13,6 +13,11 @@ public class RaceTests
 		Assert.True(run.Shows("lap1") && run.Shows("crystal_img"));
 		int racers = Controller.allControllers.Count;
 		Assert.True(racers >= 4);
+		Assert.All(Controller.allControllers, c => Assert.NotNull(c.driver));   // every racer is ridden
+		// No key held through the countdown and after it: the avatar stays on the start grid.
+		Vector3 start = Race.Avatar().transform.position;
+		run.Do("frames 100");
+		Assert.True(Vector3.Distance(start, Race.Avatar().transform.position) < 0.1f, Race.Avatar().transform.position.ToString());
 		run.Do("hold UpArrow", "frames 20", "key Space", "frames 15");
 		Assert.True(Race.Avatar().transform.position.y > 1f);   // Space jumps
 		var shown = new HashSet<string>();
@@ -29,6 +34,7 @@ public class RaceTests
 		Assert.InRange(status.gameDuration, 1f, 1000f);
 		Assert.Equal(PlayerProfile.profile.playerDino, status.dinoTyp);
 		Assert.Subset(shown, new HashSet<string> { "Lap 2", "Final lap", "lap2", "lap3" });
+		Assert.True(run.log.Split('\n').GroupBy(l => l).All(g => g.Count() < 50), "a line repeats every frame");
 		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 
 		// The page hears the run's analytics in the order they happen.
@@ -39,6 +45,24 @@ public class RaceTests
 		int at = 0;
 		foreach (string e in events) if (at < expected.Length && e.Contains(expected[at])) at++;
 		Assert.Equal(expected.Length, at);
+	}
+
+	[Fact]
+	public void AvatarPutBackOnTheTrackDrivesForwardWithUpHeld()
+	{
+		Run run = Race.Start();
+		run.Do("hold UpArrow");   // straight on, off the circle, until the game puts it back
+		DinoController avatar = Race.Avatar();
+		Vector3 last = avatar.transform.position;
+		for (int f = 0; f < 1500 && Vector3.Distance(last, avatar.transform.position) < 20f; f += 5)
+		{
+			last = avatar.transform.position;
+			run.Do("frames 5");
+		}
+		Vector3 back = avatar.transform.position;
+		Assert.InRange((back - Scenes.TrackCentre).magnitude, Scenes.TrackRadius - 5f, Scenes.TrackRadius + 5f);
+		run.Do("frames 150");
+		Assert.True(Vector3.Dot(avatar.transform.position - back, avatar.transform.forward) > 10f, (avatar.transform.position - back).ToString());
 	}
 
 	[Theory]

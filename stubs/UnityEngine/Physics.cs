@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (not Unity itself): plain physics, not a physics engine.
-// Bodies fall with gravity and move by velocity; sphere, capsule and box colliders are tested
-// for overlap; a body resting on a solid collider is pushed out of it, loses the velocity into
-// it and the sideways part (ground friction); triggers and contacts send their messages.
+// Bodies fall with gravity and move by velocity and the forces gathered for the step; sphere,
+// capsule and box colliders are tested for overlap; a body resting on a solid collider is pushed
+// out of it, loses the velocity into it and the sideways part (ground friction); triggers and
+// contacts send their messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,13 +17,15 @@ namespace UnityEngine
 		public bool isKinematic, useGravity = true, freezeRotation;
 		public float mass = 1f;
 		internal Vector3? moveTo;
+		// Forces gathered since the last physics step, as the change of velocity they make there.
+		internal Vector3 forces;
 		public Vector3 position { get { return transform.position; } }
 		public void AddForce(Vector3 f, ForceMode mode)
 		{
-			if (mode == ForceMode.Acceleration) velocity += f * Time.fixedDeltaTime;
-			else if (mode == ForceMode.Force) velocity += f * (Time.fixedDeltaTime / mass);
-			else if (mode == ForceMode.Impulse) velocity += f * (1f / mass);
-			else velocity += f;
+			if (mode == ForceMode.Acceleration) forces += f * Time.fixedDeltaTime;
+			else if (mode == ForceMode.Force) forces += f * (Time.fixedDeltaTime / mass);
+			else if (mode == ForceMode.Impulse) forces += f * (1f / mass);
+			else forces += f;
 		}
 		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
 		public void MovePosition(Vector3 p) { moveTo = p; }
@@ -159,7 +162,10 @@ namespace UnityEngine
 			foreach (Rigidbody rb in Engine.SceneObjects().Where(g => g.self).SelectMany(g => g.components).OfType<Rigidbody>().ToList())
 			{
 				if (rb.moveTo.HasValue) { rb.transform.position = rb.moveTo.Value; rb.moveTo = null; }
+				Vector3 dv = rb.forces;
+				rb.forces = Vector3.zero;
 				if (rb.isKinematic) continue;
+				rb.velocity += dv;
 				if (rb.useGravity) rb.velocity += gravity * dt;
 				rb.transform.position += rb.velocity * dt;
 			}
