@@ -98,7 +98,7 @@ public static class Scenes
 		dc.dinoType = type;
 		dc.jumpY = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.4f, 3f), new Keyframe(0.8f, 0));
 		dc.runAnimSpeed = AnimationCurve.Linear(0, 1, 1, 1);
-		dc.MinTurnSpeed = 0f;
+		dc.MinTurnSpeed = 0f;   // turning grows with speed from none: a held arrow keeps to one circle
 		go.AddComponent<DinoAIController>().dinoType = type;
 		go.AddComponent<AnimationEventHandler>();
 		GameObject pelvis = Child(go, "pelvis_J");
@@ -175,7 +175,7 @@ public static class Scenes
 	// the particle and sound managers, and the pick-up prefabs. Placeholder geometry only.
 	public const float TrackRadius = 100f;
 	public static readonly Vector3 TrackCentre = new Vector3(200, 0, 200);
-	const int Nodes = 72;
+	const int Nodes = 72;   // SetupGame places at most one crystal pattern a node: enough for 33 a lap
 
 	// A point of the middle line at an angle round the centre from the start, which lies west of
 	// the centre where the track runs along +z (the way SetupGame leaves a dino it seats a rider on).
@@ -242,7 +242,7 @@ public static class Scenes
 			particles = new[] { "Hit", "SpikeParticle", "FireWorks", "NicoTrail", "TwitchTrail", "DinoRun" }.Select(Particle).ToArray();
 			crystal = new GameObject("Crystal");
 			crystal.AddComponent<SphereCollider>().isTrigger = true;
-			crystal.GetComponent<SphereCollider>().radius = 4f;
+			crystal.GetComponent<SphereCollider>().radius = 4f;   // the patterns lie 4 and 6 either side of the line
 			crystal.AddComponent<CrystalScr>().pickupType = PICKUPS.CRYSTAL;
 			var fruit = new GameObject("NicoFruit");
 			fruit.AddComponent<NicoFruitScr>();
