@@ -175,7 +175,7 @@ public static class Scenes
 	// the particle and sound managers, and the pick-up prefabs. Placeholder geometry only.
 	public const float TrackRadius = 100f;
 	public static readonly Vector3 TrackCentre = new Vector3(200, 0, 200);
-	const int Nodes = 72;   // SetupGame places at most one crystal pattern a node: enough for 33 a lap
+	const int Nodes = 36;   // 17 apart, no closer than the AIs turn; SetupGame places 26 crystals a lap
 
 	// A point of the middle line at an angle round the centre from the start, which lies west of
 	// the centre where the track runs along +z (the way SetupGame leaves a dino it seats a rider on).

@@ -238,7 +238,7 @@ public class AfterRaceTests
 	}
 
 	[Fact]
-	public void ReplayLoadsTheSameTrackAgain()
+	public void ReplayRacesTheSameTrackAgainAndEveryRacerFinishes()
 	{
 		var run = Race.Start();
 		Race.Drive(run, 6000);
@@ -247,6 +247,11 @@ public class AfterRaceTests
 		Until(run, "track_01");
 		run.Do("frames 60", "key Space", "frames 150", "key Space", "frames 150", "key Space", "frames 400");
 		Assert.Equal(RACE_STATES.RACE_RUNNING, SetupGame.setupGame.rm.raceState);
+		// An AI rival rides a copy of the avatar's dino prefab, and each racer keeps its own way round.
+		Assert.Equal(2, Controller.allControllers.Count(c => c.dinoType == Race.Avatar().dinoType));
+		run.Do("hold UpArrow", "hold RightArrow");
+		for (int f = 0; f < 6000 && Controller.allControllers.Any(c => c.lapNumber <= 3); f += 50) run.Do("frames 50");
+		Assert.All(Controller.allControllers, c => Assert.True(c.lapNumber > 3, c.name + " is on lap " + c.lapNumber));
 		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
 

@@ -272,10 +272,8 @@ namespace UnityEngine
 		internal static void Deserialize(object o, int depth = 0)
 		{
 			if (depth > 6) return;
-			foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			foreach (FieldInfo f in SerializedFields(o.GetType()))
 			{
-				if (f.IsInitOnly || f.IsNotSerialized || f.DeclaringType.Assembly == typeof(Engine).Assembly) continue;
-				if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 				Type t = f.FieldType;
 				object v = f.GetValue(o);
 				if (t == typeof(string)) { if (v == null) f.SetValue(o, ""); }
@@ -300,6 +298,56 @@ namespace UnityEngine
 					Deserialize(v, depth + 1);
 				}
 			}
+		}
+
+		// Public or [SerializeField] fields, not [NonSerialized] or readonly, declared by the game's classes.
+		static IEnumerable<FieldInfo> SerializedFields(Type type)
+		{
+			for (Type k = type; k != typeof(object) && k.Assembly != typeof(Engine).Assembly; k = k.BaseType)
+				foreach (FieldInfo f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)) yield return f;
+		}
+
+		/// As Instantiate does: serialized fields are copied, arrays, lists and [Serializable] classes
+		/// as new copies and engine objects by reference; fields of other types are left.
+		internal static void CopySerialized(object from, object to, int depth)
+		{
+			foreach (FieldInfo f in SerializedFields(from.GetType()))
+				if (Copyable(f.FieldType)) f.SetValue(to, Copy(f.GetValue(from), f.FieldType, depth));
+		}
+
+		static bool Copyable(Type t)
+		{
+			Type e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+			if (e != null) return !e.IsArray && !(e.IsGenericType && e.GetGenericTypeDefinition() == typeof(List<>)) && Copyable(e);
+			return Shared(t) || Serial(t);
+		}
+
+		// Values, engine objects and the stand-in's own classes (curves, styles) keep their reference.
+		static bool Shared(Type t)
+		{
+			return t.IsValueType || t == typeof(string) || t.Assembly == typeof(Engine).Assembly || typeof(Object).IsAssignableFrom(t);
+		}
+
+		static object Copy(object v, Type t, int depth)
+		{
+			if (v == null || Shared(t)) return v;
+			if (depth > 6) return null;
+			if (t.IsArray)
+			{
+				var a = (Array)((Array)v).Clone();
+				for (int i = 0; i < a.Length; i++) a.SetValue(Copy(a.GetValue(i), t.GetElementType(), depth + 1), i);
+				return a;
+			}
+			if (t.IsGenericType)
+			{
+				var l = (IList)Activator.CreateInstance(t);
+				foreach (object x in (IList)v) l.Add(Copy(x, t.GetGenericArguments()[0], depth + 1));
+				return l;
+			}
+			object n = New(t);
+			CopySerialized(v, n, depth + 1);
+			return n;
 		}
 
 		static object New(Type t)
@@ -327,9 +375,8 @@ namespace UnityEngine
 					if (v is Object && map.TryGetValue((Object)v, out to)) f.SetValue(o, to);
 					else if (v is Object[] && f.FieldType.GetElementType() != null)
 					{
-						var a = (Object[])((Array)v).Clone();
+						var a = (Object[])v;
 						for (int i = 0; i < a.Length; i++) if (a[i] != null && map.TryGetValue(a[i], out to)) a[i] = to;
-						f.SetValue(o, a);
 					}
 				}
 		}

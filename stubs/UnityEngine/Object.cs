@@ -68,7 +68,16 @@ namespace UnityEngine
 			return map[original];
 		}
 
-		internal Object Clone() { Object o = (Object)MemberwiseClone(); o.destroyed = false; return o; }
+		/// A copy as Instantiate makes it: the stand-in's own objects whole; a script is a new
+		/// instance (its field initializers run) given copies of the original's serialized fields.
+		internal Object Clone()
+		{
+			Object o;
+			if (GetType().Assembly == typeof(Object).Assembly) o = (Object)MemberwiseClone();
+			else { o = (Object)Activator.CreateInstance(GetType(), true); ((Behaviour)o).on = ((Behaviour)this).on; Engine.CopySerialized(this, o, 0); }
+			o.destroyed = false;
+			return o;
+		}
 	}
 
 	public class GameObject : Object
@@ -126,7 +135,6 @@ namespace UnityEngine
 			{
 				var cc = (Component)c.Clone();
 				cc.go = go;
-				if (cc is MonoBehaviour) ((MonoBehaviour)cc).ResetState();
 				go.components.Add(cc);
 				map[c] = cc;
 			}
@@ -208,7 +216,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started;
-		internal void ResetState() { awoken = false; started = false; }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 	}
