@@ -132,6 +132,8 @@ public class SpikeScr : PickupIcon
 		// Only turns 30% of the way toward the racer on this call.
 		transform.rotation = Quaternion.Lerp (transform.rotation, Quaternion.LookRotation (targetPos - transform.position), 0.3f);
 		
+		if (objectToThrow == null)
+			return;
 		
 		SpikeFruitScr fruitScr = objectToThrow.GetComponent<SpikeFruitScr>(); 
 		

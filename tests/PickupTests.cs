@@ -45,4 +45,16 @@ public class PickupTests
 			Assert.Contains("\"Game Friend Assist Selected\", \"Dino Charge - " + friend + "\"", run.log);
 		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
+
+	[Fact]
+	public void SpikeWithNoFruitTakesTheTouchWithoutAnError()
+	{
+		Run run = Race.Start();
+		SpikeScr spike = (SpikeScr)Object.FindObjectOfType(typeof(SpikeScr));
+		spike.fruitGO = null;
+		Race.Drive(run, 1500);
+		Assert.Equal(1, PlayerProfile.profile.playerStatus.spikeUsed);
+		Assert.True(spike == null);
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+	}
 }
