@@ -66,8 +66,7 @@ public class FruitBase : MonoBehaviour
         if (col != null)
         {
             Debug.Log(col.name);
-            // Removes only this component; the object itself goes when its lifetime ends.
-            DestroyObject(this);
+            DestroyObject(gameObject);
         }
     }
 

@@ -22,8 +22,7 @@ public class NicoFruitScr : FruitBase
         if (col != null)
         {
             Debug.Log(col.name);
-            // Passes the component, not gameObject, so only this script is removed on contact.
-            DestroyObject(this);
+            DestroyObject(gameObject);
         }
     }
 }

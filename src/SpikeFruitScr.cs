@@ -42,7 +42,7 @@ public class SpikeFruitScr : FruitBase
         if ( col != null)
         {
             Debug.Log ( col.name );
-            DestroyObject(this);
+            DestroyObject(gameObject);
         }
     }
 }

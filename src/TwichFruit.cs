@@ -5,8 +5,7 @@ public class TwichFruit : FruitBase
 	// Use this for initialization
 	public override void Start ()
 	{
-		// Start runs the base Update rather than a base Start.
-		base.Update ();
+		base.Start ();
 	}
 	
 	// Update is called once per frame

@@ -47,6 +47,22 @@ public class PickupTests
 	}
 
 	[Fact]
+	public void ThrownFruitIsRemovedOnContactAndFliesAtItsSpeed()
+	{
+		Run run = Race.Start();
+		Collider ground = GameObject.Find("Terrain").GetComponent<Collider>();
+		var fruits = new FruitBase[] { new GameObject("NicoFruit").AddComponent<NicoFruitScr>(), new GameObject("SpikeFruit").AddComponent<SpikeFruitScr>(), new GameObject("TwichFruit").AddComponent<TwichFruit>() };
+		GameObject[] objects = fruits.Select(f => f.gameObject).ToArray();
+		fruits[2].HitTarget(fruits[2].transform, ground.transform);
+		run.Do("frames 1");
+		Assert.Equal(fruits[2].movingSpeed * Time.deltaTime, fruits[2].transform.position.magnitude, 3);
+		foreach (FruitBase f in fruits) f.OnTriggerEnter(ground);
+		run.Do("frames 1");
+		Assert.All(objects, o => Assert.True(o == null, o.name + " stays"));
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+	}
+
+	[Fact]
 	public void SpikeWithNoFruitTakesTheTouchWithoutAnError()
 	{
 		Run run = Race.Start();
