@@ -92,6 +92,7 @@ public class SpikeAdvanced : PickUPBase
                 fruitScr.HitTarget(transform, dino.transform);
                 fruitThrowedTime = Time.time;
                 ++currentCount;
+                throwAnimationDone = false;
                 currActionState = ACTION_STATE.WAIT_FOR_NEXT;
             }
         }

@@ -91,7 +91,7 @@ public class PickUPBase : MonoBehaviour
         if (myTyp == PICKUPS.TWICH_PICKUP)
         {
             if (twitchTrail == null)
-                if (particleMgr.NicoTrail != null)
+                if (particleMgr.TwitchTrail != null)
                     twitchTrail = particleMgr._twitchTrail;
             trail = twitchTrail;
         }
@@ -181,6 +181,8 @@ public class PickUPBase : MonoBehaviour
             // The trail is parked below the track instead of destroyed, so it can be reused.
             trail.gObject.transform.position = new Vector3(0, -100, 0);
         }
+        // Without a path, Move leaves the parked trail where it is.
+        path = null;
         currPickupState = pickup_state.DISPOSED;
     }
 
