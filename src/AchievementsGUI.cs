@@ -361,7 +361,8 @@ public class AchievementsGUI : childGUIBase
 			// Clicks within 0.3 seconds of enabling are ignored so the back press does not overlap
 			// the sound played on entering the menu.
 			if (waitTime + 0.3f < Time.realtimeSinceStartup) {//delay a bit because we depaying sound when changing game over menu too
-				MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
+				if (MainMenuGUI_02.mainMenu != null)
+					MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
 				if (jobDoneDel != null) {
 					jobDoneDel(this, GUI_RESULT.BACK);
 				}		

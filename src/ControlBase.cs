@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Xml;
 using UnityEngine;
@@ -205,12 +206,13 @@ public class ControlBase
 				return true;
             }
 			
-			// Keyboard focus fires on Return key release; the style is drawn as hovered only
-			// during Repaint so it is not drawn twice per frame.
+			// Keyboard focus fires on Return key release, in the Repaint event only, as OnGUI runs
+			// for several events a frame; the style is drawn as hovered only during Repaint so it
+			// is not drawn twice per frame.
 			if(isFocused == true)
 			{
 				bool hasPress = false;
-				hasPress = Input.GetKeyUp(KeyCode.Return);
+				hasPress = Input.GetKeyUp(KeyCode.Return) && Event.current.type == EventType.Repaint;
 
 				if(Event.current.type == EventType.Repaint && useHover == true)
 				{
@@ -247,7 +249,7 @@ public class ControlBase
 			if(isFocused == true)
 			{
 				bool hasPress = false;
-				hasPress = Input.GetKeyUp(KeyCode.Return);
+				hasPress = Input.GetKeyUp(KeyCode.Return) && Event.current.type == EventType.Repaint;
 				if(Event.current.type == EventType.Repaint && useHover == true)
 				{
 					style.Draw(rect, text, true, hasPress, false, true);
@@ -442,8 +444,13 @@ public class ControlBase
 		{
 			return;
 		}
-		scaleXInitial = rectRatio.width;
-		scaleYInitial = rectRatio.height;
+		// The rest size is captured only when no pulse runs, so a restart after a frame spike
+		// does not take a mid-pulse size as rest.
+		if(scaleInitialized == false)
+		{
+			scaleXInitial = rectRatio.width;
+			scaleYInitial = rectRatio.height;
+		}
 		
 		scaleStartTime = Time.realtimeSinceStartup;
 		scaleInitialized = true;
@@ -656,30 +663,30 @@ public class ControlBase
 	}
 	
 	/// <summary>
-	/// Numbers use the current culture's format, so a comma decimal separator would clash with the
-	/// comma delimiter that ReadFromXML splits on.
+	/// Numbers use the invariant culture, so a comma decimal separator cannot clash with the comma
+	/// delimiter that ReadFromXML splits on.
 	/// </summary>
 	public bool WriteToXML(ref XmlTextWriter writer)
 	{
 		// rect
 		writer.WriteAttributeString("rect", 
-			rect.x.ToString() + "," + 
-			rect.y.ToString() + "," + 
-			rect.width.ToString() + "," + 
-			rect.height.ToString());
+			rect.x.ToString(CultureInfo.InvariantCulture) + "," + 
+			rect.y.ToString(CultureInfo.InvariantCulture) + "," + 
+			rect.width.ToString(CultureInfo.InvariantCulture) + "," + 
+			rect.height.ToString(CultureInfo.InvariantCulture));
 		
 		// rect ratio
 		writer.WriteAttributeString("rectRatio", 
-			rectRatio.x.ToString() + "," + 
-			rectRatio.y.ToString() + "," + 
-			rectRatio.width.ToString() + "," + 
-			rectRatio.height.ToString());
+			rectRatio.x.ToString(CultureInfo.InvariantCulture) + "," + 
+			rectRatio.y.ToString(CultureInfo.InvariantCulture) + "," + 
+			rectRatio.width.ToString(CultureInfo.InvariantCulture) + "," + 
+			rectRatio.height.ToString(CultureInfo.InvariantCulture));
 		
 		// translate anim
 		writer.WriteAttributeString("translateAnim", translateAnim.ToString());
 		writer.WriteAttributeString("useCurveToTranslate", useCurveToTranslate.ToString());
-		writer.WriteAttributeString("translateXStart", translateXStart.ToString());
-		writer.WriteAttributeString("translateYStart", translateYStart.ToString());
+		writer.WriteAttributeString("translateXStart", translateXStart.ToString(CultureInfo.InvariantCulture));
+		writer.WriteAttributeString("translateYStart", translateYStart.ToString(CultureInfo.InvariantCulture));
 		
 		// scale anim
 		writer.WriteAttributeString("scaleAnim", scaleAnim.ToString());
@@ -705,19 +712,19 @@ public class ControlBase
 					index = 0;
 					// Fewer than four parts only set the leading fields, leaving the rest as they
 					// were.
-					if(valArr.Length > index)	rect.x = Convert.ToSingle(valArr[index++]);
-					if(valArr.Length > index)	rect.y = Convert.ToSingle(valArr[index++]);
-					if(valArr.Length > index)	rect.width = Convert.ToSingle(valArr[index++]);
-					if(valArr.Length > index)	rect.height = Convert.ToSingle(valArr[index++]);
+					if(valArr.Length > index)	rect.x = Convert.ToSingle(valArr[index++], CultureInfo.InvariantCulture);
+					if(valArr.Length > index)	rect.y = Convert.ToSingle(valArr[index++], CultureInfo.InvariantCulture);
+					if(valArr.Length > index)	rect.width = Convert.ToSingle(valArr[index++], CultureInfo.InvariantCulture);
+					if(valArr.Length > index)	rect.height = Convert.ToSingle(valArr[index++], CultureInfo.InvariantCulture);
 					
 					break;
 				case "rectRatio":
 					valArr = reader.Value.Split( ',');
 					index = 0;
-					if(valArr.Length > index)	rectRatio.x = Convert.ToSingle(valArr[index++]);
-					if(valArr.Length > index)	rectRatio.y = Convert.ToSingle(valArr[index++]);
-					if(valArr.Length > index)	rectRatio.width = Convert.ToSingle(valArr[index++]);
-					if(valArr.Length > index)	rectRatio.height = Convert.ToSingle(valArr[index++]);
+					if(valArr.Length > index)	rectRatio.x = Convert.ToSingle(valArr[index++], CultureInfo.InvariantCulture);
+					if(valArr.Length > index)	rectRatio.y = Convert.ToSingle(valArr[index++], CultureInfo.InvariantCulture);
+					if(valArr.Length > index)	rectRatio.width = Convert.ToSingle(valArr[index++], CultureInfo.InvariantCulture);
+					if(valArr.Length > index)	rectRatio.height = Convert.ToSingle(valArr[index++], CultureInfo.InvariantCulture);
 					
 					break;
 				case "translateAnim":
@@ -727,10 +734,10 @@ public class ControlBase
 					useCurveToTranslate = (Convert.ToBoolean(reader.Value));
 					break;
 				case "translateXStart":
-					translateXStart = (Convert.ToSingle(reader.Value));
+					translateXStart = (Convert.ToSingle(reader.Value, CultureInfo.InvariantCulture));
 					break;
 				case "translateYStart":
-					translateYStart = (Convert.ToSingle(reader.Value));
+					translateYStart = (Convert.ToSingle(reader.Value, CultureInfo.InvariantCulture));
 					break;
 				case "scaleAnim":
 					scaleAnim = (Convert.ToBoolean(reader.Value));

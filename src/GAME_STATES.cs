@@ -30,9 +30,9 @@ public class RegistrationOnLaunchState : HelpScreenBase, IGUI_State
 	
 	public void Start () 
     {
-        // Starts as done; only a just-launched, unregistered profile leaves it false and builds
-        // the prompt.
-        done =  true;
+        // Starts as not done; only a just-launched, unregistered profile leaves it false and
+        // builds the prompt.
+        done =  false;
 
         if (PlayerProfile.profile.justLaunched == true)
         {

@@ -636,6 +636,7 @@ public class MainMenuGUI_02 : MonoBehaviour
                     // black overlay. It is drawn last so it covers everything above.
                     GUI.color = new Color(0, 0, 0, 1 - ApplicationManager.appMng.brightness);
                     GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), ApplicationManager.appMng.blackTexture);
+                    GUI.color = Color.white;
                 }
             }
         }
@@ -1042,11 +1043,13 @@ public class MainMenuGUI_02 : MonoBehaviour
             {
                 if (c[n].charType == CHARACTERS.MAX)
                 {
-                    c[n].prefab = prefabMax;
+                    if (prefabMax != null)
+                        c[n].prefab = prefabMax;
                 }
                 else if (c[n].charType == CHARACTERS.LEENA)
                 {
-                    c[n].prefab = prefabLeena;
+                    if (prefabLeena != null)
+                        c[n].prefab = prefabLeena;
                 }
             }
          

@@ -770,7 +770,8 @@ public class Options : childGUIBase
 		if(controls [(int)ControlsEnum.BUTTON_BACK].DisplayButtonStyle() 
 			&& waitTime  + 0.3f < Time.realtimeSinceStartup)
 		{
-			MainMenuGUI_02.mainMenu.PlayButtonClick (MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
+			if(MainMenuGUI_02.mainMenu != null)
+				MainMenuGUI_02.mainMenu.PlayButtonClick (MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
 			
 			if(jobDoneDel != null)
 			{

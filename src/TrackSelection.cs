@@ -49,11 +49,6 @@ public class TrackSelection : childGUIBase
 
 	void Initialize()
 	{
-		if (gSkin != null)
-		{
-			GUI.skin = gSkin;
-		}
-		
 		if (backdrop != null)
 		{
 			backGroundStyle.normal.background = backdrop;
@@ -159,16 +154,22 @@ public class TrackSelection : childGUIBase
 	
 	
 	/// <summary>
-	/// Initialize runs each frame so that the skin and rects follow the current screen.
+	/// Initialize runs each frame so that the rects follow the current screen; the skin is set
+	/// here, as GUI.skin may only be set inside OnGUI.
 	/// </summary>
 	void OnGUI()
 	{		
 		if (showGUI == false)
 			return;
 		
+		if (gSkin != null)
+		{
+			GUI.skin = gSkin;
+		}
+		
 		Initialize();
 		
-		GUI.Box(controls[(int)ControlsEnum.BACKGROUND].rect,string.Empty);
+		GUI.Box(controls[(int)ControlsEnum.BACKGROUND].rect,string.Empty,backGroundStyle);
 		
 		GUI.Label(controls[(int)ControlsEnum.LABLE_TITLE].rect, controls[(int)ControlsEnum.LABLE_TITLE].text);
 		if (GUI.Button(controls[(int)ControlsEnum.BUTTON_BACK].rect,controls[(int)ControlsEnum.BUTTON_BACK].text))
@@ -196,9 +197,12 @@ public class TrackSelection : childGUIBase
 		{
 			TrackProgress currentTrack = PlayerProfile.profile.currTrack;
 			dinoCount = currentTrack.dinos.Count;
-			// startIndex must stay below dinos.Count. The clamps below keep it there only against
-			// the dinoCount read on an earlier frame.
-			controls[(int)ControlsEnum.LABLE_TRACK_NAME].text = controls[(int)ControlsEnum.BOX_TRACK_IMAGE].text = currentTrack.dinos[startIndex].ToString();			
+			// startIndex is pulled back inside a track with fewer entries than the last one; a
+			// track with none keeps the placeholder text.
+			if (startIndex > dinoCount - showAmount)
+				startIndex = Mathf.Clamp(dinoCount - showAmount, 0, dinoCount);
+			if (dinoCount > 0)
+				controls[(int)ControlsEnum.LABLE_TRACK_NAME].text = controls[(int)ControlsEnum.BOX_TRACK_IMAGE].text = currentTrack.dinos[startIndex].ToString();			
 			controls[(int)ControlsEnum.LABLE_TRACK_DISCRIPTION].text = "Track Discription";
 		}//if (PlayerProfile.profile.currTrack != null)
 		

@@ -121,7 +121,7 @@ public class TrackSelection_02 : childGUIBase
 			}
 			// The track count comes from the current game's progress and decides how many track
 			// slots OnGUI lays out.
-			noOfTracks						= gp.tracks.Count;
+			noOfTracks						= gp == null ? 0 : gp.tracks.Count;
 
 			controls[(int)ControlsEnum.LABLE_TRACK_NAME].rectRatio.x			= trackImgXPos;
 			controls[(int)ControlsEnum.BUTTON_TRACK_IMAGE].rectRatio.x			= trackImgXPos;
@@ -129,9 +129,9 @@ public class TrackSelection_02 : childGUIBase
 
 		}
 
-		// The array is rebuilt only while its first slot is still null. An array resized to zero
-		// tracks would make this index throw.
-		if(tracks[0] == null)
+		// The array is rebuilt while it is empty or its first slot is still null, so a count of
+		// zero from a first call without a profile is rebuilt on the next call.
+		if(tracks.Length == 0 || tracks[0] == null)
 		{
 			tracks				= new GUIStyle[noOfTracks];
 			//Set the Skin
@@ -141,7 +141,7 @@ public class TrackSelection_02 : childGUIBase
 			}
 		}
 
-		if(tracksSelected[0] == null)
+		if(tracksSelected.Length == 0 || tracksSelected[0] == null)
 		{
 			tracksSelected		= new GUIStyle[noOfTracks];
 			//Set the Skin
@@ -151,7 +151,7 @@ public class TrackSelection_02 : childGUIBase
 			}
 		}
 
-		if(tracksLocked[0] == null)
+		if(tracksLocked.Length == 0 || tracksLocked[0] == null)
 		{
 			tracksLocked = new GUIStyle[noOfTracks];
 			//Set the Skin
@@ -640,7 +640,7 @@ public class TrackSelection_02 : childGUIBase
 		// Medals are recomputed from bestScore against a fixed total of 300 + 1000 + 700 = 2000.
 		// For example, 1400 points is 70% and earns 3 medals, 1000 is 50% and earns 2, 600 is 30%
 		// and earns 1, and anything below that earns 0.
-		for(int i=0; i < gp.tracks.Count; i++)
+		for(int i=0; gp != null && i < gp.tracks.Count; i++)
 		{
 			TrackProgress t=gp.tracks[i];
 			
@@ -754,7 +754,8 @@ public class TrackSelection_02 : childGUIBase
 			
 			if(waitTime+0.3f<Time.realtimeSinceStartup)
 			{
-				MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
+				if(MainMenuGUI_02.mainMenu != null)
+					MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
 
 				currIndex = controls[(int)ControlsEnum.BUTTON_BACK].focusIndex;
 				
@@ -844,7 +845,8 @@ public class TrackSelection_02 : childGUIBase
 							}
 							
 							if (controls [imgIndex].DisplayButtonStyle()) {
-								MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Select);
+								if(MainMenuGUI_02.mainMenu != null)
+									MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Select);
 								
 								currIndex = controls [imgIndex].focusIndex;							
 								currTrack = t.track;
@@ -932,7 +934,8 @@ public class TrackSelection_02 : childGUIBase
 		if (controls [(int)ControlsEnum.BUTTON_START].DisplayButtonStyle()) {
 			if(waitTime+0.3f<Time.realtimeSinceStartup)
 			{
-				MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
+				if(MainMenuGUI_02.mainMenu != null)
+					MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
 				currIndex = controls[(int)ControlsEnum.BUTTON_START].focusIndex;
 				
 				if(gp != null )

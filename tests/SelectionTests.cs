@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -43,5 +44,36 @@ public class SelectionTests
 		Assert.True(run.Shows("Img_Track02_Locked"));
 		run.Do("click Button_Back", "frames 20");
 		Assert.True(run.Shows("Button_Next"));
+	}
+
+	[Fact]
+	public void TrackScreenOpensWithoutAProfileAndGoesBackWithoutTheMainMenu()
+	{
+		Player.Prepare(null);
+		new GameObject("no game loaded").AddComponent<TrackSelection_02>();
+		Engine.Frame();
+		PlayerProfile.profile = null;
+		new GameObject("no profile").AddComponent<TrackSelection_02>();
+		Engine.Frame();
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+		Assert.Equal(GUI_RESULT.BACK, MenuTests.BackWithoutMenu<TrackSelection_02>());
+	}
+
+	[Fact]
+	public void OldTrackScreenKeepsItsEntryInsideAShorterTrack()
+	{
+		Player.Prepare(null);
+		PlayerProfile.profile.ReadApplicationProfile();
+		PlayerProfile.profile.GetNextLevel();
+		TrackProgress track = PlayerProfile.profile.currGame.tracks[0];
+		PlayerProfile.profile.currTrack = track;
+		var screen = new GameObject("tracks").AddComponent<TrackSelection>();
+		screen.startIndex = 2;
+		Engine.Frame();
+		Assert.Equal(1, screen.startIndex);
+		Assert.Contains(GUI.screen, d => d.text == track.dinos[1].ToString());
+		track.dinos.Clear();
+		Engine.Frame();
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
 }
