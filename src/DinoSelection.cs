@@ -47,15 +47,10 @@ public class DinoSelection:childGUIBase {
     public int dinoCount = 3;
 
     /// <summary>
-    /// Applies the skin and backdrop only when they are assigned, so a missing texture or skin
-    /// falls back to the current ones.
+    /// Applies the backdrop only when it is assigned, so a missing texture falls back to the
+    /// current one.
     /// </summary>
     void Initialize() {
-        // set the skin we made in game engine.
-        if(gSkin != null) {
-            GUI.skin = gSkin; // reference it here
-        }
-
         if(backdrop != null) {
             backGroundStyle.normal.background = backdrop;
         }
@@ -185,13 +180,17 @@ public class DinoSelection:childGUIBase {
             return;
         }
         
-        // Initialize runs on every OnGUI pass, so the skin, backdrop and each control's OnReset
-        // are reapplied before anything is drawn; GUI.skin only takes effect when set during
-        // OnGUI.
+        // set the skin we made in game engine; GUI.skin may only be set during OnGUI.
+        if(gSkin != null) {
+            GUI.skin = gSkin; // reference it here
+        }
+
+        // Initialize runs on every OnGUI pass, so the backdrop and each control's OnReset are
+        // reapplied before anything is drawn.
         Initialize();
 
         // The background box is drawn first so the later controls appear on top of it.
-        GUI.Box(controls[(int)ControlsEnum.BACKGROUND].rect, string.Empty);
+        GUI.Box(controls[(int)ControlsEnum.BACKGROUND].rect, string.Empty, backGroundStyle);
         GUI.Label(controls[(int)ControlsEnum.LABLE_TITLE].rect, controls[(int)ControlsEnum.LABLE_TITLE].text);
         
         

@@ -44,13 +44,6 @@ public class SelectAvatar : childGUIBase
 	/// </summary>
 	void Initialize()
 	{
-		// Initialize also runs from OnGUI every frame. GUI.skin only affects GUI calls, so it is
-		// applied there as well as here.
-		if (gSkin != null)
-		{			
-			GUI.skin = gSkin;
-		}
-		
 		if (backdrop != null)
 		{
 			backGroundStyle.normal.background = backdrop;
@@ -144,11 +137,17 @@ public class SelectAvatar : childGUIBase
 		if (showGUI == false)
 			return;
 		
+		// GUI.skin may only be set inside OnGUI, so it is applied here rather than in Initialize.
+		if (gSkin != null)
+		{			
+			GUI.skin = gSkin;
+		}
+		
 		// Rects are rebuilt every frame, so a change to the screen size takes effect on the next
 		// draw.
 		Initialize();
 		
-		GUI.Box (controls[(int)ControlsEnum.BACKGROUND].rect, string.Empty);
+		GUI.Box (controls[(int)ControlsEnum.BACKGROUND].rect, string.Empty, backGroundStyle);
 		GUI.Label (controls[(int)ControlsEnum.LABLE_TITLE].rect, controls[(int)ControlsEnum.LABLE_TITLE].text);
 		// Back is checked before the character buttons, and each button that reports a press calls
 		// jobDoneDel.

@@ -1082,10 +1082,6 @@ public class SelectAvatarAndDino : childGUIBase
 
         }
 
-        if (controls[(int)ControlsEnum.FULL_SCREEN].DisplayButtonStyle() && ApplicationManager.appMng != null)
-        {
-            ApplicationManager.appMng.ToggleFullScreen();
-        }
         if (!Screen.fullScreen)
         {
             if (controls[(int)ControlsEnum.FULL_SCREEN].DisplayButtonStyle() && ApplicationManager.appMng != null)

@@ -162,7 +162,8 @@ public class SelectGameGUI : MonoBehaviour
 		Initialize();
 		// showAllControls stays true in edit mode so the Loading label can be placed. It is
 		// cleared once the game runs.
-		showAllControls = false;
+		if (Application.isPlaying)
+			showAllControls = false;
 	}
 
 	/// <summary>
