@@ -179,7 +179,8 @@ public class AchievementCompleted : HelpScreenBase , IGUI_State
 		{
 			// To Remove duplicate key events
 			Input.ResetInputAxes();
-			MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
+			if(MainMenuGUI_02.mainMenu != null)
+				MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
 			curIndex++;
 			// The count is re-read on every key press, so the profile must be non-null here.
 			if(curIndex < PlayerProfile.profile.playerStatus.achievements.Count)

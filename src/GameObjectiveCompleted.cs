@@ -144,10 +144,11 @@ public class GameObjectiveCompleted : HelpScreenBase , IGUI_State
 		
 		controls[LABLE_TITILE].DisplayLableStyle();
 		
-		// Any key closes the screen. The click sound needs the main menu instance.
+		// Any key closes the screen. The click sound plays only when the main menu instance exists.
 		if (Input.anyKeyDown)
 		{
-			MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
+			if(MainMenuGUI_02.mainMenu != null)
+				MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
 			// To Remove duplicate key events
 			Input.ResetInputAxes();
 			done = true;

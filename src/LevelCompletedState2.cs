@@ -445,13 +445,13 @@ public class LevelCompletedState2 : HelpScreenBase, IGUI_State
 		
 		
 		
-		// Focus order runs Next, Menu, Replay, and focus starts on Next even when it is hidden.
+		// Focus order runs Next, Menu, Replay, and focus starts on Next, or on Menu when Next is hidden.
 		int focus = 0;
 		controls[(int)ControlsEnum.BUTTON_NEXT_TRACK].focusIndex = focus++;
 		controls[(int)ControlsEnum.BUTTON_MENU].focusIndex = focus++;
 		controls[(int)ControlsEnum.BUTTON_REPLAY].focusIndex = focus++;
 		maxIndex = focus;
-		currIndex = controls[(int)ControlsEnum.BUTTON_NEXT_TRACK].focusIndex;
+		currIndex = controls[(int)(nextTrackButton ? ControlsEnum.BUTTON_NEXT_TRACK : ControlsEnum.BUTTON_MENU)].focusIndex;
 		
 		// Runs after Reset and gSkin = null so styles, including stars for the new medal count,
 		// are applied again; the title then comes from RACE_COMPLETED, replacing the level-name
@@ -472,7 +472,7 @@ public class LevelCompletedState2 : HelpScreenBase, IGUI_State
 		
 		if(pointsUpdateTime + pointsUpdateDelay < Time.time)
 		{
-			if( gemsStartPoints<gemsFinalPoints)
+			if( gemsStartPoints+diff<gemsFinalPoints)
 			{
 				gemsStartPoints+=diff;
 			}else
@@ -481,7 +481,7 @@ public class LevelCompletedState2 : HelpScreenBase, IGUI_State
 			}
 			controls[(int)ControlsEnum.LABLE_GEM_POINTS].text  = "+ "+ gemsStartPoints;
 			
-			if(timeStartPoints<timeFinalPoints)
+			if(timeStartPoints+diff<timeFinalPoints)
 			{
 				timeStartPoints+=diff;
 			}else
@@ -490,7 +490,7 @@ public class LevelCompletedState2 : HelpScreenBase, IGUI_State
 			}
 			controls[(int)ControlsEnum.LABLE_TIME_POINTS].text  = "+ "+ timeStartPoints;
 			
-			if(totalStartPoints<totalFinalPoints)
+			if(totalStartPoints+diff<totalFinalPoints)
 			{
 				totalStartPoints+=diff;
 			}else
@@ -578,25 +578,33 @@ public class LevelCompletedState2 : HelpScreenBase, IGUI_State
 		
 		controls[(int)ControlsEnum.LABLE_TIME_VAL].DisplayLableStyle();
 		controls[(int)ControlsEnum.LABLE_TOTAL_POINTS_VAL].DisplayLableStyle();
+		controls[(int)ControlsEnum.LABLE_TRACK_COMPLETED].DisplayLableStyle();
+		controls[(int)ControlsEnum.LABLE_POSITION].DisplayLableStyle();
+		controls[(int)ControlsEnum.LABLE_GEM_POINTS].DisplayLableStyle();
+		controls[(int)ControlsEnum.LABLE_TIME_POINTS].DisplayLableStyle();
+		controls[(int)ControlsEnum.LABLE_TOTAL_POINTS].DisplayLableStyle();
 		
 		GUI.Box(controls[(int)ControlsEnum.IMAGE_GEM].rect,string.Empty,controls[(int)ControlsEnum.IMAGE_GEM].style);
 		GUI.Box(controls[(int)ControlsEnum.IMAGE_TIME].rect,string.Empty,controls[(int)ControlsEnum.IMAGE_TIME].style);
 
 		if(controls[(int)ControlsEnum.BUTTON_MENU].DisplayButtonStyle())
 		{
-			MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
+			if(MainMenuGUI_02.mainMenu != null)
+				MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
 			done = true;
 		}
 		// Short-circuit keeps the hidden Next button from drawing or taking clicks.
 		if(nextTrackButton && controls[(int)ControlsEnum.BUTTON_NEXT_TRACK].DisplayButtonStyle())
 		{
-			MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
+			if(MainMenuGUI_02.mainMenu != null)
+				MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
 			PlayerProfile.profile.playerStatus.playNextLeve = true;
 			done = true;
 		}
 		if(controls[(int)ControlsEnum.BUTTON_REPLAY].DisplayButtonStyle())
 		{
-			MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
+			if(MainMenuGUI_02.mainMenu != null)
+				MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
 			PlayerProfile.profile.playerStatus.raceAgain = true;
 			done =true ;
 		}

@@ -32,7 +32,7 @@ public class RaceAgain : HelpScreenBase , IGUI_State
 
 	public void Start ()
 	{
-		done		= true;
+		done		= false;
 		
 		// Reads the profile without a null check, so a profile must exist when this runs.
 		if(PlayerProfile.profile.playerStatus.exitRace)
@@ -178,7 +178,8 @@ public class RaceAgain : HelpScreenBase , IGUI_State
 		// Buttons are handled before the labels and images, so those are drawn over them.
 		if (controls[BUTTON_WANT_TO_RACE].DisplayButtonStyleText())
 		{
-			MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
+			if(MainMenuGUI_02.mainMenu != null)
+				MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
 			// Flags the rematch on the profile before closing. No thanks only closes.
 			PlayerProfile.profile.playerStatus.raceAgain = true;
 			done = true;
@@ -186,7 +187,8 @@ public class RaceAgain : HelpScreenBase , IGUI_State
 		
 		if (controls[BUTTON_NO_THANKS].DisplayButtonStyleText())
 		{
-			MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
+			if(MainMenuGUI_02.mainMenu != null)
+				MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
 			done = true;
 		}
 		

@@ -296,7 +296,7 @@ public class RaceResultState : HelpScreenBase , IGUI_State
 
 	public void Start ()
 	{
-		done		= true;
+		done		= false;
 		
 		if(PlayerProfile.profile.playerStatus.exitRace)
 		{
@@ -477,15 +477,16 @@ public class RaceResultState : HelpScreenBase , IGUI_State
 		
 		if (controls[(int)ControlsEnum.BUTTON_NEXT].DisplayButtonStyleText())
 		{
-			// Assumes the main menu instance exists while this screen is open.
-			MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
+			if(MainMenuGUI_02.mainMenu != null)
+				MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
 			done = true;
 		}
 
 		if (controls[(int)ControlsEnum.BUTTON_RACE_AGAIN].DisplayButtonStyleText())
 		{
 			
-			MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
+			if(MainMenuGUI_02.mainMenu != null)
+				MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
 			// Flags a rematch on the profile before closing.
 			PlayerProfile.profile.playerStatus.raceAgain = true;
 			done = true;

@@ -300,4 +300,88 @@ public class AfterRaceTests
 		new Run().Do("frames 5");
 		Assert.False(PlayerProfile.profile.isRegistered);
 	}
+
+	// Issue 24: a screen shown alone, as the help screen manager drives it, in a scene with no main menu object.
+	class Host : MonoBehaviour
+	{
+		public IGUI_State screen;
+		void Update() { screen.Update(); }
+		void OnGUI() { screen.OnGUI(); }
+	}
+
+	static IGUI_State Show(IGUI_State screen)
+	{
+		TextList.Initialize(System.IO.File.ReadAllText(System.IO.Path.Combine(Application.dataPath, "Language.xml")));
+		screen.Start();
+		screen.SetActive(true);
+		new GameObject("Host").AddComponent<Host>().screen = screen;
+		Engine.Frame();
+		return screen;
+	}
+
+	static void Key()
+	{
+		Input.Press(KeyCode.Space); Engine.Frame();
+		Input.Release(KeyCode.Space); Engine.Frame();
+	}
+
+	static void Click(Drawn d)
+	{
+		GUI.Click(d.rect.x + d.rect.width / 2, d.rect.y + d.rect.height / 2);
+		Engine.Frame(); Engine.Frame();
+	}
+
+	static bool Shows(string text) { return GUI.screen.Any(d => d.text == text); }
+
+	[Fact]
+	public void RaceResultAndRaceAgainScreensShowAndCloseOnTheirButtons()
+	{
+		PlayerProfile p = Fresh();
+		Result(p, 2, 10, 225.7f);
+		IGUI_State s = Show(new RaceResultState());
+		Assert.True(Shows("03 : 45"), string.Join("\n", GUI.screen));
+		Click(GUI.screen.First(d => d.kind == "button"));
+		Assert.True(s.isWorkDone());
+
+		Fresh();
+		s = Show(new RaceAgain());
+		Assert.True(Shows("I want to race"), string.Join("\n", GUI.screen));
+		Click(GUI.screen.First(d => d.text == "I want to race"));
+		Assert.True(s.isWorkDone());
+		Assert.True(PlayerProfile.profile.playerStatus.raceAgain);
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+	}
+
+	[Fact]
+	public void LevelCompletedShowsTitlePositionAndEveryPoints()
+	{
+		PlayerProfile p = Fresh();
+		Result(p, 1, 50, 100f);
+		p.ComputePoints();
+		Show(new LevelCompletedState2());
+		for (int i = 0; i < 100; i++) Engine.Frame();
+		foreach (string t in new[] { "Race completed", "Position", "Total points", "+ " + p.playerStatus.gem_collected_points, "+ " + p.playerStatus.time_bonus_points })
+			Assert.True(Shows(t), t + "\n" + string.Join("\n", GUI.screen));
+	}
+
+	[Fact]
+	public void AwardAndObjectiveScreensCloseOnAKeyWithNoMainMenu()
+	{
+		PlayerProfile p = Fresh();
+		p.playerStatus.achievements.Add(new Achievement_FINISHED_FIRST { name = "First" });
+		p.playerStatus.achievements.Add(new Achievement_FINISHED_FIRST { name = "Second" });
+		IGUI_State s = Show(new AchievementCompleted());
+		Assert.True(Shows("First"));
+		Key();
+		Assert.True(Shows("Second"));
+		Key();
+		Assert.True(s.isWorkDone());
+
+		p.playerStatus.beatenGardianDino = true;
+		s = Show(new GameObjectiveCompleted());
+		Assert.False(s.isWorkDone());
+		Key();
+		Assert.True(s.isWorkDone());
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+	}
 }
