@@ -194,7 +194,7 @@ public class RegistrationHelpState : HelpScreenBase , IGUI_State
 		Initialize();
 		
 		// Registration seen while the screen is open closes it, but this frame still draws.
-		if(PlayerProfile.profile.isRegistered)
+		if(PlayerProfile.profile != null && PlayerProfile.profile.isRegistered)
 		{
 			done	= true;	
 		}	
@@ -228,6 +228,11 @@ public class RegistrationHelpState : HelpScreenBase , IGUI_State
 					isPopUpEnabled = false;
 				}
 			}
+		}
+
+		if(controls[BUTTON_NO_THANKS].DisplayButtonStyleText())
+		{
+			done = true;
 		}
 
 		// done is set only when the link interface exists. Without it the click opens nothing and

@@ -111,4 +111,42 @@ public class HelpTests
 		Assert.Equal(RACE_STATES.RACE_RUNNING, SetupGame.setupGame.rm.raceState);
 		NoErrors();
 	}
+
+	// Issue 24: the register prompt shown alone, as the help screen manager drives it.
+	class Host : MonoBehaviour
+	{
+		public IGUI_State screen;
+		void OnGUI() { screen.OnGUI(); }
+	}
+
+	static IGUI_State ShowRegisterPrompt()
+	{
+		TextList.Initialize(File.ReadAllText(Path.Combine(Application.dataPath, "Language.xml")));
+		IGUI_State s = new RegistrationHelpState();
+		s.Start();
+		s.SetActive(true);
+		new GameObject("Host").AddComponent<Host>().screen = s;
+		Engine.Frame();
+		return s;
+	}
+
+	[Fact]
+	public void RegisterPromptClosesOnNoThanksAndShowsWithNoProfile()
+	{
+		Player.Prepare(null);
+		IGUI_State s = ShowRegisterPrompt();
+		Drawn no = GUI.screen.Single(d => d.kind == "button" && d.text == Str("NO_THANKS"));
+		GUI.Click(no.rect.x + no.rect.width / 2, no.rect.y + no.rect.height / 2);
+		Engine.Frame(); Engine.Frame();
+		Assert.True(s.isWorkDone());
+		Assert.False(PlayerProfile.profile.isRegistered);
+
+		Player.Prepare(null);
+		PlayerProfile.profile = null;
+		s = ShowRegisterPrompt();
+		Engine.Frame();
+		Assert.Contains(GUI.screen, d => d.text == Str("HELP_REGISTRATION"));
+		Assert.False(s.isWorkDone());
+		NoErrors();
+	}
 }
