@@ -539,6 +539,7 @@ public class Pause : childGUIBase
 		switch (button)
 		{
 		case ControlsEnum.BUTTON_BACK_TO_RACE :
+			waitTime = Time.realtimeSinceStartup;
 			if (jobDoneDel != null)
 			{
 				jobDoneDel(this,GUI_RESULT.BACK);
