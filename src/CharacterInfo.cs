@@ -21,13 +21,12 @@ public class CharacterLibrary
     static public CharacterLibrary cl = null;
     public bool isInitialized = false;
     /// <summary>
-    /// Allocates seven slots but fills only the first five. Slots 5 and 6 stay null until the
-    /// serializer supplies them, and the Get…WhoCanRace loops dereference every slot.
+    /// Fills all seven slots, since the Get…WhoCanRace loops dereference every slot.
     /// </summary>
     public CharacterLibrary()
     {
         charInfo = new CharacterInfo[7];
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < 7; i++)
         {
             if (charInfo[i] == null)
             {

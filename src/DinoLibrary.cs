@@ -81,8 +81,8 @@ public class DinoLibrary
                     if (reader.Name == "DINO" && reader.HasAttributes){
                         bool ok = true;
                         DINOS dinotype = DINOS.STEGOSAURUS;
-                        float calAgility = 0, read_agility = 0, read_acceleration=0, read_speed=0;
-                        float realSpeed = 0, realAcceleration = 0, realAgility = 0;
+                        float calAgility = baseAgility, read_agility = 0, read_acceleration=0, read_speed=0;
+                        float realSpeed = baseSpeed, realAcceleration = baseAcceleration, realAgility = 0;
                         float dinomissjumpcrouch = 0.0f;
                         bool dinoHasCharacter = true;
                         bool dinoLocked = true;
@@ -111,10 +111,9 @@ public class DinoLibrary
                                 }
                                 else if (reader.Name  =="AGILITY"){
                                     read_agility = System.Convert.ToSingle(reader.Value);
-                                    // Unlike speed and acceleration, agility adds the base to the
-                                    // read value before scaling, so base 8 with AGILITY 20 gives 8
-                                    // + 28*0.01 = 8.28.
-                                    calAgility = baseAgility + (baseAgility + read_agility) * 0.01f;
+                                    // Like speed and acceleration, base 8 with AGILITY 20 gives 8
+                                    // + 20*8*0.01 = 9.6.
+                                    calAgility = baseAgility + baseAgility * (read_agility) * 0.01f;
                                     if (calAgility > maxAgility){
                                         calAgility = maxAgility;
                                     }
@@ -143,14 +142,9 @@ public class DinoLibrary
                         // holds only five entries.
                         if (ok && dinoInfo[((int)dinotype)]!=null){
                             dinoInfo[((int)dinotype)].gameMode = gameMode;
-                            // The stored speed applies the base formula again to the already
-                            // computed realSpeed, so realSpeed 5 on base 4 stores 4 + 4*0.05 =
-                            // 4.2, which can exceed maxSpeed.
-                            dinoInfo[((int)dinotype)].speed = baseSpeed +  baseSpeed * (realSpeed * 0.01f);
-                            dinoInfo[((int)dinotype)].acceleration = baseAcceleration +  baseAcceleration * (realAcceleration * 0.01f);
-                            // Agility is stored as base plus calAgility squared times 0.01, so
-                            // calAgility 8.28 on base 8 stores about 8.69.
-                            dinoInfo[((int)dinotype)].agility = baseAgility + calAgility * (calAgility * 0.01f);
+                            dinoInfo[((int)dinotype)].speed = realSpeed;
+                            dinoInfo[((int)dinotype)].acceleration = realAcceleration;
+                            dinoInfo[((int)dinotype)].agility = calAgility;
                             dinoInfo[((int)dinotype)].miss_jump_crouch = dinomissjumpcrouch;
                             dinoInfo[((int)dinotype)].hasCharacter = dinoHasCharacter;
                             dinoInfo[((int)dinotype)].locked = dinoLocked;

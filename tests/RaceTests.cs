@@ -80,4 +80,19 @@ public class RaceTests
 		Assert.Equal(PlayerProfileState.GAME_IN_PROGRESS, PlayerProfile.profile.profileState);
 		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
+
+	[Fact]
+	public void LibrariesGiveRacersAndStatsAsTheDataFiles()
+	{
+		Player.Prepare(null);
+		CharacterLibrary characters = new CharacterLibrary().Initialize();
+		Assert.Equal(new[] { CHARACTERS.QUEEN_FELINA }, characters.GetEnemiesWhoCanRace());
+		Assert.Equal(new[] { CHARACTERS.SHADOW_MASTER }, characters.GetEnemieSBossWhoCanRace());
+		Assert.Equal(new[] { CHARACTERS.LEENA }, characters.GetFriendsWhoCanRace());   // not the player's own MAX
+		// Base 30, 6 and 70; Gallimimus has SPEED 20, ACCELERATION 10, AGILITY -10.
+		DinoInfo galli = new DinoLibrary().Initialize().dinoInfo[(int)DINOS.GALLIMIMUS];
+		Assert.Equal(36f, galli.speed, 0.001f);
+		Assert.Equal(6.6f, galli.acceleration, 0.001f);
+		Assert.Equal(63f, galli.agility, 0.001f);
+	}
 }
