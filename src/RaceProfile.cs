@@ -53,7 +53,7 @@ public class RaceProfile
 		bool flag = false;
 		// Reads until the closing HELP tag. Each child element's name is a profile state, and its
 		// text lists the screens to show.
-		while (reader.Read() && !flag)
+		while (!flag && reader.Read())
 		{
 			XmlNodeType nodeType = reader.NodeType;
 			if (nodeType == XmlNodeType.Element)
@@ -143,7 +143,7 @@ public class RaceProfile
 			}
 		}
 		bool flag = false;
-		while (reader.Read() && !flag)
+		while (!flag && reader.Read())
 		{
 			switch (reader.NodeType)
 			{

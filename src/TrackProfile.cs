@@ -97,7 +97,7 @@ public class TrackProfile
 				{
 					// Number attributes are not wrapped in try blocks, so a malformed value throws
 					// out of Initialize.
-					ref_RaceDuration = Convert.ToSingle(reader.Value);
+					ref_RaceDuration = Convert.ToSingle(reader.Value, System.Globalization.CultureInfo.InvariantCulture);
 				}
 				else if (reader.Name == "TOTAL_GEMS")
 				{

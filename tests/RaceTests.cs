@@ -95,4 +95,23 @@ public class RaceTests
 		Assert.Equal(6.6f, galli.acceleration, 0.001f);
 		Assert.Equal(63f, galli.agility, 0.001f);
 	}
+
+	[Fact]
+	public void TrackAndRaceDataReadWithAnyLocaleAndNoWhitespace()
+	{
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			var reader = new System.Xml.XmlTextReader(new System.IO.StringReader("<TRACK TITLE=\"TRACK_2\" RACE_DURATION=\"90.5\"><RACE TITLE=\"RACE_1\"><HELP>"
+				+ "<GAME_ENDED>LEVEL_COMPLETE</GAME_ENDED></HELP><OBJECTIVE>FINISH_1ST</OBJECTIVE></RACE><RACE TITLE=\"RACE_2\"></RACE></TRACK>"));
+			reader.Read();
+			var track = new TrackProgress();
+			track.Initialize(ref reader);
+			Assert.Equal(90.5f, track.ref_RaceDuration);
+			Assert.Equal(new[] { 1, 2 }, track.races.Select(r => r.raceNumber));
+			Assert.Equal(new[] { RACE_OBJECTIVES.FINISH_1ST }, track.races[0].objectives);
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+	}
 }
