@@ -53,9 +53,8 @@ public class Achievement_FIRST_IN_ROW : AchievementTracker
 	}
 	public override bool WriteProfile (ref StringBuilder sb)
 	{
-		// Only the current streak is saved. The best streak is refreshed from the profile at the
-		// next race end.
 		sb.Append (curInaRow.ToString ()+ '#');
+		sb.Append (maxInaRow.ToString ()+ '#');
 		return true;
 	}
 		
@@ -65,6 +64,8 @@ public class Achievement_FIRST_IN_ROW : AchievementTracker
 		int i = 0;
 		if (i < data.Length)
 			curInaRow = Convert.ToInt32 (data [i++]);
+		if (i < data.Length)
+			maxInaRow = Convert.ToInt32 (data [i++]);
 		return true;		
 	}
 	public override void GetSliderValues (ref List <AchievementGUIStruct> achList)

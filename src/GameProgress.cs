@@ -93,7 +93,7 @@ public class GameProgress : GameProfile
 		int iGameProgressIdx = 0;
 
 		int iTracks = Convert.ToInt32( stGameProgress[iGameProgressIdx++] );
-		if( st.Length > iGameProgressIdx + iTracks )	// make sure server sent tracks info
+		if( stGameProgress.Length > iGameProgressIdx + iTracks + iTracks )	// make sure server sent tracks info
 		{
 			for(int i=0; i<iTracks; i++)
 			{
@@ -102,10 +102,11 @@ public class GameProgress : GameProfile
 				{
 					if( tracks[j].track == track )
 					{
-						tracks[j].ReadFromProfile( ref stGameProgress[iGameProgressIdx++] );
+						tracks[j].ReadFromProfile( ref stGameProgress[iGameProgressIdx] );
 						break;
 					}
 				}
+				iGameProgressIdx++;
 			}
 		}
 

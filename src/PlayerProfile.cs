@@ -110,6 +110,7 @@ public class PlayerProfile {
 		profileString.Append(this.tutorialCompleted.ToString() + ';');
 		profileString.Append(this.gameRatting.ToString() + ';');
 		profileString.Append(this.totalRaceCount.ToString() + ';');
+		profileString.Append(this.finishedFirstInRowMaxCount.ToString() + ';');
 		
 		// The count is written before the dino entries so the reader knows how many of the next
 		// fields belong to dinos.
@@ -261,13 +262,17 @@ public class PlayerProfile {
 					
 					this.totalRaceCount = Convert.ToInt32(profileData[i++]);
 				}
+				// finishedFirstInRowMaxCount
+				if (profileData.Length > i) {
+					
+					this.finishedFirstInRowMaxCount = Convert.ToInt32(profileData[i++]);
+				}
 									
 				// Dinos
 				if (profileData.Length > i) {
 					
 					// Despite the name, this is the saved dino count. Entries beyond the current
-					// dinos list are not consumed, so i then stops advancing and later fields are
-					// misread.
+					// dinos list are skipped.
 					int dinoType = Convert.ToInt32(profileData[i++]);
 					
 					// This reads the dinos only when every counted entry is present. Otherwise it
@@ -278,8 +283,9 @@ public class PlayerProfile {
 						
 							if (j < this.dinos.Count) {
 								
-								this.dinos[j].ReadFromProfile(ref profileData[i++]);		
+								this.dinos[j].ReadFromProfile(ref profileData[i]);		
 							}
+							i++;
 						}
 					}
 				}
@@ -295,18 +301,18 @@ public class PlayerProfile {
 					
 						for (int j = 0; j < numGames; j++) {
 							
-							// If no loaded game has this mode, its data field is not consumed, and
-							// the following fields shift.
+							// If no loaded game has this mode, its data field is skipped.
 							GAME_MODE gameMode = (GAME_MODE)Convert.ToInt32(profileData[i++]);
 							
 							// Search for the game
 							for (int k = 0; k < this.games.Count; k++) {
 								
 								if (this.games[k].gMode == gameMode) {
-									this.games[k].ReadFromProfile(ref profileData[i++]);
+									this.games[k].ReadFromProfile(ref profileData[i]);
 									break;
 								}
 							}			
+							i++;
 						}
 					}
 				}
@@ -834,14 +840,15 @@ public class PlayerProfile {
 			
 			if(i == (dinos.Count - 1)) {
 				
-				if(allchecked) {
+				if(allchecked || !prevFound) {
 					
 					break;
 				}
 				else {
 					
 					// Setting i to -1 lets the loop's i++ restart the scan at index 0, which gives
-					// the wrap-around. It stops after coming back to the current dino.
+					// the wrap-around. It stops after coming back to the current dino, or after one
+					// pass when there is no current dino in the list.
 					i = -1;
 				}
 			}
@@ -905,13 +912,13 @@ public class PlayerProfile {
 			
 			if(i == (0)) {
 				
-				if(allchecked) {
+				if(allchecked || !prevFound) {
 					
 					break;
 				}
 				else {
 					
-					i = dinos.Count - 1;
+					i = dinos.Count;
 				}
 			}
 		}

@@ -80,7 +80,7 @@ public class TrackProgress : TrackProfile
 		int iTrackProgressIdx = 0;
 
 		int iRaces = Convert.ToInt32( stTrackProgress[iTrackProgressIdx++] );
-		if( st.Length > iTrackProgressIdx + iRaces )	// make sure server sent races info
+		if( stTrackProgress.Length > iTrackProgressIdx + iRaces + iRaces )	// make sure server sent races info
 		{
 			for(int i=0; i<iRaces; i++)
 			{
@@ -89,10 +89,11 @@ public class TrackProgress : TrackProfile
 				{
 					if( races[j].raceNumber == iRace )
 					{
-						races[j].ReadFromProfile( ref stTrackProgress[iTrackProgressIdx++] );
+						races[j].ReadFromProfile( ref stTrackProgress[iTrackProgressIdx] );
 						break;
 					}
 				}
+				iTrackProgressIdx++;
 			}
 		}
 

@@ -76,4 +76,26 @@ public class SelectionTests
 		Engine.Frame();
 		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
+
+	[Fact]
+	public void DinoCyclingWrapsToTheLastAndEndsWhenNoneHasACharacter()
+	{
+		Player.Prepare(null);
+		PlayerProfile p = PlayerProfile.profile;
+		new DinoLibrary().Initialize();
+		p.InitializePlayerProfileDinos();
+		p.dinos[4].hasCharacter = true;
+		PlayerDinoProfile d = p.dinos[0];
+		Assert.True(p.GetPreviousDinoProfile(GAME_MODE.DINO_CHARGE, ref d));
+		Assert.Same(p.dinos[4], d);
+
+		foreach (PlayerDinoProfile dino in p.dinos) dino.hasCharacter = false;
+		PlayerDinoProfile none = null;
+		bool found = true;
+		var scan = new System.Threading.Thread(() => found = p.GetNextDinoProfile(GAME_MODE.DINO_CHARGE, ref none)
+			| p.GetPreviousDinoProfile(GAME_MODE.DINO_CHARGE, ref none)) { IsBackground = true };
+		scan.Start();
+		Assert.True(scan.Join(5000));   // no endless scan
+		Assert.False(found);
+	}
 }
