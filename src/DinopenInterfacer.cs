@@ -294,8 +294,9 @@ public class DinopenInterfacer : MonoBehaviour
 		}
 		
 
-		if ( PlayerProfile.profile.currTrack == null)
+		if ( PlayerProfile.profile.currTrack == null || PlayerProfile.profile.currGame == null)
 		{
+			dataInitialized = true;
 			return;
 		} 
 		else
@@ -675,16 +676,16 @@ public class DinopenInterfacer : MonoBehaviour
 				levels[cnt].LevelID = int.Parse(_games[cnt].Attributes.GetNamedItem("id").Value);
 			}
 
-			if ( (node.SelectSingleNode("BestTime") != null) && (node.SelectSingleNode("BestTime").InnerText != null))
+			if ( (node.SelectSingleNode("BestTime") != null) && (node.SelectSingleNode("BestTime").InnerText != string.Empty))
 			{      
 				levels[cnt].BestTime = int.Parse(node.SelectSingleNode("BestTime").InnerText);
 			}
 
-			if ( (node.SelectSingleNode("Score") != null) && (node.SelectSingleNode("Score").InnerText != null))
+			if ( (node.SelectSingleNode("Score") != null) && (node.SelectSingleNode("Score").InnerText != string.Empty))
 			{
 				levels[cnt].Score = int.Parse(node.SelectSingleNode("Score").InnerText);
 			}
-			if ( (node.SelectSingleNode("BestStarsCollected") != null) && (node.SelectSingleNode("BestStarsCollected").InnerText != null))
+			if ( (node.SelectSingleNode("BestStarsCollected") != null) && (node.SelectSingleNode("BestStarsCollected").InnerText != string.Empty))
 			{
 				levels[cnt].MaxStars = int.Parse(node.SelectSingleNode("BestStarsCollected").InnerText);
 			}

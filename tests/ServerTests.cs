@@ -95,4 +95,22 @@ public class ServerTests : IDisposable
 		Assert.True(run.Shows("Button_Next"));
 		Assert.Empty(Engine.errors);
 	}
+
+	[Fact]
+	public void NoCurrentTrackAtStartResetsOnceAndEmptyBestTimeKeepsTheRest()
+	{
+		var run = new Run();
+		PlayerProfile.profile.currTrack = null;
+		run.Do("frames 2");
+		PlayerProfile.profile.totalGameCrystals = 40;
+		run.Do("frames 2");
+		Assert.Equal(40, PlayerProfile.profile.totalGameCrystals);
+
+		typeof(DinopenInterfacer).GetField("worldXmlData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Dinopen,
+			"<xml><Level id='1'><BestTime></BestTime><Score>700</Score><BestStarsCollected>9</BestStarsCollected></Level></xml>");
+		typeof(DinopenInterfacer).GetMethod("updateWorldProgress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Dinopen, null);
+		var level = ((LevelData[])typeof(DinopenInterfacer).GetField("levels", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Dinopen))[0];
+		Assert.Equal((1, 700, 9), (level.LevelID, level.Score, level.MaxStars));
+		Assert.True(Dinopen.levelDataUpdated);
+	}
 }
