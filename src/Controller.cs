@@ -180,9 +180,7 @@ public class Controller : DinoConstants
 
     /// <summary>
     /// Depth-first search of the children of parent for a transform with this exact name, not
-    /// counting parent itself. reqTrans is left unchanged when nothing matches. A match found deep
-    /// in an earlier child can be reported false if a later sibling subtree finds nothing, because
-    /// returnVal is overwritten; reqTrans is still set in that case.
+    /// counting parent itself. reqTrans is left unchanged when nothing matches.
     /// </summary>
     public bool GetTransByName(string name, Transform parent, ref Transform reqTrans)
     {
@@ -196,7 +194,7 @@ public class Controller : DinoConstants
                 reqTrans = t;
                 return true;
             }
-            returnVal = GetTransByName(name, t, ref reqTrans);
+            returnVal |= GetTransByName(name, t, ref reqTrans);
         }
         return returnVal;
     }
@@ -335,7 +333,7 @@ public class Controller : DinoConstants
                 // path.distances[i] holds the remaining distance from node i to the path's end.
                 // For example, with prevDist = 50 and node distance 20, that node lies 30 beyond
                 // the next node, plus the distance to reach the next node.
-                calcDist = distanceToEndNode + prevDist - nextPath.distances[ind];
+                calcDist = distanceToNextNode + prevDist - nextPath.distances[ind];
                 if (calcDist > spawnDistance)
                 {
                     returnVal.Set(nextPath.points[ind].x, nextPath.points[ind].y, nextPath.points[ind].z);
@@ -853,8 +851,7 @@ public class Controller : DinoConstants
 
     /// <summary>
     /// Drops the racer onto whatever lies below by casting down from its position before the 1-unit
-    /// lift, and clears rigidbody velocity on a hit. With no hit, the racer stays 1 unit higher:
-    /// the else branch calls Set on a copy of transform.position, which changes nothing.
+    /// lift, and clears rigidbody velocity on a hit. With no hit, the racer is put back where it was.
     /// </summary>
     public void AdjustSpawnHeight()
     {
@@ -870,7 +867,7 @@ public class Controller : DinoConstants
         }
         else
         {
-            transform.position.Set(nV.x, nV.y, nV.z);
+            transform.position = new Vector3(nV.x, nV.y, nV.z);
         }        
 
     }

@@ -936,7 +936,7 @@ public class DinoController : Controller
         }
         // Touching an object whose name contains OutOfRange respawns the dino instead of running
         // collision handling.
-        if (!((UnityEngine.Object)((Component)this.collider).gameObject).name.Contains("OutOfRange"))
+        if (!((UnityEngine.Object)collision.gameObject).name.Contains("OutOfRange"))
         {
             // Terrain hits are ignored unless the dino is both off the ground and jumping.
             if (((UnityEngine.Object)collision.gameObject).name == "Terrain" && (!this.offGround || this.m_currentPlayerState != EDinoPlayerState.eDinoPlayerState_jumping))

@@ -791,7 +791,7 @@ public class PlayerHUD : MonoBehaviour
 			int racePos = avatar.GetRacePosition();
 			// Position changes are applied at most once per racePosChangeDelay (1 s) to stop the
 			// badge flickering.
-			if (lastRacePos != racePos && racePos >= 0 && racePos < 5)
+			if (lastRacePos != racePos && racePos >= 0 && racePos < 6)
 			{
 				if (racePosChangeTime + racePosChangeDelay < Time.time)
 				{
@@ -976,7 +976,7 @@ public class PlayerHUD : MonoBehaviour
 		}
 
 		// turn off ones that are not on in minimap
-		for (;gameObjCount < MINI_MAP_PLAYER4; ++gameObjCount)
+		for (;gameObjCount <= MINI_MAP_PLAYER4; ++gameObjCount)
 		{
 			controls[gameObjCount].enable = false;
 		}

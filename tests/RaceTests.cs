@@ -114,4 +114,22 @@ public class RaceTests
 		}
 		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 	}
+
+	[Fact]
+	public void AvatarRunningIntoAnOutOfRangeObjectIsPutBackAndSixthPlaceIsShown()
+	{
+		Run run = Race.Start();
+		DinoController avatar = Race.Avatar();
+		var wall = new GameObject("OutOfRange");
+		wall.AddComponent<BoxCollider>().size = new Vector3(40, 10, 2);
+		wall.transform.position = avatar.transform.position + avatar.transform.forward * 15f;
+		run.Do("hold UpArrow", "frames 150", "release UpArrow");
+		Assert.Contains("Respawn after out of range", run.log);
+
+		Controller.stopSortingPositions = true;   // the avatar drops to sixth of six
+		avatar.SetRacePosition(5);
+		run.Do("frames 100");
+		Assert.True(run.Shows("6th"));
+		Controller.stopSortingPositions = false;
+	}
 }
