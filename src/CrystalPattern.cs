@@ -31,7 +31,7 @@ public class CrystalPattern
 		int cryCnt = 0;
 		//For each crystal offset create a crystal. (They gotta look like a structural type pattern)
 		Quaternion rot = Quaternion.LookRotation(dir, Vector3.up);
-		float defaultY = 0.0f;
+		float defaultY = pos.y + spwHeight;
 		
 		for(int i=0; i<crystalOffSets.Count; i++)
 		{

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 [AddComponentMenu("Third Person Props/Pickup")]
@@ -63,8 +64,8 @@ public class PickupIcon : MonoBehaviour
             }
             else
             {
-                // Repeating icons are only hidden so they can come back later.
-                MakeActive(false);
+                // Repeating icons are only hidden, once the clip has played, so they can come back later.
+                StartCoroutine(HideAfter(animation.clip.length));
             }
         }
         else
@@ -78,6 +79,12 @@ public class PickupIcon : MonoBehaviour
                 MakeActive(false);
             }
         }
+    }
+
+    IEnumerator HideAfter(float time)
+    {
+        yield return new WaitForSeconds(time);
+        MakeActive(false);
     }
 
     public virtual void OnTriggerEnter(Collider col)

@@ -130,9 +130,9 @@ public class PickupManager
             {
                 pickup.MakeActive(true);
             }
-            else
+            else if (pickup.behaviour == PICKUP_BEHAVIOUR.SPAWN_FOR_ONE_LAP)
             {
-                // Everything else is hidden, including interval icons that have not respawned yet.
+                // One-lap icons of other laps are hidden; interval and one-time icons keep their state.
                 pickup.MakeActive(false);
             }
         }

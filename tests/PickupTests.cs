@@ -73,4 +73,25 @@ public class PickupTests
 		Assert.True(spike == null);
 		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
+
+	[Fact]
+	public void PatternCrystalsStayAboveTheGroundAndUntakenIconsStayOnANewLap()
+	{
+		Run run = Race.Start();
+		// A pattern whose first crystal lands on a rock, not the ground: the rest still float above the ground.
+		new GameObject("Rock").AddComponent<BoxCollider>().transform.position = new Vector3(200, 0.5f, 588);
+		CrystalManager cryMng = null;
+		var before = Object.FindObjectsOfType(typeof(CrystalScr)).ToList();
+		new CrystalPattern_Crouch().CreatePattern(new Vector3(200, 0, 600), Vector3.forward, SetupGame.setupGame.pickUpMng.pickupsInfo[0].pickupPrefab, ref cryMng, 1);
+		var made = Object.FindObjectsOfType(typeof(CrystalScr)).Except(before).Cast<CrystalScr>().ToList();
+		Assert.NotEmpty(made);
+		Assert.All(made, c => Assert.True(c.transform.position.y > 1f, c.transform.position.ToString()));
+
+		// A friend's icon off the driven line is still there on lap 2.
+		GameObject nico = GameObject.Find("NicoIcon");
+		nico.transform.position = Scenes.TrackCentre + Vector3.up * 1.5f;
+		bool? shownOnLap2 = null;
+		Race.Drive(run, 1500, () => { if (shownOnLap2 == null && Race.Avatar().lapNumber == 2) shownOnLap2 = nico.activeSelf; });
+		Assert.True(shownOnLap2);
+	}
 }
