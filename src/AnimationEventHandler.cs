@@ -105,15 +105,15 @@ public class AnimationEventHandler : MonoBehaviour
 										// one clip stays null and foot is not advanced.
 										if (dinoController.driver != null) {
 												if (foot == 0)
-														clip = soundMgr.DinoSounds [0].waterStepLeft;
+														clip = soundMgr.DinoSounds [(int)currentController.dinoType].waterStepLeft;
 												if (foot == 1)
-														clip = soundMgr.DinoSounds [0].waterStepRight;
+														clip = soundMgr.DinoSounds [(int)currentController.dinoType].waterStepRight;
 										}
 								} else {
 										if (foot == 0)
-												clip = soundMgr.DinoSounds [0].leftFoot;
+												clip = soundMgr.DinoSounds [(int)currentController.dinoType].leftFoot;
 										if (foot == 1)
-												clip = soundMgr.DinoSounds [0].rightFoot;
+												clip = soundMgr.DinoSounds [(int)currentController.dinoType].rightFoot;
 								}
 								if (clip != null) {
 										audio.clip = clip;
@@ -155,13 +155,10 @@ public class AnimationEventHandler : MonoBehaviour
 						if (dinoController.driver != null) {
 								//play cutsier sounds
 								if (dinoController.driver.charType == CHARACTERS.MAX) {
-										// Random.Range with int bounds excludes the max, so with
-										// Length - 1 the last clip is never picked; e.g. Length 3
-										// gives 0 or 1.
-										int random = Random.Range (0, soundMgr.MaxHurt.Length - 1);
+										int random = Random.Range (0, soundMgr.MaxHurt.Length);
 										dinoController.driver.audio.clip = soundMgr.MaxHurt [random];
 								} else {
-										int random = Random.Range (0, soundMgr.LeenaHurt.Length - 1);
+										int random = Random.Range (0, soundMgr.LeenaHurt.Length);
 										dinoController.driver.audio.clip = soundMgr.LeenaHurt [random];
 								}
 								dinoController.driver.audio.Play ();
@@ -207,10 +204,10 @@ public class AnimationEventHandler : MonoBehaviour
 						if (dinoController.driver != null && dinoController != null && jumpSoundPlayed == false) {
 								//play cutsier sound
 								if (dinoController.driver.charType == CHARACTERS.MAX) {
-										int random = Random.Range (0, soundMgr.MaxJumpSuccess.Length - 1);
+										int random = Random.Range (0, soundMgr.MaxJumpSuccess.Length);
 										dinoController.driver.audio.clip = soundMgr.MaxJumpSuccess [random];
 								} else {
-										int random = Random.Range (0, soundMgr.LeenaJumpSuccess.Length - 1);
+										int random = Random.Range (0, soundMgr.LeenaJumpSuccess.Length);
 										dinoController.driver.audio.clip = soundMgr.LeenaJumpSuccess [random];
 								}
 								dinoController.driver.audio.loop = false;
@@ -229,10 +226,10 @@ public class AnimationEventHandler : MonoBehaviour
 						if (dinoController.driver != null && dinoController != null && crouchSoundPlayed == false) {
 								//play cutsier sounds
 								if (dinoController.driver.charType == CHARACTERS.MAX) {
-										int random = Random.Range (0, soundMgr.MaxJumpSuccess.Length - 1);
+										int random = Random.Range (0, soundMgr.MaxJumpSuccess.Length);
 										dinoController.driver.audio.clip = soundMgr.MaxJumpSuccess [random];
 								} else {
-										int random = Random.Range (0, soundMgr.LeenaJumpSuccess.Length - 1);
+										int random = Random.Range (0, soundMgr.LeenaJumpSuccess.Length);
 										dinoController.driver.audio.clip = soundMgr.LeenaJumpSuccess [random];
 								}
 								

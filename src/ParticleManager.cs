@@ -151,8 +151,7 @@ public class ParticleManager : MonoBehaviour
 
 	public void startHurtParticle(Transform t, bool isPlayer)
 	{
-		// The upper bound is exclusive, so only slots 0 to 2 of the four are used.
-		int num = Random.Range(0, 3);
+		int num = Random.Range(0, hurtParticles.Length);
 		if (hurtParticles[num] == null)
 		{
 			Debug.LogError("Instance not created");

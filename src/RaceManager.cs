@@ -138,9 +138,9 @@ public class RaceManager : MonoBehaviour
 				this.StateCompleted(this.raceState);
 			}
 		}
-		// After 25 seconds or any key, the intro is skipped. This can run in the same frame as the
-		// completion above, advancing two states at once.
-		if(stateStartTime + waitDuration < Time.time || Input.anyKey)
+		// After 25 seconds or any key, the intro is skipped, unless the completion above already
+		// moved the race on this frame.
+		if(this.raceState == RACE_STATES.WAITING_FOR_START && (stateStartTime + waitDuration < Time.time || Input.anyKey))
 		{
 			// Clears axes so the key that skipped the intro does not also drive the kart.
 			Input.ResetInputAxes();

@@ -232,9 +232,8 @@ public class SetupGame : MonoBehaviour
 				// it means the point is on the left.
 				rightVec = Vector3.Cross(Vector3.up,spwPntDirection);
 				
-				// Lanes are assigned in list order. Left goes -2, -6, -10, then wraps: -14 is
-				// below -10, so the next value is 2. Right goes 2, 6, 10, then 14 wraps to -2.
-				// After a wrap, lanes overlap the other side.
+				// Lanes are assigned in list order. Left goes -2, -6, -10, then wraps back to -2.
+				// Right goes 2, 6, 10, then wraps back to 2.
 				float leftCurrDist = 2.0f;
 				float rightCurrDist = -2.0f;
 				float currDist = 4.0f;
@@ -250,7 +249,7 @@ public class SetupGame : MonoBehaviour
 						leftCurrDist -= currDist;
 						if(leftCurrDist < -10.0f)
 						{
-							leftCurrDist = 2.0f;
+							leftCurrDist = -2.0f;
 						}
 						spp.distanceFromPath = leftCurrDist;
 					}
@@ -260,7 +259,7 @@ public class SetupGame : MonoBehaviour
 						rightCurrDist += currDist;
 						if(rightCurrDist > 10.0f)
 						{
-							rightCurrDist = -2.0f;
+							rightCurrDist = 2.0f;
 						}
 						spp.distanceFromPath = rightCurrDist;
 
@@ -469,9 +468,7 @@ public class SetupGame : MonoBehaviour
 				}
 				if(dinos.Count > 0)
 				{
-					// The integer Random.Range excludes its upper bound, so the last dino in the
-					// list is never picked. With a single dino, index 0 is always chosen.
-					int randIdx = Random.Range(0,dinos.Count-1);
+					int randIdx = Random.Range(0,dinos.Count);
 					dn_enum = dinos[randIdx];
 					// Triceratops is kept for the guardian race. Here it is swapped for a baby
 					// T-rex.

@@ -41,9 +41,7 @@ public class SpawnPointScript : MonoBehaviour
 	void Update ()
 	{	
 		// Keeps any child collider of a spawn point turned off every frame.
-		Collider tempColli = gameObject.GetComponentInChildren<Collider>();
-		
-		if(tempColli != null)
+		foreach(Collider tempColli in gameObject.GetComponentsInChildren<Collider>())
 		{
 			tempColli.enabled = false;
 		}

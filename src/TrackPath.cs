@@ -33,6 +33,7 @@ public class trackPath
 	public void ReadPoints()
 	{
 		points.Clear();
+		distances.Clear();
 		if(pathTrans != null)
 		{
 			int count = pathTrans.GetChildCount();
@@ -49,8 +50,6 @@ public class trackPath
 						{
 							pT.name = "Marker_" + t;
 							points.Add(new Vector3(pT.position.x, pT.position.y, pT.position.z));
-							// distances is not cleared, so calling this again appends extra zeros
-							// past points.Count.
 							distances.Add(0.0f);
 						}
 					}

@@ -247,8 +247,9 @@ public class AfterRaceTests
 		Until(run, "track_01");
 		run.Do("frames 60", "key Space", "frames 150", "key Space", "frames 150", "key Space", "frames 400");
 		Assert.Equal(RACE_STATES.RACE_RUNNING, SetupGame.setupGame.rm.raceState);
-		// An AI rival rides a copy of the avatar's dino prefab, and each racer keeps its own way round.
-		Assert.Equal(2, Controller.allControllers.Count(c => c.dinoType == Race.Avatar().dinoType));
+		// AI rivals ride copies of the avatar's dino prefab (a triceratops drawn for one rides as a baby
+		// T-rex), and each racer keeps its own way round.
+		Assert.Equal(3, Controller.allControllers.Count(c => c.dinoType == Race.Avatar().dinoType));
 		run.Do("hold UpArrow", "hold RightArrow");
 		for (int f = 0; f < 6000 && Controller.allControllers.Any(c => c.lapNumber <= 3); f += 50) run.Do("frames 50");
 		Assert.All(Controller.allControllers, c => Assert.True(c.lapNumber > 3, c.name + " is on lap " + c.lapNumber));
