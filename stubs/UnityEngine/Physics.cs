@@ -232,7 +232,7 @@ namespace UnityEngine
 				float t = Cast(c, origin, d, Math.Min(distance, 1e4f));
 				if (t >= 0 && t < best) { best = t; hit = new RaycastHit { c = c, p = origin + d * t }; }
 			}
-			return best <= distance;
+			return hit.c != null && best <= distance;
 		}
 
 		// Distance along the ray to the collider's surface, or -1.
