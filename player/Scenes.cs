@@ -178,7 +178,7 @@ public static class Scenes
 	const int Nodes = 36;   // 17 apart, no closer than the AIs turn; SetupGame places 26 crystals a lap
 
 	// A point of the middle line at an angle round the centre from the start, which lies west of
-	// the centre where the track runs along +z (the way SetupGame leaves a dino it seats a rider on).
+	// the centre where the track runs along +z (the way the spawn points face).
 	static Vector3 OnTrack(float angle, float height)
 	{
 		float a = (angle - 90f) * Mathf.Deg2Rad;

@@ -217,11 +217,11 @@ public class Controller : DinoConstants
             GetTransByName("chest_J", gameObject.transform, ref nk);
             if (nk != null)
             {
-                // The root is moved onto the bone before being parented to it, so it sits at the
-                // bone's origin with no rotation of its own.
-                player.transform.root.transform.position = new Vector3(nk.position.x, nk.position.y, nk.position.z);
-                player.transform.root.transform.rotation = Quaternion.identity;
-                player.transform.root.parent = nk;
+                // The player is moved onto the bone before being parented to it, so it sits at the
+                // bone's origin with no rotation of its own. Once seated, its root is the creature.
+                player.transform.position = new Vector3(nk.position.x, nk.position.y, nk.position.z);
+                player.transform.rotation = nk.rotation;
+                player.transform.parent = nk;
                 _DriverTransform = player.transform;
                 return true;
             }

@@ -14,6 +14,7 @@ public class RaceTests
 		int racers = Controller.allControllers.Count;
 		Assert.True(racers >= 4);
 		Assert.All(Controller.allControllers, c => Assert.NotNull(c.driver));   // every racer is ridden
+		Assert.DoesNotContain("Error:", run.log);   // each rider seated once, on its own dino
 		// No key held through the countdown and after it: the avatar stays on the start grid.
 		Vector3 start = Race.Avatar().transform.position;
 		run.Do("frames 100");
