@@ -302,7 +302,7 @@ public class AfterRaceTests
 		Assert.False(PlayerProfile.profile.isRegistered);
 	}
 
-	// Issue 24: a screen shown alone, as the help screen manager drives it, in a scene with no main menu object.
+	// A screen shown alone, as the help screen manager drives it, in a scene with no main menu object.
 	class Host : MonoBehaviour
 	{
 		public IGUI_State screen;
@@ -310,7 +310,7 @@ public class AfterRaceTests
 		void OnGUI() { screen.OnGUI(); }
 	}
 
-	static IGUI_State Show(IGUI_State screen)
+	internal static IGUI_State Show(IGUI_State screen)
 	{
 		TextList.Initialize(System.IO.File.ReadAllText(System.IO.Path.Combine(Application.dataPath, "Language.xml")));
 		screen.Start();
@@ -326,7 +326,7 @@ public class AfterRaceTests
 		Input.Release(KeyCode.Space); Engine.Frame();
 	}
 
-	static void Click(Drawn d)
+	internal static void Click(Drawn d)
 	{
 		GUI.Click(d.rect.x + d.rect.width / 2, d.rect.y + d.rect.height / 2);
 		Engine.Frame(); Engine.Frame();

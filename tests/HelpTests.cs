@@ -112,38 +112,19 @@ public class HelpTests
 		NoErrors();
 	}
 
-	// Issue 24: the register prompt shown alone, as the help screen manager drives it.
-	class Host : MonoBehaviour
-	{
-		public IGUI_State screen;
-		void OnGUI() { screen.OnGUI(); }
-	}
-
-	static IGUI_State ShowRegisterPrompt()
-	{
-		TextList.Initialize(File.ReadAllText(Path.Combine(Application.dataPath, "Language.xml")));
-		IGUI_State s = new RegistrationHelpState();
-		s.Start();
-		s.SetActive(true);
-		new GameObject("Host").AddComponent<Host>().screen = s;
-		Engine.Frame();
-		return s;
-	}
-
 	[Fact]
 	public void RegisterPromptClosesOnNoThanksAndShowsWithNoProfile()
 	{
 		Player.Prepare(null);
-		IGUI_State s = ShowRegisterPrompt();
+		IGUI_State s = AfterRaceTests.Show(new RegistrationHelpState());
 		Drawn no = GUI.screen.Single(d => d.kind == "button" && d.text == Str("NO_THANKS"));
-		GUI.Click(no.rect.x + no.rect.width / 2, no.rect.y + no.rect.height / 2);
-		Engine.Frame(); Engine.Frame();
+		AfterRaceTests.Click(no);
 		Assert.True(s.isWorkDone());
 		Assert.False(PlayerProfile.profile.isRegistered);
 
 		Player.Prepare(null);
 		PlayerProfile.profile = null;
-		s = ShowRegisterPrompt();
+		s = AfterRaceTests.Show(new RegistrationHelpState());
 		Engine.Frame();
 		Assert.Contains(GUI.screen, d => d.text == Str("HELP_REGISTRATION"));
 		Assert.False(s.isWorkDone());
