@@ -271,15 +271,14 @@ public class PlayerProfile {
 				// Dinos
 				if (profileData.Length > i) {
 					
-					// Despite the name, this is the saved dino count. Entries beyond the current
-					// dinos list are skipped.
-					int dinoType = Convert.ToInt32(profileData[i++]);
+					// The saved dino count. Entries beyond the current dinos list are skipped.
+					int dinoCount = Convert.ToInt32(profileData[i++]);
 					
 					// This reads the dinos only when every counted entry is present. Otherwise it
 					// skips the whole block without moving i.
-					if(profileData.Length > dinoType + i) {
+					if(profileData.Length > dinoCount + i) {
 					
-						for (int j = 0; j < dinoType; j++) {
+						for (int j = 0; j < dinoCount; j++) {
 						
 							if (j < this.dinos.Count) {
 								
@@ -910,7 +909,7 @@ public class PlayerProfile {
 				}
 			}
 			
-			if(i == (0)) {
+			if(i == 0) {
 				
 				if(allchecked || !prevFound) {
 					
