@@ -25,12 +25,12 @@ public class RaceProfile
 	{
 		if (reader.Read() && reader.NodeType == XmlNodeType.Text)
 		{
-			string[] array = reader.Value.Split(',');
-			for (int i = 0; i < array.Length; i++)
+			string[] objectiveNames = reader.Value.Split(',');
+			for (int i = 0; i < objectiveNames.Length; i++)
 			{
 				try
 				{
-					RACE_OBJECTIVES item = (RACE_OBJECTIVES)(int)Enum.Parse(typeof(RACE_OBJECTIVES), array[i]);
+					RACE_OBJECTIVES item = (RACE_OBJECTIVES)Enum.Parse(typeof(RACE_OBJECTIVES), objectiveNames[i]);
 					if (!objectives.Contains(item))
 					{
 						objectives.Add(item);
@@ -50,10 +50,10 @@ public class RaceProfile
 
 	public void ReadHelpScreens(ref XmlTextReader reader)
 	{
-		bool flag = false;
+		bool done = false;
 		// Reads until the closing HELP tag. Each child element's name is a profile state, and its
 		// text lists the screens to show.
-		while (!flag && reader.Read())
+		while (!done && reader.Read())
 		{
 			XmlNodeType nodeType = reader.NodeType;
 			if (nodeType == XmlNodeType.Element)
@@ -61,7 +61,7 @@ public class RaceProfile
 				PlayerProfileState playerProfileState = PlayerProfileState.NONE;
 				try
 				{
-					playerProfileState = (PlayerProfileState)(int)Enum.Parse(typeof(PlayerProfileState), reader.Name);
+					playerProfileState = (PlayerProfileState)Enum.Parse(typeof(PlayerProfileState), reader.Name);
 				}
 				catch (Exception ex)
 				{
@@ -71,36 +71,36 @@ public class RaceProfile
 				}
 				if (reader.Read() && reader.NodeType == XmlNodeType.Text)
 				{
-					string[] array = reader.Value.Split(',');
-					if (array.Length <= 0)
+					string[] screenNames = reader.Value.Split(',');
+					if (screenNames.Length <= 0)
 					{
 						continue;
 					}
-					INFO_SCREEN_TYPES[] array2 = new INFO_SCREEN_TYPES[array.Length];
-					for (int i = 0; i < array.Length; i++)
+					INFO_SCREEN_TYPES[] screens = new INFO_SCREEN_TYPES[screenNames.Length];
+					for (int i = 0; i < screenNames.Length; i++)
 					{
 						try
 						{
-							array2[i] = (INFO_SCREEN_TYPES)(int)Enum.Parse(typeof(INFO_SCREEN_TYPES), array[i]);
+							screens[i] = (INFO_SCREEN_TYPES)Enum.Parse(typeof(INFO_SCREEN_TYPES), screenNames[i]);
 						}
 						catch (Exception ex2)
 						{
 							Debug.Log(ex2.Message);
 							// An unknown screen name becomes NONE, so the array keeps its length
 							// and order.
-							array2[i] = INFO_SCREEN_TYPES.NONE;
+							screens[i] = INFO_SCREEN_TYPES.NONE;
 						}
 					}
 					// The first entry for a state is kept, and later duplicates are ignored.
 					if (!infoScreens.ContainsKey(playerProfileState))
 					{
-						infoScreens.Add(playerProfileState, array2);
+						infoScreens.Add(playerProfileState, screens);
 					}
 				}
 			}
 			else if (nodeType == XmlNodeType.EndElement)
 			{
-				flag = reader.Name == "HELP";
+				done = reader.Name == "HELP";
 			}
 		}
 	}
@@ -121,12 +121,12 @@ public class RaceProfile
 					}
 					else if (reader.Value.Contains("RACE_"))
 					{
-						string text = reader.Value.Replace("RACE_", string.Empty);
-						if (text.Length > 0)
+						string raceNumberText = reader.Value.Replace("RACE_", string.Empty);
+						if (raceNumberText.Length > 0)
 						{
 							try
 							{
-								raceNumber = Convert.ToInt32(text);
+								raceNumber = Convert.ToInt32(raceNumberText);
 							}
 							catch (Exception)
 							{
@@ -142,8 +142,8 @@ public class RaceProfile
 				}
 			}
 		}
-		bool flag = false;
-		while (!flag && reader.Read())
+		bool done = false;
+		while (!done && reader.Read())
 		{
 			switch (reader.NodeType)
 			{
@@ -159,7 +159,7 @@ public class RaceProfile
 				break;
 			case XmlNodeType.EndElement:
 				// Child elements are read until the closing RACE tag.
-				flag = reader.Name == "RACE";
+				done = reader.Name == "RACE";
 				break;
 			}
 		}

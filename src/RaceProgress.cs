@@ -17,11 +17,11 @@ public class RaceProgress : RaceProfile
 	public bool ReadFromProfile(ref string st)
 	{
 		// Only the first field is read. Text that is not a boolean throws from Convert.ToBoolean.
-		string[] array = st.Split('&');
-		int num = 0;
-		if (num < array.Length)
+		string[] stRaceProgress = st.Split('&');
+		int iRaceProgressIdx = 0;
+		if (iRaceProgressIdx < stRaceProgress.Length)
 		{
-			completed = Convert.ToBoolean(array[num++]);
+			completed = Convert.ToBoolean(stRaceProgress[iRaceProgressIdx++]);
 		}
 		return true;
 	}

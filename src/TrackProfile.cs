@@ -32,12 +32,12 @@ public class TrackProfile
 	{
 		if (reader.Read() && reader.NodeType == XmlNodeType.Text)
 		{
-			string[] array = reader.Value.Split(',');
-			for (int i = 0; i < array.Length; i++)
+			string[] objectiveNames = reader.Value.Split(',');
+			for (int i = 0; i < objectiveNames.Length; i++)
 			{
 				try
 				{
-					RACE_OBJECTIVES item = (RACE_OBJECTIVES)(int)Enum.Parse(typeof(RACE_OBJECTIVES), array[i]);
+					RACE_OBJECTIVES item = (RACE_OBJECTIVES)Enum.Parse(typeof(RACE_OBJECTIVES), objectiveNames[i]);
 					if (!objectives.Contains(item))
 					{
 						objectives.Add(item);
@@ -73,7 +73,7 @@ public class TrackProfile
 				{
 					try
 					{
-						track = (TRACK)(int)Enum.Parse(typeof(TRACK), reader.Value);
+						track = (TRACK)Enum.Parse(typeof(TRACK), reader.Value);
 					}
 					catch (Exception ex)
 					{
@@ -106,7 +106,7 @@ public class TrackProfile
 			}
 		}
 		RaceProgress raceProgress = null;
-		bool flag = false;
+		bool done = false;
 		while (reader.Read())
 		{
 			switch (reader.NodeType)
@@ -128,12 +128,12 @@ public class TrackProfile
 						{
 							continue;
 						}
-						string[] array = reader.Value.Split(',');
-						for (int i = 0; i < array.Length; i++)
+						string[] dinoNames = reader.Value.Split(',');
+						for (int i = 0; i < dinoNames.Length; i++)
 						{
 							try
 							{
-								DINOS item = (DINOS)(int)Enum.Parse(typeof(DINOS), array[i]);
+								DINOS item = (DINOS)Enum.Parse(typeof(DINOS), dinoNames[i]);
 								// Dino names are not de-duplicated, and names that cannot be
 								// parsed are skipped.
 								dinos.Add(item);
@@ -153,11 +153,11 @@ public class TrackProfile
 			case XmlNodeType.EndElement:
 				if (reader.Name == "TRACK")
 				{
-					flag = true;
+					done = true;
 				}
 				break;
 			}
-			if (flag)
+			if (done)
 			{
 				break;
 			}
