@@ -10,7 +10,7 @@ public class GameManager
 {
 	/// <summary>
 	/// Each value indexes the controls array, and its name is passed to OnReset. CONTROLS_COUNT is
-	/// 5, which matches the array length.
+	/// the array length.
 	/// </summary>
 	public enum ControlsEnum
 	{
@@ -42,7 +42,7 @@ public class GameManager
 
 	private GUIStyle backGroundStyle = new GUIStyle();
 
-	public ControlBase[] controls = new ControlBase[5];
+	public ControlBase[] controls = new ControlBase[(int)ControlsEnum.CONTROLS_COUNT];
 
 	public float gameEndedTime;
 
@@ -94,22 +94,22 @@ public class GameManager
 			{
 				for (int j = 0; j < gSkin.customStyles.Length; j++)
 				{
-					GUIStyle gUIStyle = gSkin.customStyles[j];
-					if (gUIStyle.name == "pause_img")
+					GUIStyle style = gSkin.customStyles[j];
+					if (style.name == "pause_img")
 					{
-						controls[1].style = gUIStyle;
+						controls[1].style = style;
 					}
-					if (gUIStyle.name == "LoadingBG")
+					if (style.name == "LoadingBG")
 					{
-						controls[2].style = gUIStyle;
+						controls[2].style = style;
 					}
-					if (gUIStyle.name == "Button_FullScr_Max")
+					if (style.name == "Button_FullScr_Max")
 					{
-						controls[3].style = gUIStyle;
+						controls[3].style = style;
 					}
-					if (gUIStyle.name == "Button_FullScr_Min")
+					if (style.name == "Button_FullScr_Min")
 					{
-						controls[4].style = gUIStyle;
+						controls[4].style = style;
 					}
 				}
 			}
@@ -120,8 +120,7 @@ public class GameManager
 		// as "BUTTON_PAUSE".
 		for (int k = 0; k < controls.Length; k++)
 		{
-			ControlsEnum controlsEnum = (ControlsEnum)k;
-			controls[k].OnReset(controlsEnum.ToString());
+			controls[k].OnReset(((ControlsEnum)k).ToString());
 		}
 	}
 
@@ -184,16 +183,16 @@ public class GameManager
 	/// </summary>
 	public string GetCurrentLevelName()
 	{
-		string empty = string.Empty;
+		string levelName = string.Empty;
 		if (PlayerProfile.profile.currRace != null)
 		{
-			empty = PlayerProfile.profile.currRace.levelName;
+			levelName = PlayerProfile.profile.currRace.levelName;
 		}
-		if (empty.Length == 0 && PlayerProfile.profile.currTrack != null)
+		if (levelName.Length == 0 && PlayerProfile.profile.currTrack != null)
 		{
-			empty = PlayerProfile.profile.currTrack.levelName;
+			levelName = PlayerProfile.profile.currTrack.levelName;
 		}
-		return empty;
+		return levelName;
 	}
 
 	public void CheckStateChange()
