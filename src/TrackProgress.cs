@@ -336,7 +336,7 @@ public class TrackProgress : TrackProfile
 		playedCount = 0;
 		finishedAt = 5;
 		lastRaceDuration = 0f;
-		bestRaceTime = 1000000f;
+		bestRaceTime = ApplicationManager.MAX_GAME_TIME;
 		totalDuration = 0f;
 		lastRaceCrystals = 0;
 		bestRaceCrystals = 0;
