@@ -25,8 +25,8 @@ public class CharacterLibrary
     /// </summary>
     public CharacterLibrary()
     {
-        charInfo = new CharacterInfo[7];
-        for (int i = 0; i < 7; i++)
+        charInfo = new CharacterInfo[(int)CHARACTERS.COUNT];
+        for (int i = 0; i < (int)CHARACTERS.COUNT; i++)
         {
             if (charInfo[i] == null)
             {
@@ -52,10 +52,10 @@ public class CharacterLibrary
     /// </summary>
     void ReadFromXML()
     {
-        TextAsset digMain = (TextAsset)Resources.Load("CharacterDefault", typeof(TextAsset));
-        if (digMain != null)
+        TextAsset characterFile = (TextAsset)Resources.Load("CharacterDefault", typeof(TextAsset));
+        if (characterFile != null)
         {
-            StringReader reader = new StringReader(digMain.ToString());
+            StringReader reader = new StringReader(characterFile.ToString());
             XmlTextReader xmlReader = new XmlTextReader(reader);
             // With no resolver set, no external DTDs or entities are fetched.
             xmlReader.XmlResolver = null;

@@ -20,8 +20,8 @@ public class DinoLibrary
     /// </summary>
     public DinoLibrary()
     {
-        dinoInfo = new DinoInfo[5];
-        for (int i = 0; i < 5; i++){
+        dinoInfo = new DinoInfo[(int)DINOS.COUNT];
+        for (int i = 0; i < (int)DINOS.COUNT; i++){
             if (dinoInfo[i]==null){
                 dinoInfo[i] = new DinoInfo();
             }
