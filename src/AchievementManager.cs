@@ -200,8 +200,7 @@ public class AchievementManager
 		{
 			if (at != null)
 			{
-				int ttt = (int) at.myType;
-				sb.Append (ttt.ToString ()+ '&');
+				sb.Append (((int) at.myType).ToString ()+ '&');
 				at.WriteProfile (ref sb);
 				sb.Append ('&');
 			}

@@ -22,9 +22,8 @@ public class Achievement_CRYSTALS_PICKED : AchievementTracker
 	public override void OnRaceCompleted ()
 	{
 		// Scan milestones from the first and award only the first one crossed since the previous
-		// race, then stop. Example: last total 900, now 3500 awards only 1000; 3000 is awarded
-		// after the next race, since 3000 is still above the new baseline of 3500? No, 3000 is not
-		// above 3500, so it is never awarded.
+		// race, then stop. Example: last total 900, now 3500 awards only 1000; 3000 is then not
+		// above the new baseline of 3500, so it is never awarded.
 		base.OnRaceCompleted ();
 		if (PlayerProfile.profile != null)
 		{

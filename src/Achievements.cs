@@ -46,8 +46,7 @@ public class Achievements : childGUIBase
 		}
 		for(int i=0;i<(int)ControlsEnum.CONTROLS_COUNT;++i)
 		{
-			ControlsEnum type = (ControlsEnum)i;
-			controls[(int)i].OnReset(type.ToString());
+			controls[i].OnReset(((ControlsEnum)i).ToString());
 		}
 		showGUI = true;
 	}
