@@ -574,15 +574,15 @@ public class DinopenInterfacer : MonoBehaviour
 		
 		
 		XmlNode root		 = xmlDoc.SelectSingleNode("/xml");
-		XmlNodeList _games   = root.SelectNodes("Assets/Asset");
+		XmlNodeList _assetNodes = root.SelectNodes("Assets/Asset");
 		try
 		{
 		int index = 0;
-		foreach ( XmlNode node in _games)
+		foreach ( XmlNode node in _assetNodes)
 		{
-			if ( ( _games[index].Attributes.GetNamedItem("id") != null) && (_games[index].Attributes.GetNamedItem("id").Value != string.Empty))
+			if ( ( _assetNodes[index].Attributes.GetNamedItem("id") != null) && (_assetNodes[index].Attributes.GetNamedItem("id").Value != string.Empty))
 			{
-				DinoData[index].id = int.Parse(_games[index].Attributes.GetNamedItem("id").Value);
+				DinoData[index].id = int.Parse(_assetNodes[index].Attributes.GetNamedItem("id").Value);
 				DinoData[index].id--;
 			}
 
@@ -663,17 +663,17 @@ public class DinopenInterfacer : MonoBehaviour
 		
 		XmlNode root		 = xmlDoc.SelectSingleNode("/xml");
 
-		XmlNodeList _games   = root.SelectNodes("Level");
+		XmlNodeList _levelNodes = root.SelectNodes("Level");
 
 		int cnt = 0;
 		try
 		{
 			// Updating the level data
-		foreach ( XmlNode node in _games)
+		foreach ( XmlNode node in _levelNodes)
 		{
-			if ( ( _games[cnt].Attributes.GetNamedItem("id") != null) && (_games[cnt].Attributes.GetNamedItem("id").Value != string.Empty))
+			if ( ( _levelNodes[cnt].Attributes.GetNamedItem("id") != null) && (_levelNodes[cnt].Attributes.GetNamedItem("id").Value != string.Empty))
 			{
-				levels[cnt].LevelID = int.Parse(_games[cnt].Attributes.GetNamedItem("id").Value);
+				levels[cnt].LevelID = int.Parse(_levelNodes[cnt].Attributes.GetNamedItem("id").Value);
 			}
 
 			if ( (node.SelectSingleNode("BestTime") != null) && (node.SelectSingleNode("BestTime").InnerText != string.Empty))
@@ -699,8 +699,7 @@ public class DinopenInterfacer : MonoBehaviour
 			{
 				if ( (node.SelectSingleNode("FriendAssist") != null) && (node.SelectSingleNode("FriendAssist").InnerText != string.Empty))
 				{
-					string temp = node.SelectSingleNode("FriendAssist").InnerText;
-					string[] vals = temp.Split(',');
+					string[] vals = node.SelectSingleNode("FriendAssist").InnerText.Split(',');
 					
 					int valIndex = 0;
 					
@@ -867,15 +866,15 @@ public class DinopenInterfacer : MonoBehaviour
 		for ( int i=0; i < data.abilities.Length; i++)
 		{
 			
-			string[] _data = data.abilities[i].type.Split('-');
-			int	 abir = 0;
-			if ( _data[0]!= string.Empty)
+			string[] typeParts = data.abilities[i].type.Split('-');
+			int	 abilityNumber = 0;
+			if ( typeParts[0]!= string.Empty)
 			{
-				abir = int.Parse(_data[0]);
+				abilityNumber = int.Parse(typeParts[0]);
 			}
 			
 			
-			switch (abir)
+			switch (abilityNumber)
 			{
 			case 1:
 				data.Speed = data.abilities[i].value;
@@ -895,15 +894,15 @@ public class DinopenInterfacer : MonoBehaviour
 
 	void updateAccessory(AssetsData data)
 	{
-		string[] _data = data.accesoryAbility.type.Split('-');
-		int	 abir = 0;
-		if ( _data[0]!= string.Empty)
+		string[] typeParts = data.accesoryAbility.type.Split('-');
+		int	 abilityNumber = 0;
+		if ( typeParts[0]!= string.Empty)
 		{
-			abir = int.Parse(_data[0]);
+			abilityNumber = int.Parse(typeParts[0]);
 		}
 		
 		
-		switch (abir)
+		switch (abilityNumber)
 		{
 		case 1:
 			data.Speed += data.accesoryAbility.value;
