@@ -107,13 +107,13 @@ public class Nico : PickUPBase
         }
         for (int i = 0; i < dinos.Count; ++i)
         {
-            Controller controller = dinos[i] as Controller;
+            Controller controller = dinos[i];
             // The player's own rider and racers past lap 3 are never targeted.
             if (controller.isAvatar == true)
             {
                 continue;
             }
-            if (controller.lapNumber > 3)
+            if (controller.lapNumber > DinoConstants.MAX_LAPS)
             {
                 continue;
             }
