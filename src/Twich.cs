@@ -55,24 +55,24 @@ public class Twich : PickUPBase
 		
 		for(int i = 0; i< dinos.Count; i++)
 		{
-			Controller dino = dinos[i];
+			Controller controller = dinos[i];
 			
 			// Racers with isAvatar set are skipped; only the others are forced.
-			if (dino.isAvatar)
+			if (controller.isAvatar)
 				continue;
 			
 			
 			// A racer forced less than four seconds ago is skipped, so one racer is not forced
 			// every action.
-			if ((dino.MainPathForcedTime + nextForceMainPathDelay) <Time.time)
+			if ((controller.MainPathForcedTime + nextForceMainPathDelay) <Time.time)
 			{
 				
 				
-				float dist = Vector3.Distance(transform.position, dino.transform.position);
+				float dist = Vector3.Distance(transform.position, controller.transform.position);
 				// Example: racers at 40 and 70 units both qualify, and the one at 40 is picked.
 				if (dist < pathChangeRange && dist < lastEnemyDinoDist)
 				{
-					enemyDino = dino;
+					enemyDino = controller;
 					lastEnemyDinoDist = dist;
 				}
 			}
