@@ -119,13 +119,13 @@ public class PickUPBase : MonoBehaviour
     public virtual void Start()
     {
         // Managers are found by object name; if they are missing the lookups fail here.
-        GameObject particlePrefabHolder = GameObject.Find("ParticleManager");
-        particleMgr = particlePrefabHolder.GetComponent<ParticleManager>();
+        GameObject managerObj = GameObject.Find("ParticleManager");
+        particleMgr = managerObj.GetComponent<ParticleManager>();
         if (particleMgr == null)
             Debug.LogError("Particle manager is NULL");
 
-        particlePrefabHolder = GameObject.Find("SoundManager");
-        soundMgr = particlePrefabHolder.GetComponent<SoundManager>();
+        managerObj = GameObject.Find("SoundManager");
+        soundMgr = managerObj.GetComponent<SoundManager>();
         if (soundMgr == null)
             Debug.LogError("soundMgr manager is NULL");
     }
