@@ -51,10 +51,10 @@ public class FruitBase : MonoBehaviour
         }
     }
 
-    public virtual void HitTarget(Transform pickup, Transform trans)
+    public virtual void HitTarget(Transform pickup, Transform target)
     {
         pickupObj = pickup;
-        dino = trans;
+        dino = target;
         startMoving = true;
         // Sets a 2 s lifetime so a projectile that misses still goes away.
         DestroyObject(gameObject, lifeTime);
