@@ -7,7 +7,7 @@ using UnityEngine;
 public class SpikeScr : PickupIcon
 {
 	Renderer[] renderers;
-	Renderer[] renderers2;
+	Renderer[] siblingRenderers;
 	
 	bool bRenDisabled;
 	DinoController dinoContr;
@@ -31,12 +31,12 @@ public class SpikeScr : PickupIcon
 		
 		base.Start ();
 		//get all Child objects and find the one that has the "pineapple_geo"
-		Transform parent = gameObject.transform.parent.transform;
+		Transform parent = transform.parent;
 		
 		Transform child = parent.GetChild (0);
 		
 		if (child != null) {
-			renderers2 = child.gameObject.GetComponentsInChildren<Renderer> ();
+			siblingRenderers = child.gameObject.GetComponentsInChildren<Renderer> ();
 		}
 	
 	
@@ -66,7 +66,7 @@ public class SpikeScr : PickupIcon
 		if (col.gameObject.GetComponent<DinoController> () != null && col.gameObject.GetComponent<DinoController> ().enabled)
 		{
 		     
-			foreach(Renderer r in renderers2) {
+			foreach(Renderer r in siblingRenderers) {
 				r.enabled = false;
 			}
 			
@@ -183,7 +183,7 @@ public class SpikeScr : PickupIcon
 	{
 		base.MakeActive (active);
 		
-		foreach(Renderer r in renderers2) {
+		foreach(Renderer r in siblingRenderers) {
 			r.enabled = active;
 		}
 		
