@@ -7,7 +7,7 @@ using UnityEngine;
 public class SpikeScr : PickupIcon
 {
 	Renderer[] renderers;
-	Renderer[] siblingRenderers;
+	Renderer[] pineappleRenderers;
 	
 	bool bRenDisabled;
 	DinoController dinoContr;
@@ -36,7 +36,7 @@ public class SpikeScr : PickupIcon
 		Transform child = parent.GetChild (0);
 		
 		if (child != null) {
-			siblingRenderers = child.gameObject.GetComponentsInChildren<Renderer> ();
+			pineappleRenderers = child.gameObject.GetComponentsInChildren<Renderer> ();
 		}
 	
 	
@@ -66,7 +66,7 @@ public class SpikeScr : PickupIcon
 		if (col.gameObject.GetComponent<DinoController> () != null && col.gameObject.GetComponent<DinoController> ().enabled)
 		{
 		     
-			foreach(Renderer r in siblingRenderers) {
+			foreach(Renderer r in pineappleRenderers) {
 				r.enabled = false;
 			}
 			
@@ -183,7 +183,7 @@ public class SpikeScr : PickupIcon
 	{
 		base.MakeActive (active);
 		
-		foreach(Renderer r in siblingRenderers) {
+		foreach(Renderer r in pineappleRenderers) {
 			r.enabled = active;
 		}
 		
