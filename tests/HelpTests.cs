@@ -4,7 +4,7 @@ using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
 
-/// Issue 10: the help screens HelpScreeManager shows on each change of the profile's state.
+/// The help screens HelpScreeManager shows on each change of the profile's state.
 public class HelpTests
 {
 	/// English text of a name in the strings file (src/WebPlayer/Language.xml).
