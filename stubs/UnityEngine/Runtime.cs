@@ -141,6 +141,7 @@ namespace UnityEngine
 
 	public class Texture : Object { public int width, height; }
 	public class Texture2D : Texture { public Texture2D(int w, int h) { width = w; height = h; } }
+	public class MovieTexture : Texture { }
 	public class Font : Object { }
 
 	/// Resources.Load reads the game's Resources folder (set by the host).
@@ -212,9 +213,4 @@ namespace UnityEngine
 			}
 		}
 	}
-}
-
-namespace UnityEngine
-{
-	public class MovieTexture : Texture { }
 }
