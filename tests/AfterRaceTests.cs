@@ -142,16 +142,15 @@ public class AfterRaceTests
 		int points = p.totalGamePointsEarned;
 		Assert.True(PlayerPrefs.HasKey(p.playerName));
 
-		PlayerProfile q = p;
-		TrackProgress t = q.games[0].tracks[0];
-		q.totalGamePointsEarned = q.totalGameCrystals = q.finishedFirstCount = q.finishedFirstInRowCount = q.totalRaceCount = 0;
+		TrackProgress t = p.games[0].tracks[0];
+		p.totalGamePointsEarned = p.totalGameCrystals = p.finishedFirstCount = p.finishedFirstInRowCount = p.totalRaceCount = 0;
 		t.bestRaceTime = 0; t.currObjective = RACE_OBJECTIVES.NONE;
-		Assert.True(q.ReadProfile());
-		Assert.Equal(points, q.totalGamePointsEarned);
-		Assert.Equal(42, q.totalGameCrystals);
-		Assert.Equal(1, q.finishedFirstCount);
-		Assert.Equal(1, q.finishedFirstInRowCount);
-		Assert.Equal(1, q.totalRaceCount);
+		Assert.True(p.ReadProfile());
+		Assert.Equal(points, p.totalGamePointsEarned);
+		Assert.Equal(42, p.totalGameCrystals);
+		Assert.Equal(1, p.finishedFirstCount);
+		Assert.Equal(1, p.finishedFirstInRowCount);
+		Assert.Equal(1, p.totalRaceCount);
 		Assert.Equal(120f, t.bestRaceTime);
 		Assert.Equal(RACE_OBJECTIVES.PICKUP_CRYSTALS_1, t.currObjective);
 	}
