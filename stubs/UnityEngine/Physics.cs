@@ -147,7 +147,18 @@ namespace UnityEngine
 			normal = Vector3.up; depth = 0;
 			Vector3 pa = a0, pb = b.Closest(pa);
 			for (int i = 0; i < 3; i++) { pa = OnSegment(pb, a0, a1); pb = b.Closest(pa); }
-			if (!(b is BoxCollider)) { b.Core(out b0, out b1, out rb); Vector3 cb = OnSegment(pa, b0, b1); pa = OnSegment(cb, a0, a1); cb = OnSegment(pa, b0, b1); Vector3 d0 = pa - cb; float dist = d0.magnitude; depth = ra + rb - dist; normal = dist > 1e-5f ? d0 / dist : Vector3.up; return depth > -contactOffset; }
+			if (!(b is BoxCollider))
+			{
+				b.Core(out b0, out b1, out rb);
+				Vector3 cb = OnSegment(pa, b0, b1);
+				pa = OnSegment(cb, a0, a1);
+				cb = OnSegment(pa, b0, b1);
+				Vector3 d0 = pa - cb;
+				float dist = d0.magnitude;
+				depth = ra + rb - dist;
+				normal = dist > 1e-5f ? d0 / dist : Vector3.up;
+				return depth > -contactOffset;
+			}
 			Vector3 d = pa - pb;
 			if (d.magnitude < 1e-5f) { normal = Vector3.up; depth = ((BoxCollider)b).Top - (pa.y - ra); return true; }
 			depth = ra - d.magnitude;
