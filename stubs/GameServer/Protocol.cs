@@ -181,7 +181,7 @@ namespace GameServer
 					string where = path + ": world " + wid + " asset " + (string)a.Attribute("id");
 					int id = (int)a.Attribute("id");
 					if (id < 1 || !ids.Add(id)) throw new InvalidDataException(where + ": ids are 1-based and unique");
-					if (a.Attribute("unlockPoints") != null) { int u = (int)a.Attribute("unlockPoints"); }
+					_ = (int?)a.Attribute("unlockPoints");   // the int casts throw on a value that is not an integer
 					if (string.IsNullOrWhiteSpace((string)a.Element("AssetName")) || string.IsNullOrWhiteSpace((string)a.Element("Price")))
 						throw new InvalidDataException(where + ": AssetName and Price are required");
 					var abilities = a.Elements("Ability").ToList();
@@ -191,7 +191,7 @@ namespace GameServer
 					{
 						if (acc.Attribute("id") == null || acc.Element("Ability") == null)
 							throw new InvalidDataException(where + ": an Accessory needs an id and one Ability");
-						int accId = (int)acc.Attribute("id");
+						_ = (int)acc.Attribute("id");
 						abilities.Add(acc.Element("Ability"));
 					}
 					foreach (XElement ab in abilities)
@@ -199,7 +199,7 @@ namespace GameServer
 						string type = (string)ab.Attribute("type") ?? "";
 						int n;
 						if (!int.TryParse(type.Split('-')[0], out n)) throw new InvalidDataException(where + ": ability type must be \"N-name\": " + type);
-						int v = (int)ab;
+						_ = (int)ab;
 					}
 				}
 			}
