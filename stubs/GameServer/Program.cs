@@ -122,8 +122,7 @@ namespace GameServer
 				}
 				else
 				{
-					string body = ReadBody(req);
-					answer = Answer(path, body, store, assetsFile, out note);
+					answer = Answer(path, ReadBody(req), store, assetsFile, out note);
 				}
 			}
 			catch (BadRequest e) { status = e.Status; answer = e.Message; note = e.Message; }
