@@ -62,8 +62,8 @@ public static class Scenes
 		am.trackInfo = Enumerable.Range(1, 3).Select(i => new TrackInfo {
 			gameMode = GAME_MODE.DINO_CHARGE, levelName = "track_0" + i, track = (TRACK)i,
 			imageUnlocked = Blank("track" + i), imageLocked = Blank("track" + i + "_locked") }).ToArray();
-		am.characterLib.charInfo[5] = new CharacterInfo { charType = CHARACTERS.SHADOW_MASTER, prefab = Engine.Asset(() => Rider(CHARACTERS.SHADOW_MASTER)) };
-		am.characterLib.charInfo[6] = new CharacterInfo { charType = CHARACTERS.QUEEN_FELINA, prefab = Engine.Asset(() => Rider(CHARACTERS.QUEEN_FELINA)) };
+		am.characterLib.charInfo[(int)CHARACTERS.SHADOW_MASTER] = new CharacterInfo { charType = CHARACTERS.SHADOW_MASTER, prefab = Engine.Asset(() => Rider(CHARACTERS.SHADOW_MASTER)) };
+		am.characterLib.charInfo[(int)CHARACTERS.QUEEN_FELINA] = new CharacterInfo { charType = CHARACTERS.QUEEN_FELINA, prefab = Engine.Asset(() => Rider(CHARACTERS.QUEEN_FELINA)) };
 		new GameObject("OnLaunchAppUI").AddComponent<OnLaunchAppUI>();
 	}
 
