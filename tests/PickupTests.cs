@@ -82,7 +82,7 @@ public class PickupTests
 		new GameObject("Rock").AddComponent<BoxCollider>().transform.position = new Vector3(200, 0.5f, 588);
 		CrystalManager cryMng = null;
 		var before = Object.FindObjectsOfType(typeof(CrystalScr)).ToList();
-		new CrystalPattern_Crouch().CreatePattern(new Vector3(200, 0, 600), Vector3.forward, SetupGame.setupGame.pickUpMng.pickupsInfo[0].pickupPrefab, ref cryMng, 1);
+		new CrystalPattern_Crouch().CreatePattern(new Vector3(200, 0, 600), Vector3.forward, SetupGame.setupGame.pickUpMng.pickupsInfo[(int)PICKUPS.CRYSTAL].pickupPrefab, ref cryMng, 1);
 		var made = Object.FindObjectsOfType(typeof(CrystalScr)).Except(before).Cast<CrystalScr>().ToList();
 		Assert.NotEmpty(made);
 		Assert.All(made, c => Assert.True(c.transform.position.y > 1f, c.transform.position.ToString()));
