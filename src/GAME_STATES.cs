@@ -91,11 +91,11 @@ public class RegistrationOnLaunchState : HelpScreenBase, IGUI_State
 
 		// Focus order: login first, then guest; maxIndex 2 lets Tab/arrows alternate between the
 		// two.
-		int i2 = 0;
-		controls[BUTTON_LOGIN].focusIndex = i2++;
-		controls[BUTTON_PLAY_GUEST].focusIndex = i2++;
+		int focus = 0;
+		controls[BUTTON_LOGIN].focusIndex = focus++;
+		controls[BUTTON_PLAY_GUEST].focusIndex = focus++;
 
-		maxIndex = i2;
+		maxIndex = focus;
 		currIndex = controls[BUTTON_LOGIN].focusIndex;
 
 		// XML values are read after the code defaults so a bundled layout overrides them.
@@ -340,10 +340,10 @@ public class GAME_OBJECTIVE_1 : HelpScreenBase, IGUI_State
         TextList.GetString(AppStrings.NEXT, ref controls[BUTTON_NEXT].text);
         controls[BACKGROUND_TEST].SetRatio("BACKGROUND_TEST", 50, 50, 100, 100);
 
-		int i2 = 0;
-		controls[BUTTON_NEXT].focusIndex = i2++;
+		int focus = 0;
+		controls[BUTTON_NEXT].focusIndex = focus++;
 
-		maxIndex = i2;
+		maxIndex = focus;
 		currIndex = controls[BUTTON_NEXT].focusIndex;
 
 		ReadFromXML(ref controls);
@@ -470,10 +470,10 @@ public class GAME_OBJECTIVE_2 : HelpScreenBase, IGUI_State
         controls[LABLE_MESSAGE].SetRatio("LABLE_MESSAGE", 51, 47, 18, 8);
         TextList.GetString(AppStrings.AFTER_10_RACES, ref controls[LABLE_MESSAGE].text);
 
-		int i2 = 0;
-		controls[BUTTON_OK].focusIndex = i2++;
+		int focus = 0;
+		controls[BUTTON_OK].focusIndex = focus++;
 
-		maxIndex = i2;
+		maxIndex = focus;
 		currIndex = controls[BUTTON_OK].focusIndex;
 
 		ReadFromXML(ref controls);
@@ -592,10 +592,10 @@ public class GAME_OBJECTIVE_3 : HelpScreenBase, IGUI_State
         controls[LABLE_MESSAGE].SetRatio("LABLE_MESSAGE", 51, 47, 40, 8);
         TextList.GetString(AppStrings.AFTER_15_RACES, ref controls[LABLE_MESSAGE].text);
 
-		int i2 = 0;
-		controls[BUTTON_OK].focusIndex = i2++;
+		int focus = 0;
+		controls[BUTTON_OK].focusIndex = focus++;
 
-		maxIndex = i2;
+		maxIndex = focus;
 		currIndex = controls[BUTTON_OK].focusIndex;
 
 		ReadFromXML(ref controls);
@@ -776,9 +776,9 @@ public class ControlsUseState : HelpScreenBase, IGUI_State
 			}
 		}
         
-        int i2 = 0;
-		controls[BUTTON_OK].focusIndex = i2++;
-		maxIndex = i2;
+        int focus = 0;
+		controls[BUTTON_OK].focusIndex = focus++;
+		maxIndex = focus;
 		currIndex = controls[BUTTON_OK].focusIndex;
 		
 		ReadFromXML(ref controls);
