@@ -471,13 +471,13 @@ public class ApplicationManager : MonoBehaviour
     /// </summary>
     public void ToggleFullScreen()
     {
-        Screen.SetResolution(800, 600, !Screen.fullScreen);
+        Screen.SetResolution(screenWidth, screenHeight, !Screen.fullScreen);
         Debug.Log("full screen button pressed");
     }
 
-    public void SetFullScreen(bool flag)
+    public void SetFullScreen(bool fullScreen)
     {
-        Screen.SetResolution(800, 600, flag);
+        Screen.SetResolution(screenWidth, screenHeight, fullScreen);
         Debug.Log("full screen button pressed");
     }
     // Sound start -->
