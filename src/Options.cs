@@ -425,15 +425,15 @@ public class Options : childGUIBase
 		Initialize ();
 		// Focus order is back, brightness, sound: index 0, 1, 2, so maxIndex ends at 3 and the
 		// arrow keys cycle through exactly these three.
-		int cXindx = 0;
+		int focus = 0;
 		
-		controls [(int)ControlsEnum.BUTTON_BACK].focusIndex = cXindx ++;
+		controls [(int)ControlsEnum.BUTTON_BACK].focusIndex = focus ++;
 		controls [(int)ControlsEnum.BUTTON_BACK].scaleAnimOnFocus = true;
 		
-		controls [(int)ControlsEnum.IMAGE_BRIGHTNESS].focusIndex = cXindx ++;
+		controls [(int)ControlsEnum.IMAGE_BRIGHTNESS].focusIndex = focus ++;
 		controls [(int)ControlsEnum.IMAGE_BRIGHTNESS].scaleAnimOnFocus = true;
 		
-		controls [(int)ControlsEnum.PICTURE_SOUND].focusIndex = cXindx ++;
+		controls [(int)ControlsEnum.PICTURE_SOUND].focusIndex = focus ++;
 		controls [(int)ControlsEnum.PICTURE_SOUND].scaleAnimOnFocus = true;
 		// Starts the slider from the stored brightness; without a manager it stays at 0, which
 		// then draws a fully black overlay.
@@ -442,7 +442,7 @@ public class Options : childGUIBase
 		gammaValue = ApplicationManager.appMng.brightness;
 		}
 		
-		maxIndex = cXindx;
+		maxIndex = focus;
 	}
 	
 	/// <summary>
