@@ -28,9 +28,9 @@ public class AchievementsGUI : childGUIBase
 	
 	/// <summary>
 	/// Holds one entry per ControlsEnum value before CONTROLS_COUNT, indexed by casting the enum,
-	/// so the length must stay at 13 and match the enum order.
+	/// so the entries follow the enum order.
 	/// </summary>
-	public ControlBase[] controls = new ControlBase[13]; 
+	public ControlBase[] controls = new ControlBase[(int)ControlsEnum.CONTROLS_COUNT]; 
 		
 	enum ControlsEnum
 	{
@@ -243,34 +243,34 @@ public class AchievementsGUI : childGUIBase
 		if (gSkin != null) {
 			foreach (GUIStyle gs in gSkin.customStyles) {
 				if (gs.name == "UI_BG") {
-					controls[0].style = gs;
+					controls[(int)ControlsEnum.BACKGROUND].style = gs;
 				}
 				if (gs.name == "Achievement_Overlay") {
 					controls[(int)ControlsEnum.BACKGROUND_OVERLAY].style = gs;
 				}
 				if (gs.name == "Font_Msg_Title") {
-					controls[1].style = gs ;
+					controls[(int)ControlsEnum.LABLE_TITLE].style = gs ;
 				}
 				if(gs.name == "Button_Back"){
 					controls[(int)ControlsEnum.BUTTON_BACK].style = gs;
 				}
 				if (gs.name == "Font_Msg_SubTitle_01") {
-					controls[2].style = gs;
+					controls[(int)ControlsEnum.ACHIEV_TITLE].style = gs;
 				}
 				if (gs.name == "Font_Msg_SubTitle_02") {
-					controls[3].style = gs;
+					controls[(int)ControlsEnum.ACHIEV_DESC].style = gs;
 				}
 				if (gs.name == "Font_Achie_Val") {
-					controls[4].style = gs;
+					controls[(int)ControlsEnum.ACHIEV_VAL].style = gs;
 				}
 				if(gs.name == "Font_Achie_Max"){
-					controls[5].style = gs;
+					controls[(int)ControlsEnum.ACHIEV_MAX].style = gs;
 				}
 				if (gs.name == "Img_Tick") {
-					controls[6].style = gs;
+					controls[(int)ControlsEnum.ACHIEV_COMPLETE_IMAGE].style = gs;
 				}
 				if (gs.name == "Img_Achie_LineH") {
-					controls[7].style = gs;
+					controls[(int)ControlsEnum.LINE_SEPARATOR].style = gs;
 				}
 				if (gs.name == "Button_FullScr_Max") {
 					controls[(int)ControlsEnum.FULL_SCREEN].style = gs;
@@ -280,9 +280,8 @@ public class AchievementsGUI : childGUIBase
 				}
 			}
 		}
-		int x = 0;
 		// With maxIndex at zero the Tab and arrow handling always returns currIndex to zero.
-		maxIndex = x;                                         
+		maxIndex = 0;
 	}
 
 	
@@ -352,7 +351,7 @@ public class AchievementsGUI : childGUIBase
 
 
 		testBackGround.OnReset();
-		GUI.Box(controls[(int)ControlsEnum.BACKGROUND].rect, string.Empty,controls[0].style);
+		GUI.Box(controls[(int)ControlsEnum.BACKGROUND].rect, string.Empty,controls[(int)ControlsEnum.BACKGROUND].style);
 
 		GUI.Box(controls[(int)ControlsEnum.BACKGROUND_OVERLAY].rect, string.Empty,controls[(int)ControlsEnum.BACKGROUND_OVERLAY].style);
 
@@ -392,19 +391,19 @@ public class AchievementsGUI : childGUIBase
 		// Draws at most showAmount rows starting at startIndex, and stops early when the list runs
 		// out, so an empty list draws nothing.
 		for (int i = startIndex, n=0 ; n < showAmount && i < achieStructs.Count ; i++, n++ ) {
-			GUI.Label(achieTitleRect,achieStructs[i].Name, controls[2].style);
-			GUI.Label(achieDescRect,achieStructs[i].description , controls[3].style);
+			GUI.Label(achieTitleRect,achieStructs[i].Name, controls[(int)ControlsEnum.ACHIEV_TITLE].style);
+			GUI.Label(achieDescRect,achieStructs[i].description , controls[(int)ControlsEnum.ACHIEV_DESC].style);
 			// Only unfinished achievements show their numbers; a value at or above max shows the
 			// tick instead.
 			if (achieStructs[i].val < achieStructs[i].max)
 			{ 
-				GUI.Label(achieValRect,achieStructs[i].val.ToString(),controls[4].style);
-				GUI.Label(achieMaxRect,"/"+achieStructs[i].max.ToString(),controls[5].style);	
+				GUI.Label(achieValRect,achieStructs[i].val.ToString(),controls[(int)ControlsEnum.ACHIEV_VAL].style);
+				GUI.Label(achieMaxRect,"/"+achieStructs[i].max.ToString(),controls[(int)ControlsEnum.ACHIEV_MAX].style);	
 			}
 			else { 
-				GUI.Label(achieTickRect,string.Empty, controls[6].style);
+				GUI.Label(achieTickRect,string.Empty, controls[(int)ControlsEnum.ACHIEV_COMPLETE_IMAGE].style);
 			}                               
-			GUI.Label(achieLineRect,string.Empty, controls[7].style);
+			GUI.Label(achieLineRect,string.Empty, controls[(int)ControlsEnum.LINE_SEPARATOR].style);
 			
 			// Each row sits slideYOffSet pixels below the previous one.
 			achieTitleRect.y += slideYOffSet;
