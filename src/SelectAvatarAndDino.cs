@@ -175,33 +175,30 @@ public class SelectAvatarAndDino : childGUIBase
 
                 if (temp.name == "UI_BG")
 				{
-					// Raw indices 0, 31, 2, 6, 3 and 4 stand for BACKGROUND, BACKGROUND_OVERLAY,
-					// LABLE_CHARACTER_TITLE, LABLE_DINO_TITLE, BUTTON_MAX and BUTTON_LEENA. They
-					// must follow any renumbering of the enum.
-					controls [0].style = temp;
+					controls [(int)ControlsEnum.BACKGROUND].style = temp;
 				}
 
                 if (temp.name == "UserSelection_Overlay")
                 {
-                    controls[31].style = temp;
+                    controls[(int)ControlsEnum.BACKGROUND_OVERLAY].style = temp;
                 }
                 
                 if (temp.name == "Font_Choose_Hero")
 				{
-					controls [2].style = temp;
+					controls [(int)ControlsEnum.LABLE_CHARACTER_TITLE].style = temp;
 				}
 
                 if (temp.name == "Font_Choose_Dino")
 				{
-					controls [6].style = temp;
+					controls [(int)ControlsEnum.LABLE_DINO_TITLE].style = temp;
 				}
 				if(temp.name == "Img_Max")
 				{
-					controls[3].style = temp;
+					controls[(int)ControlsEnum.BUTTON_MAX].style = temp;
 				}
 				if(temp.name == "Img_Leena")
 				{
-					controls[4].style = temp;
+					controls[(int)ControlsEnum.BUTTON_LEENA].style = temp;
 				}
                 if (temp.name == "Img_MaxSelect")
                 {
@@ -610,23 +607,23 @@ public class SelectAvatarAndDino : childGUIBase
 
         PlayerProfile.profile.GetDinoProfile(PlayerProfile.profile.playerDino, ref currDino);
 
-        int iterator = 0;
+        int dinoIndex = 0;
         // DINO_ICON_1..4 map in order to dino indices 0..3. Only the icon of the current dino gets
         // its selected style.
         for (int i = (int)ControlsEnum.DINO_ICON_1; i <= (int)ControlsEnum.DINO_ICON_4; i++)
         {
-            if ((int)currDino.dinoType == iterator)
+            if ((int)currDino.dinoType == dinoIndex)
             {
-                if (dinoIconSelected[iterator] != null)
+                if (dinoIconSelected[dinoIndex] != null)
                 {
-                    controls[i].style = dinoIconSelected[iterator];
+                    controls[i].style = dinoIconSelected[dinoIndex];
                 }
             }
-            else if (dinoIcon[iterator] != null)
+            else if (dinoIcon[dinoIndex] != null)
             {
-                controls[i].style = dinoIcon[iterator];
+                controls[i].style = dinoIcon[dinoIndex];
             }
-            iterator++;
+            dinoIndex++;
         }
 
 		CalculateDots ();
@@ -877,9 +874,9 @@ public class SelectAvatarAndDino : childGUIBase
 
         // The selected-avatar style is swapped in only for this draw and restored afterwards, so
         // the control's own style never keeps the highlight.
-        GUIStyle temp1 = controls[(int)ControlsEnum.BUTTON_MAX].style;
+        GUIStyle ownStyle = controls[(int)ControlsEnum.BUTTON_MAX].style;
 
-		if ((int)PlayerProfile.profile.playerAvatar == (int)CHARACTERS.MAX)
+		if (PlayerProfile.profile.playerAvatar == CHARACTERS.MAX)
 		{
 			controls[(int)ControlsEnum.BUTTON_MAX].style = VelriNor_Select_Style;
 		}
@@ -898,9 +895,9 @@ public class SelectAvatarAndDino : childGUIBase
 			
 		}
 
-		controls[(int)ControlsEnum.BUTTON_MAX].style = temp1;
+		controls[(int)ControlsEnum.BUTTON_MAX].style = ownStyle;
 		
-        temp1 = controls[(int)ControlsEnum.BUTTON_LEENA].style;
+        ownStyle = controls[(int)ControlsEnum.BUTTON_LEENA].style;
 
         if (PlayerProfile.profile.playerAvatar == CHARACTERS.LEENA)
         {
@@ -918,7 +915,7 @@ public class SelectAvatarAndDino : childGUIBase
 			controls[(int)ControlsEnum.BOX_AVATAR_SELECT].rect.y = controls[(int)ControlsEnum.BUTTON_LEENA].rect.y;
         }
 
-        controls[(int)ControlsEnum.BUTTON_LEENA].style = temp1;
+        controls[(int)ControlsEnum.BUTTON_LEENA].style = ownStyle;
 
         GUI.Box(controls[(int)ControlsEnum.DINOFRAME].rect, string.Empty, DINOFRAME_Style);
 
@@ -974,7 +971,7 @@ public class SelectAvatarAndDino : childGUIBase
                 controls[(int)ControlsEnum.SLIDER_AGILITY].rect.x = x;
             }
 
-            int iterator = 0;
+            int dinoIndex = 0;
             for (int i = (int)ControlsEnum.DINO_ICON_1; i <= (int)ControlsEnum.DINO_ICON_4; i++)
             {
 				// Icon order gives the dino index: the fourth icon loads DINOS value 3.
@@ -985,7 +982,7 @@ public class SelectAvatarAndDino : childGUIBase
                     currIndex = controls[i].focusIndex;
                     if (getNextDino)
                     {
-                        PlayerProfile.profile.GetDinoProfile((DINOS)iterator, ref currDino);
+                        PlayerProfile.profile.GetDinoProfile((DINOS)dinoIndex, ref currDino);
 						CalculateDots();
 
                         // A locked dino can be shown and its stats read, but it never becomes the
@@ -999,18 +996,18 @@ public class SelectAvatarAndDino : childGUIBase
 
                         // Restyles all four icons so only the newly shown dino looks selected. A
                         // missing style here sets null.
-                        int ititer = 0;
+                        int iconDinoIndex = 0;
                         for (int j = (int)ControlsEnum.DINO_ICON_1; j <= (int)ControlsEnum.DINO_ICON_4; j++)
                         {
-                            if ((int)currDino.dinoType == ititer)
+                            if ((int)currDino.dinoType == iconDinoIndex)
                             {
-                                controls[j].style = dinoIconSelected[ititer];
+                                controls[j].style = dinoIconSelected[iconDinoIndex];
                             }
                             else
                             {
-                                controls[j].style = dinoIcon[ititer];
+                                controls[j].style = dinoIcon[iconDinoIndex];
                             }
-                            ititer++;
+                            iconDinoIndex++;
                         }
                     }
 					// Restarts the 0.3-second click guard after any icon click, including ones
@@ -1018,7 +1015,7 @@ public class SelectAvatarAndDino : childGUIBase
 					waitTime = Time.realtimeSinceStartup;
                 }
 
-                iterator++;
+                dinoIndex++;
             }
         }
         
@@ -1053,7 +1050,7 @@ public class SelectAvatarAndDino : childGUIBase
          
                 // Analytics are sent after the result callback, using the avatar and dino stored
                 // in the profile at that moment.
-                switch ((CHARACTERS)PlayerProfile.profile.playerAvatar)
+                switch (PlayerProfile.profile.playerAvatar)
                 {
                     case CHARACTERS.MAX:
                         ApplicationManager.AnalyticEventCalled(EVENT_ID.VELRINOR_SELECT);
