@@ -506,7 +506,7 @@ public class MainMenuGUI_02 : MonoBehaviour
         {
             selectAvatarAndDino.enabled = false;
 
-            // Results other than OK and BACK leave the menu hidden with no child GUI active.
+            // Results other than SUCCESS and BACK leave the menu hidden with no child GUI active.
             if (result == GUI_RESULT.SUCCESS)
             {
                 OnSelectTrack_02();

@@ -17,8 +17,7 @@ public class childGUIBase : MonoBehaviour
 {
 	
 	/// <summary>
-	/// Receives the panel that finished and whether the player confirmed (OK) or cancelled
-	/// (CANCEL).
+	/// Receives the panel that finished and how it ended (SUCCESS, FAILURE, BACK or EXIT).
 	/// </summary>
 	public delegate void OnJobDoneDelegate(MonoBehaviour obj,GUI_RESULT result);
 	/// <summary>
