@@ -42,14 +42,14 @@ public class TextList {
 				if (nType == XmlNodeType.Element) {
 					if (reader.Name == "APP_STRING" && reader.HasAttributes) {
 						
-						AppStrings tmpAppStr = AppStrings.NONE;
-						string tmpStr = string.Empty;
+						AppStrings key = AppStrings.NONE;
+						string text = string.Empty;
 						
 						while (reader.MoveToNextAttribute()) { 
 							// If Name is what we are looking for
 							if (reader.Name == "NAME") {
 								try {
-									tmpAppStr = (AppStrings)System.Enum.Parse(typeof(AppStrings), reader.Value);
+									key = (AppStrings)System.Enum.Parse(typeof(AppStrings), reader.Value);
 								}
 								catch(System.Exception e) {						
 									Debug.Log(e.Message);
@@ -59,17 +59,17 @@ public class TextList {
 								}                                        
 							}
 							else if(reader.Name == language) {
-								tmpStr = reader.Value;
+								text = reader.Value;
 							}
 						}
 						
-						if(tmpAppStr != AppStrings.NONE) {							
+						if(key != AppStrings.NONE) {							
 							
 							// The first definition of a key wins, and later duplicates are
 							// ignored.
-							if(!str.ContainsKey(tmpAppStr)) {
+							if(!str.ContainsKey(key)) {
 
-								str.Add(tmpAppStr, tmpStr);
+								str.Add(key, text);
 							}
 						}
 					}
@@ -100,14 +100,14 @@ public class TextList {
 				if (nType == XmlNodeType.Element) {
 					if (reader.Name == "APP_STRING" && reader.HasAttributes) {
 						
-						AppStrings tmpAppStr = AppStrings.NONE;
-						string tmpStr = string.Empty;
+						AppStrings key = AppStrings.NONE;
+						string text = string.Empty;
 						
 						while (reader.MoveToNextAttribute()) { 
 							// If Name is what we are looking for
 							if (reader.Name == "NAME") {
 								try {
-									tmpAppStr = (AppStrings)System.Enum.Parse(typeof(AppStrings), reader.Value);
+									key = (AppStrings)System.Enum.Parse(typeof(AppStrings), reader.Value);
 								}
 								catch(System.Exception e) {						
 									Debug.Log(e.Message);
@@ -115,15 +115,15 @@ public class TextList {
 								}                                        
 							}
 							else if(reader.Name == language) {
-								tmpStr = reader.Value;
+								text = reader.Value;
 							}
 						}
 						
-						if(tmpAppStr != AppStrings.NONE) {							
+						if(key != AppStrings.NONE) {							
 							
-							if(!str.ContainsKey(tmpAppStr)) {
+							if(!str.ContainsKey(key)) {
 
-								str.Add(tmpAppStr, tmpStr);
+								str.Add(key, text);
 							}
 						}
 					}
