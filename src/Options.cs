@@ -96,123 +96,123 @@ public class Options : childGUIBase
 		{
 			for (int i = 0; i < gSkin.customStyles.Length; i++)
 			{
-				GUIStyle temp = gSkin.customStyles[i];
+				GUIStyle style = gSkin.customStyles[i];
 				
-				if (temp.name == "UI_BG")
+				if (style.name == "UI_BG")
 				{
-					controls [(int)ControlsEnum.BACKGROUND].style = temp;
+					controls [(int)ControlsEnum.BACKGROUND].style = style;
 				}
 				
-				if (temp.name == "Options_Overlay")
+				if (style.name == "Options_Overlay")
 				{
-					controls [(int)ControlsEnum.BACKGROUND_OVERLAY].style = temp;
+					controls [(int)ControlsEnum.BACKGROUND_OVERLAY].style = style;
 				}
 			
-				if (temp.name == "Font_Msg_Title")
+				if (style.name == "Font_Msg_Title")
 				{
-					controls [(int)ControlsEnum.LABLE_TITLE].style = temp;
+					controls [(int)ControlsEnum.LABLE_TITLE].style = style;
 				}
 				
-				if (temp.name == "motionControl_txt")
+				if (style.name == "motionControl_txt")
 				{
-					controls [(int)ControlsEnum.LABLE_MOTION_CONTROL].style = temp;
+					controls [(int)ControlsEnum.LABLE_MOTION_CONTROL].style = style;
 				}
 				
-				if (temp.name == "roundButton_on")
+				if (style.name == "roundButton_on")
 				{
-					buttonOn = temp;
+					buttonOn = style;
 				}
 				
-				if (temp.name == "roundButton_off")
+				if (style.name == "roundButton_off")
 				{
-					buttonOff = temp;
+					buttonOff = style;
 				}
 				
 				// Font_Msg_01 is applied to both the sound label and the brightness label.
-				if (temp.name == "Font_Msg_01")
+				if (style.name == "Font_Msg_01")
 				{
-					controls [(int)ControlsEnum.LABLE_SOUND].style = temp;
+					controls [(int)ControlsEnum.LABLE_SOUND].style = style;
 				}
 				
-				if (temp.name == "soundButton_on")
+				if (style.name == "soundButton_on")
 				{
-					soundOn = temp;
+					soundOn = style;
 				}
 				
-				if (temp.name == "soundButton_off")
+				if (style.name == "soundButton_off")
 				{
-					soundOff = temp;
+					soundOff = style;
 				}
 				
-				if (temp.name == "rateGame_txt")
+				if (style.name == "rateGame_txt")
 				{
-					controls [(int)ControlsEnum.LABLE_RATE_GAME].style = temp;
+					controls [(int)ControlsEnum.LABLE_RATE_GAME].style = style;
 				}
 				
-				if (temp.name == "star_on")
+				if (style.name == "star_on")
 				{
-					starOn = temp;
+					starOn = style;
 				}
 				
-				if (temp.name == "star_off")
+				if (style.name == "star_off")
 				{
-					starOff = temp;
+					starOff = style;
 				}
 				
-				if (temp.name == "Font_Msg_01")
+				if (style.name == "Font_Msg_01")
 				{
-					controls [(int)ControlsEnum.LABLE_GAMMA].style = temp;
+					controls [(int)ControlsEnum.LABLE_GAMMA].style = style;
 				}
 				
-				if (temp.name == "Credits")
+				if (style.name == "Credits")
 				{
-					controls [(int)ControlsEnum.BUTTON_CREDITS].style = temp;
+					controls [(int)ControlsEnum.BUTTON_CREDITS].style = style;
 				}
 				
-				if (temp.name == "Button_Back")
+				if (style.name == "Button_Back")
 				{
-					controls [(int)ControlsEnum.BUTTON_BACK].style = temp;
+					controls [(int)ControlsEnum.BUTTON_BACK].style = style;
 				}
 				
-				if (temp.name == "Higga")
+				if (style.name == "Higga")
 				{
-					controls [(int)ControlsEnum.CHARACTER_IMAGE].style = temp;
+					controls [(int)ControlsEnum.CHARACTER_IMAGE].style = style;
 				}
 				
 				// Img_Brightness_small feeds both the brightness icon and the low-brightness icon.
-				if (temp.name == "Img_Brightness_small")
+				if (style.name == "Img_Brightness_small")
 				{
-					controls [(int)ControlsEnum.IMAGE_BRIGHTNESS].style = temp;
+					controls [(int)ControlsEnum.IMAGE_BRIGHTNESS].style = style;
 				}
 				
-				if (temp.name == "Img_Brightness_small")
+				if (style.name == "Img_Brightness_small")
 				{
-					controls [(int)ControlsEnum.IMAGE_LOW].style = temp;
+					controls [(int)ControlsEnum.IMAGE_LOW].style = style;
 				}
 				
-				if (temp.name == "Img_Brightness_Big")
+				if (style.name == "Img_Brightness_Big")
 				{
-					controls [(int)ControlsEnum.IMAGE_HIGH].style = temp;
+					controls [(int)ControlsEnum.IMAGE_HIGH].style = style;
 				}
 				
-				if (temp.name == "Img_Sound_Big")
+				if (style.name == "Img_Sound_Big")
 				{
-					controls [(int)ControlsEnum.IMAGE_ON].style = temp;
+					controls [(int)ControlsEnum.IMAGE_ON].style = style;
 				}
 				
-				if (temp.name == "Img_Sound_small")
+				if (style.name == "Img_Sound_small")
 				{
-					controls [(int)ControlsEnum.IMAGE_OFF].style = temp;
+					controls [(int)ControlsEnum.IMAGE_OFF].style = style;
 				}
 				
-				if (temp.name == "Button_FullScr_Max")
+				if (style.name == "Button_FullScr_Max")
 				{
-					controls [(int)ControlsEnum.FULL_SCREEN].style = temp;
+					controls [(int)ControlsEnum.FULL_SCREEN].style = style;
 				}
 
-				if (temp.name == "Button_FullScr_Min")
+				if (style.name == "Button_FullScr_Min")
 				{
-					controls [(int)ControlsEnum.FULL_SCREEN_MIN].style = temp;
+					controls [(int)ControlsEnum.FULL_SCREEN_MIN].style = style;
 				}
 				
 			}
