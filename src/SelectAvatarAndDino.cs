@@ -171,151 +171,151 @@ public class SelectAvatarAndDino : childGUIBase
             // leaves its control or array slot unchanged, and the array slots stay null.
             for (int i = 0; i < gMainSkinFeb.customStyles.Length; i++)
 			{
-				GUIStyle temp = gMainSkinFeb.customStyles [i];
+				GUIStyle style = gMainSkinFeb.customStyles [i];
 
-                if (temp.name == "UI_BG")
+                if (style.name == "UI_BG")
 				{
-					controls [(int)ControlsEnum.BACKGROUND].style = temp;
+					controls [(int)ControlsEnum.BACKGROUND].style = style;
 				}
 
-                if (temp.name == "UserSelection_Overlay")
+                if (style.name == "UserSelection_Overlay")
                 {
-                    controls[(int)ControlsEnum.BACKGROUND_OVERLAY].style = temp;
+                    controls[(int)ControlsEnum.BACKGROUND_OVERLAY].style = style;
                 }
                 
-                if (temp.name == "Font_Choose_Hero")
+                if (style.name == "Font_Choose_Hero")
 				{
-					controls [(int)ControlsEnum.LABLE_CHARACTER_TITLE].style = temp;
+					controls [(int)ControlsEnum.LABLE_CHARACTER_TITLE].style = style;
 				}
 
-                if (temp.name == "Font_Choose_Dino")
+                if (style.name == "Font_Choose_Dino")
 				{
-					controls [(int)ControlsEnum.LABLE_DINO_TITLE].style = temp;
+					controls [(int)ControlsEnum.LABLE_DINO_TITLE].style = style;
 				}
-				if(temp.name == "Img_Max")
+				if(style.name == "Img_Max")
 				{
-					controls[(int)ControlsEnum.BUTTON_MAX].style = temp;
+					controls[(int)ControlsEnum.BUTTON_MAX].style = style;
 				}
-				if(temp.name == "Img_Leena")
+				if(style.name == "Img_Leena")
 				{
-					controls[(int)ControlsEnum.BUTTON_LEENA].style = temp;
+					controls[(int)ControlsEnum.BUTTON_LEENA].style = style;
 				}
-                if (temp.name == "Img_MaxSelect")
+                if (style.name == "Img_MaxSelect")
                 {
-                    VelriNor_Select_Style = temp;
+                    VelriNor_Select_Style = style;
                 }
-                if (temp.name == "Img_LeenaSelect")
+                if (style.name == "Img_LeenaSelect")
                 {
-                    Leena_Select_Style = temp;
+                    Leena_Select_Style = style;
                 }
-				if(temp.name == "Img_BTRex_Big")
+				if(style.name == "Img_BTRex_Big")
 				{
-					dinoBigSelected[0] = temp;
+					dinoBigSelected[0] = style;
 				}
-				if(temp.name == "Img_Galli_Big")
+				if(style.name == "Img_Galli_Big")
 				{
-					dinoBigSelected[2] = temp;
+					dinoBigSelected[2] = style;
 				}
-				if(temp.name == "Img_Stg_Big")
+				if(style.name == "Img_Stg_Big")
 				{
-					dinoBigSelected[1] = temp;
+					dinoBigSelected[1] = style;
 				}
-				if(temp.name == "Img_Vic_Big")
+				if(style.name == "Img_Vic_Big")
 				{
-					dinoBigSelected[3] = temp;
+					dinoBigSelected[3] = style;
 				}
-                if (temp.name == "Img_BTrex_Big_Locked")
+                if (style.name == "Img_BTrex_Big_Locked")
                 {
-                    dinoBigLocked[0] = temp;
+                    dinoBigLocked[0] = style;
                 }
-                if (temp.name == "Img_Galli_Big_Locked")
+                if (style.name == "Img_Galli_Big_Locked")
                 {
-                    dinoBigLocked[2] = temp;
+                    dinoBigLocked[2] = style;
                 }
-                if (temp.name == "Img_Stg_Big_Locked")
+                if (style.name == "Img_Stg_Big_Locked")
                 {
-                    dinoBigLocked[1] = temp;
+                    dinoBigLocked[1] = style;
                 }
-                if (temp.name == "Img_Vic_Big_Locked")
+                if (style.name == "Img_Vic_Big_Locked")
                 {
-                    dinoBigLocked[3] = temp;
+                    dinoBigLocked[3] = style;
                 }
-				if(temp.name == "Img_BTrex_Small")
+				if(style.name == "Img_BTrex_Small")
 				{
-					dinoIcon[0] = temp;
+					dinoIcon[0] = style;
 				}
-				if(temp.name == "Img_Galli_Small")
+				if(style.name == "Img_Galli_Small")
 				{
-					dinoIcon[2] = temp;
+					dinoIcon[2] = style;
 				}
-				if(temp.name == "Img_Stg_Small")
+				if(style.name == "Img_Stg_Small")
 				{
-					dinoIcon[1] = temp;
+					dinoIcon[1] = style;
 				}
-				if(temp.name == "Img_Vic_Small")
+				if(style.name == "Img_Vic_Small")
 				{
-					dinoIcon[3] = temp;
+					dinoIcon[3] = style;
 				}
-				if(temp.name == "Img_BTrex_Small_Select")
+				if(style.name == "Img_BTrex_Small_Select")
 				{
-					dinoIconSelected[0] = temp;
+					dinoIconSelected[0] = style;
 				}
-				if(temp.name == "Img_Galli_Small_Select")
+				if(style.name == "Img_Galli_Small_Select")
 				{
-					dinoIconSelected[2] = temp;
+					dinoIconSelected[2] = style;
 				}
-				if(temp.name == "Img_Stg_Small_Select")
+				if(style.name == "Img_Stg_Small_Select")
 				{
-					dinoIconSelected[1] = temp;
+					dinoIconSelected[1] = style;
 				}
-				if(temp.name == "Img_Vic_Small_Select")
+				if(style.name == "Img_Vic_Small_Select")
 				{
-					dinoIconSelected[3] = temp;
+					dinoIconSelected[3] = style;
 				}
 
-                if (temp.name == "Font_Ability")
+                if (style.name == "Font_Ability")
                 {
-                    controls[ (int)ControlsEnum.LABLE_SPEED ].style = temp;
+                    controls[ (int)ControlsEnum.LABLE_SPEED ].style = style;
                 }
-                if (temp.name == "Font_Ability")
+                if (style.name == "Font_Ability")
                 {
-                    controls[ (int)ControlsEnum.LABLE_ACCELERATION ].style = temp;
+                    controls[ (int)ControlsEnum.LABLE_ACCELERATION ].style = style;
                 }
-                if (temp.name == "Font_Ability")
+                if (style.name == "Font_Ability")
                 {
-                    controls[ (int)ControlsEnum.LABLE_AGILITY ].style = temp;
+                    controls[ (int)ControlsEnum.LABLE_AGILITY ].style = style;
                 }
 
-				if(temp.name == "Dot_Pink")
+				if(style.name == "Dot_Pink")
 				{
-                    controls[(int)ControlsEnum.SLIDER_SPEED].style = temp;
+                    controls[(int)ControlsEnum.SLIDER_SPEED].style = style;
 				}
-				if(temp.name == "Dot_Orange")
+				if(style.name == "Dot_Orange")
 				{
-                    controls[(int)ControlsEnum.SLIDER_ACCELERATION].style = temp;
+                    controls[(int)ControlsEnum.SLIDER_ACCELERATION].style = style;
 				}
-				if(temp.name == "Dot_Blue")
+				if(style.name == "Dot_Blue")
 				{
-                    controls[(int)ControlsEnum.SLIDER_AGILITY].style = temp;
-				}
-
-				if(temp.name == "Dots_BG")
-				{
-					controls[ (int)ControlsEnum.DOTS_BG ].style = temp;
+                    controls[(int)ControlsEnum.SLIDER_AGILITY].style = style;
 				}
 
-				if(temp.name == "accessoryFrame")
+				if(style.name == "Dots_BG")
 				{
-					controls[ (int)ControlsEnum.ACCESSORY_FRAME ].style = temp;
+					controls[ (int)ControlsEnum.DOTS_BG ].style = style;
+				}
+
+				if(style.name == "accessoryFrame")
+				{
+					controls[ (int)ControlsEnum.ACCESSORY_FRAME ].style = style;
 				}
 
 				// if the frame we're looking at has an accessory name, add it to our list
-				if (temp.name.Contains("Accessory"))
+				if (style.name.Contains("Accessory"))
 				{
 					
 					// A name such as "Accessory_17" becomes slot 17. The remainder must parse as
 					// an integer, otherwise Convert.ToInt32 throws.
-					string numberFix = temp.name.Replace("Accessory_", string.Empty);
+					string numberFix = style.name.Replace("Accessory_", string.Empty);
 					int accessoryNumber = System.Convert.ToInt32(numberFix);
 					// Pads the list with nulls so any number can be stored directly. For example,
 					// with 3 entries, slot 17 adds nulls up to a count of 18. Gaps stay null.
@@ -323,27 +323,27 @@ public class SelectAvatarAndDino : childGUIBase
 					{
 						accessories.Add(null);
 					}
-					accessories[accessoryNumber] = temp;
+					accessories[accessoryNumber] = style;
 				}
 				
 				// Back button
-                if (temp.name == "Button_Back")
+                if (style.name == "Button_Back")
 				{
-					controls [(int)ControlsEnum.BUTTON_BACK].style = temp;
+					controls [(int)ControlsEnum.BUTTON_BACK].style = style;
 				}
 				// Next button
-                if (temp.name == "Button_Next")
+                if (style.name == "Button_Next")
 				{
-					controls [(int)ControlsEnum.BUTTON_NEXT].style = temp;
+					controls [(int)ControlsEnum.BUTTON_NEXT].style = style;
 				}
 
-                if (temp.name == "Button_FullScr_Max")
+                if (style.name == "Button_FullScr_Max")
                 {
-                    controls[(int)ControlsEnum.FULL_SCREEN].style = temp;
+                    controls[(int)ControlsEnum.FULL_SCREEN].style = style;
                 }
-                if (temp.name == "Button_FullScr_Min")
+                if (style.name == "Button_FullScr_Min")
                 {
-                    controls[(int)ControlsEnum.FULL_SCREEN_MIN].style = temp;
+                    controls[(int)ControlsEnum.FULL_SCREEN_MIN].style = style;
                 }
 
 
