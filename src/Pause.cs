@@ -589,9 +589,9 @@ public class Pause : childGUIBase
 			GUI.skin = gSkin;
 		}	
 		
-		bool isCanGoFurtherDown = false;
+		bool isUpperScreenShown = false;
 		
-		// While the help screen exists it draws alone, and isCanGoFurtherDown blocks both the
+		// While the help screen exists it draws alone, and isUpperScreenShown blocks both the
 		// confirm screen and the main buttons.
 		if (controlsUse != null)
 		{
@@ -601,10 +601,10 @@ public class Pause : childGUIBase
 				controlsUse = null;
 				waitTime = Time.realtimeSinceStartup;
 			}
-			isCanGoFurtherDown = true;
+			isUpperScreenShown = true;
 		}
 		
-		if (isCanGoFurtherDown == false && showWarningScreen == true)
+		if (isUpperScreenShown == false && showWarningScreen == true)
 		{
 			GUI.Box (controls[(int)ControlsEnum.WARNING_BD].rect, string.Empty,controls[(int)ControlsEnum.WARNING_BD].style);
 			GUI.Label (controls[(int)ControlsEnum.IMAGE_RU_SURE].rect, controls[(int)ControlsEnum.IMAGE_RU_SURE].text, controls[(int)ControlsEnum.IMAGE_RU_SURE].style);			
@@ -662,10 +662,10 @@ public class Pause : childGUIBase
 				isRestarting = false;
 			}
 			
-			isCanGoFurtherDown = true;
+			isUpperScreenShown = true;
 		}
 		
-		if (isCanGoFurtherDown == false)
+		if (isUpperScreenShown == false)
 		{
 			GUI.Box (controls[(int)ControlsEnum.BACKGROUND].rect, string.Empty,controls[(int)ControlsEnum.BACKGROUND].style);
 			
