@@ -25,8 +25,7 @@ public class HelpScreeManager
 	/// </summary>
 	private HelpScreeManager()
 	{
-		int tempCount = 17;
-		while(helpMsq.Count<tempCount)
+		while(helpMsq.Count<17)
 		{
 			helpMsq.Add(string.Empty);
 		}
