@@ -76,14 +76,14 @@ public class HelpScreenBase
     public  void ReadFromXML(ref ControlBase[] conts)
     {
         string className = this.GetType().ToString();
-        TextAsset bindata = Resources.Load(className, typeof(TextAsset)) as TextAsset;
+        TextAsset textAsset = Resources.Load(className, typeof(TextAsset)) as TextAsset;
         
-        if (bindata != null)
+        if (textAsset != null)
         {
             contList = conts;
 
             Debug.Log(" reading " + className);
-            StringReader sreader = new StringReader(bindata.ToString());
+            StringReader sreader = new StringReader(textAsset.ToString());
             XmlTextReader reader = new XmlTextReader(sreader);
             // No resolver, so the bundled XML cannot pull in external entities or a DTD.
             reader.XmlResolver = null;
