@@ -21,7 +21,7 @@ public class AchievementCompleted : HelpScreenBase , IGUI_State
 	
 	private bool done;
 	private GUISkin gSkin;
-	private int curIndex;
+	private int achievementIndex;
 	
 	public ControlBase[] controls 	= new ControlBase[CONTROLS_COUNT];
 
@@ -134,13 +134,13 @@ public class AchievementCompleted : HelpScreenBase , IGUI_State
 		
 		if(PlayerProfile.profile != null)	
 		{
-			// curIndex walks the achievement list. It is separate from currIndex, which tracks
-			// button focus.
-			curIndex = 0;
-			if(curIndex < PlayerProfile.profile.playerStatus.achievements.Count)
+			// achievementIndex walks the achievement list. It is separate from currIndex, which
+			// tracks button focus.
+			achievementIndex = 0;
+			if(achievementIndex < PlayerProfile.profile.playerStatus.achievements.Count)
 			{
-				controls[LABLE_ACHIE_NAME].text		= PlayerProfile.profile.playerStatus.achievements[curIndex].GetName();
-				controls[LABLE_ACHIE_DESC].text		= PlayerProfile.profile.playerStatus.achievements[curIndex].GetDescription();
+				controls[LABLE_ACHIE_NAME].text		= PlayerProfile.profile.playerStatus.achievements[achievementIndex].GetName();
+				controls[LABLE_ACHIE_DESC].text		= PlayerProfile.profile.playerStatus.achievements[achievementIndex].GetDescription();
 			}
 		}
 		
@@ -181,12 +181,12 @@ public class AchievementCompleted : HelpScreenBase , IGUI_State
 			Input.ResetInputAxes();
 			if(MainMenuGUI_02.mainMenu != null)
 				MainMenuGUI_02.mainMenu.PlayButtonClick(MainMenuGUI_02.ButtonSoundType.ButtonSound_Click);
-			curIndex++;
+			achievementIndex++;
 			// The count is re-read on every key press, so the profile must be non-null here.
-			if(curIndex < PlayerProfile.profile.playerStatus.achievements.Count)
+			if(achievementIndex < PlayerProfile.profile.playerStatus.achievements.Count)
 			{
-				controls[LABLE_ACHIE_NAME].text		= PlayerProfile.profile.playerStatus.achievements[curIndex].GetName();
-				controls[LABLE_ACHIE_DESC].text		= PlayerProfile.profile.playerStatus.achievements[curIndex].GetDescription();
+				controls[LABLE_ACHIE_NAME].text		= PlayerProfile.profile.playerStatus.achievements[achievementIndex].GetName();
+				controls[LABLE_ACHIE_DESC].text		= PlayerProfile.profile.playerStatus.achievements[achievementIndex].GetDescription();
 			}
 			else
 			{
