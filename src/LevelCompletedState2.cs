@@ -185,7 +185,7 @@ public class LevelCompletedState2 : HelpScreenBase, IGUI_State
 		for(int i=0;i<(int)ControlsEnum.CONTROLS_COUNT;++i)
 		{
 			ControlsEnum type = (ControlsEnum)i;
-			controls[(int)i].OnReset(type.ToString());
+			controls[i].OnReset(type.ToString());
 		}
 	}
 	/// <summary>
@@ -399,10 +399,10 @@ public class LevelCompletedState2 : HelpScreenBase, IGUI_State
 					&& PlayerProfile.profile.currTrack.GetBestTime()<ApplicationManager.MAX_GAME_TIME)
 			{
 				float bestTime = PlayerProfile.profile.currTrack.GetBestTime();
-				float minutes1 = (int)(bestTime/60);
-				float second1 = (int)(bestTime%60);
+				float bestMinutes = (int)(bestTime/60);
+				float bestSeconds = (int)(bestTime%60);
 				
-				string bestTimeStr = minutes1.ToString("00")+"min "+second1.ToString("00")+"s";
+				string bestTimeStr = bestMinutes.ToString("00")+"min "+bestSeconds.ToString("00")+"s";
 				controls[(int)ControlsEnum.LABLE_BEST_TIME_VAL].text = bestTimeStr;
 			}
 			else
