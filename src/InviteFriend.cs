@@ -17,9 +17,9 @@ public class InviteFriend : childGUIBase
 
 	
 	/// <summary>
-	/// Holds one entry per ControlsEnum value before CONTROLS_COUNT, so its length must stay at 9.
+	/// Holds one entry per ControlsEnum value before CONTROLS_COUNT.
 	/// </summary>
-	public ControlBase[] controls = new ControlBase[9]; 
+	public ControlBase[] controls = new ControlBase[(int)ControlsEnum.CONTROLS_COUNT]; 
 		
 	enum ControlsEnum
 	{

@@ -25,9 +25,9 @@ public class LeaderBoard : childGUIBase
 	public int slideYOffSet       = 40;
 	
 	/// <summary>
-	/// Holds one entry per ControlsEnum value before CONTROLS_COUNT, so its length must stay at 11.
+	/// Holds one entry per ControlsEnum value before CONTROLS_COUNT.
 	/// </summary>
-	public ControlBase[] controls = new ControlBase[11]; 
+	public ControlBase[] controls = new ControlBase[(int)ControlsEnum.CONTROLS_COUNT]; 
 
 	Rect rankLableRect = new Rect();
 	Rect nameLableRect = new Rect();
