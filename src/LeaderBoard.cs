@@ -198,13 +198,13 @@ public class LeaderBoard : childGUIBase
 			
 		}
 
-		int x;
-		x = (int)ControlsEnum.LABLE_RANK;
-		rankLableRect.Set(controls[x].rect.x,controls[x].rect.y ,controls[x].rect.width,controls[x].rect.height) ;
-		x = (int)ControlsEnum.LABLE_NAME;
-		nameLableRect.Set(controls[x].rect.x,controls[x].rect.y ,controls[x].rect.width,controls[x].rect.height);	
-		x = (int)ControlsEnum.LABLE_POINTS;
-		pointsLableRect.Set(controls[x].rect.x,controls[x].rect.y ,controls[x].rect.width,controls[x].rect.height);	
+		int label;
+		label = (int)ControlsEnum.LABLE_RANK;
+		rankLableRect.Set(controls[label].rect.x,controls[label].rect.y ,controls[label].rect.width,controls[label].rect.height) ;
+		label = (int)ControlsEnum.LABLE_NAME;
+		nameLableRect.Set(controls[label].rect.x,controls[label].rect.y ,controls[label].rect.width,controls[label].rect.height);	
+		label = (int)ControlsEnum.LABLE_POINTS;
+		pointsLableRect.Set(controls[label].rect.x,controls[label].rect.y ,controls[label].rect.width,controls[label].rect.height);	
 		
 	
 
