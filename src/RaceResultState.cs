@@ -352,15 +352,15 @@ public class RaceResultState : HelpScreenBase , IGUI_State
 			
 			if(PlayerProfile.profile.currTrack != null)
 			{
-				TrackProgress cp		= PlayerProfile.profile.currTrack;
+				TrackProgress trackProgress	= PlayerProfile.profile.currTrack;
 				
 				// A best of 0 or less, or one at or above MAX_GAME_TIME, is treated as no record.
-				if(cp.bestRaceTime > 0)
+				if(trackProgress.bestRaceTime > 0)
 				{
-					if(cp.bestRaceTime < ApplicationManager.MAX_GAME_TIME )
+					if(trackProgress.bestRaceTime < ApplicationManager.MAX_GAME_TIME )
 					{
-						min					= (int) (cp.bestRaceTime / 60.0f);
-						sec					= (int) (cp.bestRaceTime % 60);
+						min					= (int) (trackProgress.bestRaceTime / 60.0f);
+						sec					= (int) (trackProgress.bestRaceTime % 60);
 						
 						bestTimeStr			= string.Format(min.ToString("00") + " : " + sec.ToString("00"));
 					}
