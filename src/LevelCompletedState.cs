@@ -182,8 +182,8 @@ public class LevelCompletedState : HelpScreenBase, IGUI_State
 		// GUI event.
 		for(int i = 0; i < controls.Length; i++)
 		{
-			ControlsEnum cntrlIndex = (ControlsEnum)i;
-			controls[i].OnReset(cntrlIndex.ToString());
+			ControlsEnum controlType = (ControlsEnum)i;
+			controls[i].OnReset(controlType.ToString());
 		}
 	}
 	
