@@ -104,15 +104,15 @@ public class DinoController : Controller
     {
         if (pickupIcon != null && pickupIcon.spawnPoint != null)
         {
-            PickUPBase component = pickupMng.CreatePickUp(PICKUPS.NICO_PICKUP, this);
-            if (component == null)
+            PickUPBase pickUp = pickupMng.CreatePickUp(PICKUPS.NICO_PICKUP, this);
+            if (pickUp == null)
                 return false;
             // The friend appears at the first spawn point, lifted by the icon's Y offset; if it
             // fails to spawn, the created pickup is handed back and nothing is counted.
             Vector3 position = pickupIcon.spawnPoint[0].position + new Vector3(0.0f, pickupIcon.spawnPointYOffSet, 0.0f);
-            if (!component.SpawnAtLocation(position, pickupIcon.spawnPoint[0].rotation, (Controller)this, pickupIcon.spawnPoint, pickupIcon.MoveSpeed))
+            if (!pickUp.SpawnAtLocation(position, pickupIcon.spawnPoint[0].rotation, (Controller)this, pickupIcon.spawnPoint, pickupIcon.MoveSpeed))
             {
-                pickupMng.RemovePickUp(PICKUPS.NICO_PICKUP, component);
+                pickupMng.RemovePickUp(PICKUPS.NICO_PICKUP, pickUp);
                 return false;
             }
             this.FriendAssist = PICKUPS.NICO_PICKUP;
@@ -169,16 +169,16 @@ public class DinoController : Controller
     {
         if (pickupIcon != null && pickupIcon.spawnPoint != null)
         {
-            PickUPBase component = pickupMng.CreatePickUp(PICKUPS.TWICH_PICKUP, this);
-            if (component == null)
+            PickUPBase pickUp = pickupMng.CreatePickUp(PICKUPS.TWICH_PICKUP, this);
+            if (pickUp == null)
                 return false;
             Vector3 position = pickupIcon.spawnPoint[0].position + new Vector3(0.0f, pickupIcon.spawnPointYOffSet, 0.0f);
-            if (!component.SpawnAtLocation(position, pickupIcon.spawnPoint[0].rotation, (Controller)this, pickupIcon.spawnPoint, pickupIcon.MoveSpeed))
+            if (!pickUp.SpawnAtLocation(position, pickupIcon.spawnPoint[0].rotation, (Controller)this, pickupIcon.spawnPoint, pickupIcon.MoveSpeed))
             {
-                pickupMng.RemovePickUp(PICKUPS.TWICH_PICKUP, component);
+                pickupMng.RemovePickUp(PICKUPS.TWICH_PICKUP, pickUp);
                 return false;
             }
-            component.ShortCut_ToLeft = pickupIcon.ShortCut_ToLeft;
+            pickUp.ShortCut_ToLeft = pickupIcon.ShortCut_ToLeft;
             this.FriendAssist = PICKUPS.TWICH_PICKUP;
             ApplicationManager.AnalyticEventCalled(EVENT_ID.TWITCH_PICKED);
         }
@@ -205,34 +205,34 @@ public class DinoController : Controller
     {
         if (this.pickupMng == null)
             this.pickupMng = SetupGame.setupGame.pickUpMng;
-        bool flag = false;
+        bool taken = false;
         if (this.pickupMng != null)
         {
             if (this.pickupMng.CanTakePickup(pickupTyp))
             switch (pickupTyp)
             {
                 case PICKUPS.CRYSTAL:
-                    flag = this.OnCrystalTouched(pickupIcon);
+                    taken = this.OnCrystalTouched(pickupIcon);
                     break;
                 case PICKUPS.NICO_PICKUP:
-                    flag = this.OnNicoTouched(pickupIcon);
-                    if (flag && PlayerProfile.profile != null)
+                    taken = this.OnNicoTouched(pickupIcon);
+                    if (taken && PlayerProfile.profile != null)
                     {
                         ++PlayerProfile.profile.playerStatus.nicoUsed;
                         break;
                     }
                     break;
                 case PICKUPS.SPIKE_PICKUP:
-                    flag = this.OnSpikePickupTouched(pickupIcon);
-                    if (flag && PlayerProfile.profile != null)
+                    taken = this.OnSpikePickupTouched(pickupIcon);
+                    if (taken && PlayerProfile.profile != null)
                     {
                         ++PlayerProfile.profile.playerStatus.spikeUsed;
                         break;
                     }
                     break;
                 case PICKUPS.TWICH_PICKUP:
-                    flag = this.OnTwichTouched(pickupIcon);
-                    if (flag && PlayerProfile.profile != null)
+                    taken = this.OnTwichTouched(pickupIcon);
+                    if (taken && PlayerProfile.profile != null)
                     {
                         ++PlayerProfile.profile.playerStatus.twichUsed;
                         break;
@@ -240,7 +240,7 @@ public class DinoController : Controller
                     break;
             }
         }
-        return flag;
+        return taken;
     }
 
     private void Awake()
@@ -352,16 +352,16 @@ public class DinoController : Controller
     {
         if (this.jumpLandAnimStarted)
             return;
-        CapsuleCollider component = ((Component)this).GetComponent<CapsuleCollider>();
-        float num1 = 0.0f;
-        float num2 = 1f;
-        if ((UnityEngine.Object)component != (UnityEngine.Object)null)
-            num1 = component.radius;
+        CapsuleCollider capsule = ((Component)this).GetComponent<CapsuleCollider>();
+        float rayStartOffset = 0.0f;
+        float rayLength = 1f;
+        if ((UnityEngine.Object)capsule != (UnityEngine.Object)null)
+            rayStartOffset = capsule.radius;
         Vector3 position = ((Component)this).transform.position;
         RaycastHit hitInfo;
         // Landing is found by a 1-unit ray from the bottom of the capsule; JUMP_END plays once per
         // jump.
-        if (!Physics.Raycast(new Vector3(position.x, position.y - num1, position.z), -Vector3.up, out hitInfo, num2))
+        if (!Physics.Raycast(new Vector3(position.x, position.y - rayStartOffset, position.z), -Vector3.up, out hitInfo, rayLength))
             return;
         this.animation.Play(this.JUMP_END);
         ((Component)this._DriverTransform).animation.Play(this.JUMP_END);
@@ -502,7 +502,7 @@ public class DinoController : Controller
                     this.jumpDelegate(true);
                 this.isJumping = true;
             }
-            float num = this.jumpY.Evaluate(Time.time - this.CurrTime);
+            float jumpHeight = this.jumpY.Evaluate(Time.time - this.CurrTime);
             if ((double)Time.time - (double)this.CurrTime < (double)this.jumpAnimDuration)
             {
                 // jumpDistPerc is the distance covered so far; only the change since the last step
@@ -510,7 +510,7 @@ public class DinoController : Controller
                 this.jumpDistPerc = this.jumpDistance * ((Time.time - this.CurrTime) / this.jumpAnimDuration);
                 Vector3 position = this.rigidbody.position;
                 // Height comes from the curve offset above the take-off height, not from physics.
-                this.tmpPosVec.Set(position.x, this.CurrY + num, position.z);
+                this.tmpPosVec.Set(position.x, this.CurrY + jumpHeight, position.z);
                 this.tmpPosVec += this.transform.forward * (this.jumpDistPerc - this.jumpLastDistPerc);
                 this.rigidbody.MovePosition(this.tmpPosVec);
                 this.jumpLastDistPerc = this.jumpDistPerc;
@@ -604,10 +604,10 @@ public class DinoController : Controller
         // Index 0 is the main path and index 1 the side path for targetPoint and targetDir.
         if (this.currState == Controller.PathState.ON_SIDE_PATH)
             index = 1;
-        float num = 2f;
-        CapsuleCollider component = ((Component)this).GetComponent<CapsuleCollider>();
-        if ((UnityEngine.Object)component != (UnityEngine.Object)null)
-            num = component.radius * 0.5f;
+        float liftHeight = 2f;
+        CapsuleCollider capsule = ((Component)this).GetComponent<CapsuleCollider>();
+        if ((UnityEngine.Object)capsule != (UnityEngine.Object)null)
+            liftHeight = capsule.radius * 0.5f;
         RaycastHit hitInfo;
         // The ray is cast down from 1000 units above the target point to find the track surface
         // under it; if nothing is hit, no respawn takes place.
@@ -618,7 +618,7 @@ public class DinoController : Controller
         this.transform.rotation = Quaternion.LookRotation(this.targetDir[index], Vector3.up);
         // The dino is lifted by half its capsule radius, or by 2 without a capsule, so it does not
         // spawn inside the ground.
-        this.transform.position = new Vector3(hitInfo.point.x, hitInfo.point.y + num, hitInfo.point.z);
+        this.transform.position = new Vector3(hitInfo.point.x, hitInfo.point.y + liftHeight, hitInfo.point.z);
         this.reqSpeed = 0.0f;
         if ((UnityEngine.Object)this.rigidbody != (UnityEngine.Object)null)
             this.rigidbody.velocity = Vector3.zero;
@@ -637,17 +637,17 @@ public class DinoController : Controller
         int index = 0;
         if (this.currState == Controller.PathState.ON_SIDE_PATH)
             index = 1;
-        float num = 2f;
-        CapsuleCollider component = ((Component)this).GetComponent<CapsuleCollider>();
-        if ((UnityEngine.Object)component != (UnityEngine.Object)null)
-            num = component.radius * 0.5f;
+        float liftHeight = 2f;
+        CapsuleCollider capsule = ((Component)this).GetComponent<CapsuleCollider>();
+        if ((UnityEngine.Object)capsule != (UnityEngine.Object)null)
+            liftHeight = capsule.radius * 0.5f;
         RaycastHit hitInfo;
         if (Physics.Raycast(new Vector3(this.targetPoint[index].x, this.targetPoint[index].y + 1000f, this.targetPoint[index].z), -Vector3.up, out hitInfo))
         {
             this.pointOnLine[0].Set(0.0f, 0.0f, 0.0f);
             this.pointOnLine[1].Set(0.0f, 0.0f, 0.0f);
             this.transform.rotation = Quaternion.LookRotation(this.targetDir[index], Vector3.up);
-            this.transform.position = new Vector3(hitInfo.point.x, hitInfo.point.y + num, hitInfo.point.z);
+            this.transform.position = new Vector3(hitInfo.point.x, hitInfo.point.y + liftHeight, hitInfo.point.z);
             this.reqSpeed = 0.0f;
             if ((UnityEngine.Object)this.rigidbody != (UnityEngine.Object)null)
                 this.rigidbody.velocity = Vector3.zero;
@@ -736,12 +736,12 @@ public class DinoController : Controller
 
     private void StartGame()
     {
-        bool flag = false;
+        bool raceStarted = false;
         if ((UnityEngine.Object)SetupGame.setupGame != (UnityEngine.Object)null)
-            flag = SetupGame.setupGame.rm.raceState == RACE_STATES.RACE_STARTED || SetupGame.setupGame.rm.raceState == RACE_STATES.RACE_RUNNING;
+            raceStarted = SetupGame.setupGame.rm.raceState == RACE_STATES.RACE_STARTED || SetupGame.setupGame.rm.raceState == RACE_STATES.RACE_RUNNING;
         else
-            flag = true;
-        if (!flag)
+            raceStarted = true;
+        if (!raceStarted)
             return;
         this.m_currentPlayerState = EDinoPlayerState.eDinoPlayerState_running;
         this.updateLapTime = true;
@@ -983,13 +983,13 @@ public class DinoController : Controller
         {
             if ((UnityEngine.Object)this.particleMgr.SparkParticle != (UnityEngine.Object)null && (UnityEngine.Object)collision.gameObject.GetComponent<Controller>() != (UnityEngine.Object)null)
                 UnityEngine.Object.Instantiate((UnityEngine.Object)this.particleMgr.SparkParticle, collision.contacts[0].point, Quaternion.identity);
-            Controller component = collision.gameObject.GetComponent<Controller>();
-            if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+            Controller otherDino = collision.gameObject.GetComponent<Controller>();
+            if ((UnityEngine.Object)otherDino != (UnityEngine.Object)null)
             {
                 // A rival ahead slows this dino by 2 and a rival behind speeds it up by 2, never
                 // below otherHitMinSpeed.
-                Vector3 normalized = (((Component)component).transform.position - this.transform.position).normalized;
-                if ((double)Vector3.Dot(this.transform.forward, normalized) < 0.0)
+                Vector3 dirToOther = (((Component)otherDino).transform.position - this.transform.position).normalized;
+                if ((double)Vector3.Dot(this.transform.forward, dirToOther) < 0.0)
                     this.reqSpeed += 2f;
                 else
                     this.reqSpeed -= 2f;
