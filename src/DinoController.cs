@@ -110,7 +110,7 @@ public class DinoController : Controller
             // The friend appears at the first spawn point, lifted by the icon's Y offset; if it
             // fails to spawn, the created pickup is handed back and nothing is counted.
             Vector3 position = pickupIcon.spawnPoint[0].position + new Vector3(0.0f, pickupIcon.spawnPointYOffSet, 0.0f);
-            if (!pickUp.SpawnAtLocation(position, pickupIcon.spawnPoint[0].rotation, (Controller)this, pickupIcon.spawnPoint, pickupIcon.MoveSpeed))
+            if (!pickUp.SpawnAtLocation(position, pickupIcon.spawnPoint[0].rotation, this, pickupIcon.spawnPoint, pickupIcon.MoveSpeed))
             {
                 pickupMng.RemovePickUp(PICKUPS.NICO_PICKUP, pickUp);
                 return false;
@@ -145,21 +145,21 @@ public class DinoController : Controller
     {
         if (this.isBoostOn)
         {
-            if ((UnityEngine.Object)this.particleMgr.BoostParticle != (UnityEngine.Object)null & !this.bBoostParActive)
+            if (this.particleMgr.BoostParticle != null & !this.bBoostParActive)
             {
                 this.bBoostParActive = true;
                 // The boost particles are made once and parented to the dino; later boosts only
                 // turn emission on and off.
-                this.BoostPar = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.particleMgr.BoostParticle, this.transform.position + Vector3.up * 2f, Quaternion.identity);
+                this.BoostPar = (GameObject)UnityEngine.Object.Instantiate(this.particleMgr.BoostParticle, this.transform.position + Vector3.up * 2f, Quaternion.identity);
                 this.BoostPar.transform.parent = this.transform;
                 this.BoostPar.transform.localRotation = Quaternion.Euler(90f, 180f, 0.0f);
             }
-            if ((UnityEngine.Object)this.BoostPar != (UnityEngine.Object)null && !this.BoostPar.GetComponent<ParticleEmitter>().emit)
+            if (this.BoostPar != null && !this.BoostPar.GetComponent<ParticleEmitter>().emit)
                 this.BoostPar.GetComponent<ParticleEmitter>().emit = true;
         }
         else
         {
-            if (!((UnityEngine.Object)this.BoostPar != (UnityEngine.Object)null) || !this.BoostPar.GetComponent<ParticleEmitter>().emit)
+            if (this.BoostPar == null || !this.BoostPar.GetComponent<ParticleEmitter>().emit)
                 return;
             this.BoostPar.GetComponent<ParticleEmitter>().emit = false;
         }
@@ -173,7 +173,7 @@ public class DinoController : Controller
             if (pickUp == null)
                 return false;
             Vector3 position = pickupIcon.spawnPoint[0].position + new Vector3(0.0f, pickupIcon.spawnPointYOffSet, 0.0f);
-            if (!pickUp.SpawnAtLocation(position, pickupIcon.spawnPoint[0].rotation, (Controller)this, pickupIcon.spawnPoint, pickupIcon.MoveSpeed))
+            if (!pickUp.SpawnAtLocation(position, pickupIcon.spawnPoint[0].rotation, this, pickupIcon.spawnPoint, pickupIcon.MoveSpeed))
             {
                 pickupMng.RemovePickUp(PICKUPS.TWICH_PICKUP, pickUp);
                 return false;
@@ -191,8 +191,8 @@ public class DinoController : Controller
 
     private bool OnCrystalTouched(PickupIcon pickup)
     {
-        if ((UnityEngine.Object)this.particleMgr != (UnityEngine.Object)null && (UnityEngine.Object)this.particleMgr.FireWorks != (UnityEngine.Object)null)
-            UnityEngine.Object.Instantiate((UnityEngine.Object)this.particleMgr.FireWorks, this.transform.position + Vector3.up, this.transform.rotation);
+        if (this.particleMgr != null && this.particleMgr.FireWorks != null)
+            UnityEngine.Object.Instantiate(this.particleMgr.FireWorks, this.transform.position + Vector3.up, this.transform.rotation);
         if (this.audio.isPlaying)
             this.audio.Stop();
         this.audio.clip = this.soundMgr.gemPickup;
@@ -245,8 +245,8 @@ public class DinoController : Controller
 
     private void Awake()
     {
-        this.DinoCollider = ((Component)this).GetComponent<CapsuleCollider>();
-        if (!((UnityEngine.Object)this.DinoCollider != (UnityEngine.Object)null))
+        this.DinoCollider = this.GetComponent<CapsuleCollider>();
+        if (this.DinoCollider == null)
             return;
         // The original capsule size is saved here so it can be restored after crouching.
         this.colliderPrevRadius = this.DinoCollider.radius;
@@ -285,32 +285,32 @@ public class DinoController : Controller
         this.animation.SyncLayer(10);
         this.animation.Stop();
         this.animation.Play(this.IDLE);
-        if ((UnityEngine.Object)this._DriverTransform != (UnityEngine.Object)null)
+        if (this._DriverTransform != null)
         {
-            ((Component)this._DriverTransform).animation[this.IDLE].wrapMode = WrapMode.Loop;
-            ((Component)this._DriverTransform).animation[this.RUN].wrapMode = WrapMode.Loop;
-            ((Component)this._DriverTransform).animation[this.RUN_LEFT].wrapMode = WrapMode.Loop;
-            ((Component)this._DriverTransform).animation[this.RUN_RIGHT].wrapMode = WrapMode.Loop;
-            ((Component)this._DriverTransform).animation[this.JUMP_START].wrapMode = WrapMode.Once;
-            ((Component)this._DriverTransform).animation[this.JUMP_END].wrapMode = WrapMode.Once;
-            ((Component)this._DriverTransform).animation[this.DUCK_RUN].wrapMode = WrapMode.Loop;
-            ((Component)this._DriverTransform).animation[this.BREAK_RUN].wrapMode = WrapMode.Loop;
-            ((Component)this._DriverTransform).animation[this.HURT_DOWN].wrapMode = WrapMode.Once;
-            ((Component)this._DriverTransform).animation[this.HURT_UP].wrapMode = WrapMode.Once;
-            ((Component)this._DriverTransform).animation[this.IDLE].layer = -1;
-            ((Component)this._DriverTransform).animation[this.RUN].layer = 1;
-            ((Component)this._DriverTransform).animation[this.RUN_LEFT].layer = 1;
-            ((Component)this._DriverTransform).animation[this.RUN_RIGHT].layer = 1;
-            ((Component)this._DriverTransform).animation[this.DUCK_RUN].layer = 1;
-            ((Component)this._DriverTransform).animation[this.BREAK_RUN].layer = 1;
-            ((Component)this._DriverTransform).animation[this.JUMP_START].layer = 1;
-            ((Component)this._DriverTransform).animation[this.JUMP_END].layer = 1;
-            ((Component)this._DriverTransform).animation.SyncLayer(1);
-            ((Component)this._DriverTransform).animation[this.HURT_DOWN].layer = 10;
-            ((Component)this._DriverTransform).animation[this.HURT_UP].layer = 10;
-            ((Component)this._DriverTransform).animation.SyncLayer(10);
-            ((Component)this._DriverTransform).animation.Stop();
-            ((Component)this._DriverTransform).animation.Play(this.IDLE);
+            this._DriverTransform.animation[this.IDLE].wrapMode = WrapMode.Loop;
+            this._DriverTransform.animation[this.RUN].wrapMode = WrapMode.Loop;
+            this._DriverTransform.animation[this.RUN_LEFT].wrapMode = WrapMode.Loop;
+            this._DriverTransform.animation[this.RUN_RIGHT].wrapMode = WrapMode.Loop;
+            this._DriverTransform.animation[this.JUMP_START].wrapMode = WrapMode.Once;
+            this._DriverTransform.animation[this.JUMP_END].wrapMode = WrapMode.Once;
+            this._DriverTransform.animation[this.DUCK_RUN].wrapMode = WrapMode.Loop;
+            this._DriverTransform.animation[this.BREAK_RUN].wrapMode = WrapMode.Loop;
+            this._DriverTransform.animation[this.HURT_DOWN].wrapMode = WrapMode.Once;
+            this._DriverTransform.animation[this.HURT_UP].wrapMode = WrapMode.Once;
+            this._DriverTransform.animation[this.IDLE].layer = -1;
+            this._DriverTransform.animation[this.RUN].layer = 1;
+            this._DriverTransform.animation[this.RUN_LEFT].layer = 1;
+            this._DriverTransform.animation[this.RUN_RIGHT].layer = 1;
+            this._DriverTransform.animation[this.DUCK_RUN].layer = 1;
+            this._DriverTransform.animation[this.BREAK_RUN].layer = 1;
+            this._DriverTransform.animation[this.JUMP_START].layer = 1;
+            this._DriverTransform.animation[this.JUMP_END].layer = 1;
+            this._DriverTransform.animation.SyncLayer(1);
+            this._DriverTransform.animation[this.HURT_DOWN].layer = 10;
+            this._DriverTransform.animation[this.HURT_UP].layer = 10;
+            this._DriverTransform.animation.SyncLayer(10);
+            this._DriverTransform.animation.Stop();
+            this._DriverTransform.animation.Play(this.IDLE);
         }
         if (!DinoLibrary.IsInitialized())
             return;
@@ -337,14 +337,14 @@ public class DinoController : Controller
             return;
         // Extra downward pull every physics step after a respawn until the dino is grounded again.
         this.rigidbody.AddForce(Vector3.down * 400f, ForceMode.Acceleration);
-        Debug.Log((object)"Restoring Force");
+        Debug.Log("Restoring Force");
     }
 
     public void RestoreGravitationalForce()
     {
         if (!this.bHasRespawned || !this.isGrounded)
             return;
-        Debug.Log((object)"Normal Gravitational Force Restored");
+        Debug.Log("Normal Gravitational Force Restored");
         this.bHasRespawned = false;
     }
 
@@ -352,32 +352,32 @@ public class DinoController : Controller
     {
         if (this.jumpLandAnimStarted)
             return;
-        CapsuleCollider capsule = ((Component)this).GetComponent<CapsuleCollider>();
+        CapsuleCollider capsule = this.GetComponent<CapsuleCollider>();
         float rayStartOffset = 0.0f;
         float rayLength = 1f;
-        if ((UnityEngine.Object)capsule != (UnityEngine.Object)null)
+        if (capsule != null)
             rayStartOffset = capsule.radius;
-        Vector3 position = ((Component)this).transform.position;
+        Vector3 position = this.transform.position;
         RaycastHit hitInfo;
         // Landing is found by a 1-unit ray from the bottom of the capsule; JUMP_END plays once per
         // jump.
         if (!Physics.Raycast(new Vector3(position.x, position.y - rayStartOffset, position.z), -Vector3.up, out hitInfo, rayLength))
             return;
         this.animation.Play(this.JUMP_END);
-        ((Component)this._DriverTransform).animation.Play(this.JUMP_END);
+        this._DriverTransform.animation.Play(this.JUMP_END);
         this.jumpLandAnimStarted = true;
         this.isJumping = false;
     }
 
     private void FixedUpdate()
     {
-        if ((UnityEngine.Object)this.AnimEventHandler == (UnityEngine.Object)null)
-            this.AnimEventHandler = ((Component)this).GetComponent<AnimationEventHandler>();
+        if (this.AnimEventHandler == null)
+            this.AnimEventHandler = this.GetComponent<AnimationEventHandler>();
         this.ApplyRespawnForce();
         this.RestoreGravitationalForce();
         // Upward velocity is capped at 7.5 so bumps and collisions cannot launch the dino into the
         // air.
-        if (!this.rigidbody.isKinematic && (double)this.rigidbody.velocity.y > 7.5)
+        if (!this.rigidbody.isKinematic && this.rigidbody.velocity.y > 7.5)
             this.rigidbody.velocity = new Vector3(this.rigidbody.velocity.x, 7.5f, this.rigidbody.velocity.z);
         if (this.m_currentPlayerState == EDinoPlayerState.eDinoPlayerState_running)
         {
@@ -396,14 +396,14 @@ public class DinoController : Controller
                 {
                     // The boost ends boostDuration seconds after pickup; FriendAssist is cleared
                     // with it.
-                    if ((double)this.boostStartTime + (double)this.boostDuration < (double)Time.time)
+                    if (this.boostStartTime + this.boostDuration < Time.time)
                     {
                         this.isBoostOn = false;
                         this.FriendAssist = PICKUPS.NONE;
                     }
                     if (this.isBraking)
                         this.reqSpeed -= this.boostAcceleration * Time.deltaTime;
-                    else if ((double)Input.GetAxis("Vertical") > 0.0)
+                    else if (Input.GetAxis("Vertical") > 0.0)
                         this.reqSpeed += this.boostAcceleration * Time.deltaTime;
                     // While boosted the ceiling rises by boostSpeedAdd, and t1 is measured against
                     // that raised ceiling, so turning gets no sharper while boosted at ordinary
@@ -415,7 +415,7 @@ public class DinoController : Controller
                 {
                     if (this.isBraking)
                         this.reqSpeed -= this.Acceleration * Time.deltaTime;
-                    else if ((double)Input.GetAxis("Vertical") > 0.0)
+                    else if (Input.GetAxis("Vertical") > 0.0)
                         this.reqSpeed += this.Acceleration * Time.deltaTime;
                     this.reqSpeed = Mathf.Clamp(this.reqSpeed, this.MinSpeed, this.MaxSpeed);
                     t1 = this.currSpeed / this.MaxSpeed;
@@ -433,9 +433,9 @@ public class DinoController : Controller
             {
                 // Forward, strafe and extra downward force are added only while actual speed is
                 // under the target, so acceleration stops once reqSpeed is reached.
-                if ((double)this.currSpeed < (double)this.reqSpeed)
-                    this.rigidbody.AddForce(this.transform.right * Input.GetAxis("Horizontal") * this.StrafeSpeed + Vector3.down * this.GravitationalForce + ((Component)this.rigidbody).transform.forward * this.forwardAcceleration, ForceMode.Acceleration);
-                if ((double)this.currSpeed < 2.0)
+                if (this.currSpeed < this.reqSpeed)
+                    this.rigidbody.AddForce(this.transform.right * Input.GetAxis("Horizontal") * this.StrafeSpeed + Vector3.down * this.GravitationalForce + this.rigidbody.transform.forward * this.forwardAcceleration, ForceMode.Acceleration);
+                if (this.currSpeed < 2.0)
                 {
                     // Below 2 units/s the velocity is reversed and spin cleared, so a near-stalled
                     // dino is pushed back off whatever it is pressed against instead of staying
@@ -445,7 +445,7 @@ public class DinoController : Controller
                 }
                 // Speed above the target is cut by rescaling velocity, which keeps its direction;
                 // with reqSpeed 0 the dino stops dead.
-                if ((double)this.currSpeed > (double)this.reqSpeed)
+                if (this.currSpeed > this.reqSpeed)
                     this.rigidbody.velocity = this.rigidbody.velocity.normalized * this.reqSpeed;
                 if (!this.isGrounded)
                     this.rigidbody.AddForce(Vector3.down * this.GravitationalForce, ForceMode.Acceleration);
@@ -459,9 +459,9 @@ public class DinoController : Controller
             {
                 // The crouch collider is restored here as well as in ChangeCollider once
                 // TimeToCrouch has passed, so whichever runs first ends the crouch.
-                if ((double)this.crouchStartTime + (double)this.TimeToCrouch < (double)Time.time)
+                if (this.crouchStartTime + this.TimeToCrouch < Time.time)
                 {
-                    if ((UnityEngine.Object)this.DinoCollider != (UnityEngine.Object)null)
+                    if (this.DinoCollider != null)
                     {
                         this.DinoCollider.radius = this.colliderPrevRadius;
                         this.DinoCollider.center = new Vector3(this.DinoCollider.center.x, this.colliderPrevYOffSet, this.DinoCollider.center.z);
@@ -503,7 +503,7 @@ public class DinoController : Controller
                 this.isJumping = true;
             }
             float jumpHeight = this.jumpY.Evaluate(Time.time - this.CurrTime);
-            if ((double)Time.time - (double)this.CurrTime < (double)this.jumpAnimDuration)
+            if (Time.time - this.CurrTime < this.jumpAnimDuration)
             {
                 // jumpDistPerc is the distance covered so far; only the change since the last step
                 // is added, so the dino moves forward by the same total however the steps fall.
@@ -520,7 +520,7 @@ public class DinoController : Controller
                 this.rigidbody.AddForce(Vector3.down * this.GravitationalForce, ForceMode.Acceleration);
             // Landing is accepted only after half the jump has passed, so the ground contact at
             // take-off does not end the jump at once.
-            if ((double)Time.time - (double)this.CurrTime > (double)this.jumpAnimDuration / 2.0 && this.isGrounded)
+            if (Time.time - this.CurrTime > this.jumpAnimDuration / 2.0 && this.isGrounded)
             {
                 this.rigidbody.velocity = new Vector3(this.prevVel.x, this.prevVel.y, this.prevVel.z);
                 this.m_currentPlayerState = EDinoPlayerState.eDinoPlayerState_running;
@@ -541,13 +541,13 @@ public class DinoController : Controller
     public override void OnLapCompleted()
     {
         base.OnLapCompleted();
-        Debug.Log((object)("lapcompleted :: " + (object)this.lapNumber));
+        Debug.Log("lapcompleted :: " + this.lapNumber);
         if (this.lapNumber == 2 && this.particleMgr.Lap2 != null)
         {
             MessageProperties properties = new MessageProperties();
             TextList.GetString(AppStrings.MSG_LAP_2, ref properties.msg);
             properties.endFntSize = 80;
-            if ((UnityEngine.Object)ApplicationManager.appMng != (UnityEngine.Object)null && (UnityEngine.Object)ApplicationManager.appMng.textDisplay != (UnityEngine.Object)null)
+            if (ApplicationManager.appMng != null && ApplicationManager.appMng.textDisplay != null)
                 ApplicationManager.appMng.textDisplay.displayMessage(properties);
         }
         if (this.lapNumber == 3 && this.particleMgr.LastLap != null)
@@ -555,7 +555,7 @@ public class DinoController : Controller
             MessageProperties properties = new MessageProperties();
             TextList.GetString(AppStrings.MSG_FINAL_LAP, ref properties.msg);
             properties.endFntSize = 80;
-            if ((UnityEngine.Object)ApplicationManager.appMng != (UnityEngine.Object)null && (UnityEngine.Object)ApplicationManager.appMng.textDisplay != (UnityEngine.Object)null)
+            if (ApplicationManager.appMng != null && ApplicationManager.appMng.textDisplay != null)
                 ApplicationManager.appMng.textDisplay.displayMessage(properties);
         }
         // Only a lap number above 3 ends the race; before that only the lap messages are shown.
@@ -563,7 +563,7 @@ public class DinoController : Controller
             return;
         this.raceCompleted = true;
         this.bRaceOver = true;
-        if (!(PlayerProfile.profile != null))
+        if (PlayerProfile.profile == null)
             return;
         PlayerStatus playerStatus = PlayerProfile.profile.playerStatus;
         playerStatus.crystalPicked = this.CrystalsCollected;
@@ -579,7 +579,7 @@ public class DinoController : Controller
 
     private void ChangeCamera()
     {
-        if (!((UnityEngine.Object)this.camera != (UnityEngine.Object)null))
+        if (this.camera == null)
             return;
         this.camera.GetComponent<ThirdPersonCamera>().enabled = false;
         this.camera.GetComponent<OrbitCamera>().LookAtTransform = this.transform;
@@ -597,7 +597,7 @@ public class DinoController : Controller
         }
         // The dino respawns only after it has faced the wrong way without a break for
         // wrongDirWaitDuration seconds; a change of direction restarts the timer.
-        if (!this.isInWrongDirection || (double)this.wrongDirStartTime + (double)this.wrongDirWaitDuration >= (double)Time.time)
+        if (!this.isInWrongDirection || this.wrongDirStartTime + this.wrongDirWaitDuration >= Time.time)
             return;
         this.reSpawn = true;
         int index = 0;
@@ -605,8 +605,8 @@ public class DinoController : Controller
         if (this.currState == Controller.PathState.ON_SIDE_PATH)
             index = 1;
         float liftHeight = 2f;
-        CapsuleCollider capsule = ((Component)this).GetComponent<CapsuleCollider>();
-        if ((UnityEngine.Object)capsule != (UnityEngine.Object)null)
+        CapsuleCollider capsule = this.GetComponent<CapsuleCollider>();
+        if (capsule != null)
             liftHeight = capsule.radius * 0.5f;
         RaycastHit hitInfo;
         // The ray is cast down from 1000 units above the target point to find the track surface
@@ -620,7 +620,7 @@ public class DinoController : Controller
         // spawn inside the ground.
         this.transform.position = new Vector3(hitInfo.point.x, hitInfo.point.y + liftHeight, hitInfo.point.z);
         this.reqSpeed = 0.0f;
-        if ((UnityEngine.Object)this.rigidbody != (UnityEngine.Object)null)
+        if (this.rigidbody != null)
             this.rigidbody.velocity = Vector3.zero;
         this.isInWrongDirection = this.reSpawn = false;
         // forceNextPoint makes the base class move on to the next path point after the jump back
@@ -638,8 +638,8 @@ public class DinoController : Controller
         if (this.currState == Controller.PathState.ON_SIDE_PATH)
             index = 1;
         float liftHeight = 2f;
-        CapsuleCollider capsule = ((Component)this).GetComponent<CapsuleCollider>();
-        if ((UnityEngine.Object)capsule != (UnityEngine.Object)null)
+        CapsuleCollider capsule = this.GetComponent<CapsuleCollider>();
+        if (capsule != null)
             liftHeight = capsule.radius * 0.5f;
         RaycastHit hitInfo;
         if (Physics.Raycast(new Vector3(this.targetPoint[index].x, this.targetPoint[index].y + 1000f, this.targetPoint[index].z), -Vector3.up, out hitInfo))
@@ -649,12 +649,12 @@ public class DinoController : Controller
             this.transform.rotation = Quaternion.LookRotation(this.targetDir[index], Vector3.up);
             this.transform.position = new Vector3(hitInfo.point.x, hitInfo.point.y + liftHeight, hitInfo.point.z);
             this.reqSpeed = 0.0f;
-            if ((UnityEngine.Object)this.rigidbody != (UnityEngine.Object)null)
+            if (this.rigidbody != null)
                 this.rigidbody.velocity = Vector3.zero;
             this.isInWrongDirection = this.reSpawn = false;
             this.forceNextPoint = true;
         }
-        Debug.Log((object)"Respawn after out of range ");
+        Debug.Log("Respawn after out of range ");
     }
 
     public override void Update()
@@ -675,7 +675,7 @@ public class DinoController : Controller
         }
         // For NoGroundCheckTime seconds after leaving the terrain the dino stays ungrounded, even
         // if a contact in between sets it grounded again.
-        if (this.offGround && (double)Time.time - (double)this.UngroundedInstant < (double)this.NoGroundCheckTime)
+        if (this.offGround && Time.time - this.UngroundedInstant < this.NoGroundCheckTime)
             this.isGrounded = false;
         // The finish sequence runs once the dino is back on the ground and running after the race
         // ends; raceCompleted is cleared at the end so it does not repeat.
@@ -684,13 +684,13 @@ public class DinoController : Controller
         this.reqSpeed = 0.0f;
         this.isBoostOn = false;
         this.animation.Play(this.IDLE, PlayMode.StopAll);
-        ((Component)this._DriverTransform).animation.Play(this.IDLE, PlayMode.StopAll);
+        this._DriverTransform.animation.Play(this.IDLE, PlayMode.StopAll);
         // Making the body kinematic freezes it at the finish and turns off the force and speed
         // logic in FixedUpdate.
         this.rigidbody.isKinematic = true;
         Vector3 position = GameObject.Find("Race_End_Explosion_Position").transform.position;
-        if ((UnityEngine.Object)this.particleMgr.Race_End_Explosion != (UnityEngine.Object)null)
-            UnityEngine.Object.Instantiate((UnityEngine.Object)this.particleMgr.Race_End_Explosion, position, Quaternion.identity);
+        if (this.particleMgr.Race_End_Explosion != null)
+            UnityEngine.Object.Instantiate(this.particleMgr.Race_End_Explosion, position, Quaternion.identity);
         this.ChangeCamera();
         // finishedAt is written by OnLapCompleted as position + 1, so 1 means first place.
         if (PlayerProfile.profile.playerStatus.finishedAt == 1 && this.particleMgr.RaceWon != null)
@@ -698,7 +698,7 @@ public class DinoController : Controller
             MessageProperties properties = new MessageProperties();
             TextList.GetString(AppStrings.MSG_WIN_MESSAGE, ref properties.msg);
             properties.endFntSize = 80;
-            if ((UnityEngine.Object)ApplicationManager.appMng != (UnityEngine.Object)null && (UnityEngine.Object)ApplicationManager.appMng.textDisplay != (UnityEngine.Object)null)
+            if (ApplicationManager.appMng != null && ApplicationManager.appMng.textDisplay != null)
                 ApplicationManager.appMng.textDisplay.displayMessage(properties);
         }
         else
@@ -706,7 +706,7 @@ public class DinoController : Controller
             MessageProperties properties = new MessageProperties();
             TextList.GetString(AppStrings.MSG_RACE_FINISHED, ref properties.msg);
             properties.endFntSize = 70;
-            if ((UnityEngine.Object)ApplicationManager.appMng != (UnityEngine.Object)null && (UnityEngine.Object)ApplicationManager.appMng.textDisplay != (UnityEngine.Object)null)
+            if (ApplicationManager.appMng != null && ApplicationManager.appMng.textDisplay != null)
                 ApplicationManager.appMng.textDisplay.displayMessage(properties);
         }
         this.raceCompleted = false;
@@ -737,7 +737,7 @@ public class DinoController : Controller
     private void StartGame()
     {
         bool raceStarted = false;
-        if ((UnityEngine.Object)SetupGame.setupGame != (UnityEngine.Object)null)
+        if (SetupGame.setupGame != null)
             raceStarted = SetupGame.setupGame.rm.raceState == RACE_STATES.RACE_STARTED || SetupGame.setupGame.rm.raceState == RACE_STATES.RACE_RUNNING;
         else
             raceStarted = true;
@@ -756,8 +756,8 @@ public class DinoController : Controller
         if (this.jumpState == 1)
         {
             this.animation.CrossFade(this.JUMP_START, 0.2f);
-            if ((UnityEngine.Object)this._DriverTransform != (UnityEngine.Object)null)
-                ((Component)this._DriverTransform).animation.CrossFade(this.JUMP_START, 0.2f);
+            if (this._DriverTransform != null)
+                this._DriverTransform.animation.CrossFade(this.JUMP_START, 0.2f);
             this.jumpStartDuration += Time.deltaTime;
         }
     }
@@ -788,7 +788,7 @@ public class DinoController : Controller
         this.DinoCollider.radius = 2f;
         this.DinoCollider.center = new Vector3(this.DinoCollider.center.x, 2f, this.DinoCollider.center.z);
         this.crouchStartTime = Time.time;
-        yield return (object)new WaitForSeconds(forTime);
+        yield return new WaitForSeconds(forTime);
         this.isCrouching = false;
         this.DinoCollider.radius = this.colliderPrevRadius;
         this.DinoCollider.center = new Vector3(this.DinoCollider.center.x, this.colliderPrevYOffSet, this.DinoCollider.center.z);
@@ -805,7 +805,7 @@ public class DinoController : Controller
         {
             // On the ground, no forward input means braking; jump and crouch are read only while
             // moving forward.
-            if ((double)Input.GetAxis("Vertical") <= 0.0)
+            if (Input.GetAxis("Vertical") <= 0.0)
             {
                 this.isBraking = true;
             }
@@ -831,18 +831,18 @@ public class DinoController : Controller
             }
         }
         // Without a target speed the dino cannot turn.
-        if ((double)this.reqSpeed <= 0.0)
+        if (this.reqSpeed <= 0.0)
             return;
-        if ((double)Input.GetAxis("Horizontal") > 0.0)
+        if (Input.GetAxis("Horizontal") > 0.0)
         {
             this.transform.Rotate(0.0f, this.TurnSpeed * Time.deltaTime, 0.0f);
             this.turningRight = true;
         }
         else
         {
-            if ((double)Input.GetAxis("Horizontal") >= 0.0)
+            if (Input.GetAxis("Horizontal") >= 0.0)
                 return;
-            this.transform.Rotate(0.0f, (-this.TurnSpeed * Time.deltaTime), 0.0f);
+            this.transform.Rotate(0.0f, -this.TurnSpeed * Time.deltaTime, 0.0f);
             this.turningLeft = true;
         }
     }
@@ -854,20 +854,20 @@ public class DinoController : Controller
             if (this.turningRight)
             {
                 this.animation.Blend(this.RUN_RIGHT, 0.9f, 0.3f);
-                if ((UnityEngine.Object)this._DriverTransform != (UnityEngine.Object)null)
-                    ((Component)this._DriverTransform).animation.Blend(this.RUN_RIGHT, 0.9f, 0.3f);
+                if (this._DriverTransform != null)
+                    this._DriverTransform.animation.Blend(this.RUN_RIGHT, 0.9f, 0.3f);
             }
             else if (this.turningLeft)
             {
                 this.animation.Blend(this.RUN_LEFT, 0.9f, 0.3f);
-                if ((UnityEngine.Object)this._DriverTransform != (UnityEngine.Object)null)
-                    ((Component)this._DriverTransform).animation.Blend(this.RUN_LEFT, 0.9f, 0.3f);
+                if (this._DriverTransform != null)
+                    this._DriverTransform.animation.Blend(this.RUN_LEFT, 0.9f, 0.3f);
             }
-            else if ((double)this.currSpeed > 1.5)
+            else if (this.currSpeed > 1.5)
             {
                 this.animation.CrossFade(this.RUN);
-                if ((UnityEngine.Object)this._DriverTransform != (UnityEngine.Object)null)
-                    ((Component)this._DriverTransform).animation.CrossFade(this.RUN);
+                if (this._DriverTransform != null)
+                    this._DriverTransform.animation.CrossFade(this.RUN);
             }
             else
             {
@@ -876,24 +876,24 @@ public class DinoController : Controller
                 this.animation.Blend(this.BREAK_RUN, 0.0f, 0.3f);
                 this.animation.Blend(this.RUN_LEFT, 0.0f, 0.3f);
                 this.animation.Blend(this.RUN_RIGHT, 0.0f, 0.3f);
-                if ((UnityEngine.Object)this._DriverTransform != (UnityEngine.Object)null)
+                if (this._DriverTransform != null)
                 {
-                    ((Component)this._DriverTransform).animation.CrossFade(this.IDLE);
-                    ((Component)this._DriverTransform).animation.Blend(this.RUN, 0.0f, 0.3f);
-                    ((Component)this._DriverTransform).animation.Blend(this.BREAK_RUN, 0.0f, 0.3f);
-                    ((Component)this._DriverTransform).animation.Blend(this.RUN_LEFT, 0.0f, 0.3f);
-                    ((Component)this._DriverTransform).animation.Blend(this.RUN_RIGHT, 0.0f, 0.3f);
+                    this._DriverTransform.animation.CrossFade(this.IDLE);
+                    this._DriverTransform.animation.Blend(this.RUN, 0.0f, 0.3f);
+                    this._DriverTransform.animation.Blend(this.BREAK_RUN, 0.0f, 0.3f);
+                    this._DriverTransform.animation.Blend(this.RUN_LEFT, 0.0f, 0.3f);
+                    this._DriverTransform.animation.Blend(this.RUN_RIGHT, 0.0f, 0.3f);
                 }
             }
         }
         // Braking overrides the run animations chosen above within the same frame.
         if (!this.isBraking)
             return;
-        if ((double)this.currSpeed > 1.5)
+        if (this.currSpeed > 1.5)
         {
             this.animation.CrossFade(this.BREAK_RUN);
-            if ((UnityEngine.Object)this._DriverTransform != (UnityEngine.Object)null)
-                ((Component)this._DriverTransform).animation.CrossFade(this.BREAK_RUN);
+            if (this._DriverTransform != null)
+                this._DriverTransform.animation.CrossFade(this.BREAK_RUN);
         }
         else
         {
@@ -902,13 +902,13 @@ public class DinoController : Controller
             this.animation.Blend(this.BREAK_RUN, 0.0f, 0.3f);
             this.animation.Blend(this.RUN_LEFT, 0.0f, 0.3f);
             this.animation.Blend(this.RUN_RIGHT, 0.0f, 0.3f);
-            if (!((UnityEngine.Object)this._DriverTransform != (UnityEngine.Object)null))
+            if (this._DriverTransform == null)
                 return;
-            ((Component)this._DriverTransform).animation.CrossFade(this.IDLE);
-            ((Component)this._DriverTransform).animation.Blend(this.RUN, 0.0f, 0.3f);
-            ((Component)this._DriverTransform).animation.Blend(this.BREAK_RUN, 0.0f, 0.3f);
-            ((Component)this._DriverTransform).animation.Blend(this.RUN_LEFT, 0.0f, 0.3f);
-            ((Component)this._DriverTransform).animation.Blend(this.RUN_RIGHT, 0.0f, 0.3f);
+            this._DriverTransform.animation.CrossFade(this.IDLE);
+            this._DriverTransform.animation.Blend(this.RUN, 0.0f, 0.3f);
+            this._DriverTransform.animation.Blend(this.BREAK_RUN, 0.0f, 0.3f);
+            this._DriverTransform.animation.Blend(this.RUN_LEFT, 0.0f, 0.3f);
+            this._DriverTransform.animation.Blend(this.RUN_RIGHT, 0.0f, 0.3f);
         }
     }
 
@@ -917,14 +917,14 @@ public class DinoController : Controller
         if (!this.isCrouching || this.bRaceOver)
             return;
         this.animation.CrossFade(this.DUCK_RUN, this.CrouchBlendTime);
-        if (!((UnityEngine.Object)this._DriverTransform != (UnityEngine.Object)null))
+        if (this._DriverTransform == null)
             return;
-        ((Component)this._DriverTransform).animation.CrossFade(this.DUCK_RUN, this.CrouchBlendTime);
+        this._DriverTransform.animation.CrossFade(this.DUCK_RUN, this.CrouchBlendTime);
     }
 
     private IEnumerator SetCameraShakeTime(float forTime)
     {
-        yield return (object)new WaitForSeconds(forTime);
+        yield return new WaitForSeconds(forTime);
         this.DinoCollision = false;
     }
 
@@ -936,26 +936,26 @@ public class DinoController : Controller
         }
         // Touching an object whose name contains OutOfRange respawns the dino instead of running
         // collision handling.
-        if (!((UnityEngine.Object)collision.gameObject).name.Contains("OutOfRange"))
+        if (!collision.gameObject.name.Contains("OutOfRange"))
         {
             // Terrain hits are ignored unless the dino is both off the ground and jumping.
-            if (((UnityEngine.Object)collision.gameObject).name == "Terrain" && (!this.offGround || this.m_currentPlayerState != EDinoPlayerState.eDinoPlayerState_jumping))
+            if (collision.gameObject.name == "Terrain" && (!this.offGround || this.m_currentPlayerState != EDinoPlayerState.eDinoPlayerState_jumping))
             {
                 return;
             }
-            if ((UnityEngine.Object)collision.gameObject.GetComponent<Controller>() != (UnityEngine.Object)null && this.collisionDelegate != null)
+            if (collision.gameObject.GetComponent<Controller>() != null && this.collisionDelegate != null)
                 this.collisionDelegate(collision.impactForceSum.magnitude);
-            if (((UnityEngine.Object)collision.gameObject).name == "trunks2")
+            if (collision.gameObject.name == "trunks2")
             {
                 this.animation.CrossFade(this.HURT_UP);
-                if ((UnityEngine.Object)this._DriverTransform != (UnityEngine.Object)null)
-                    ((Component)this._DriverTransform).animation.CrossFade(this.HURT_UP);
+                if (this._DriverTransform != null)
+                    this._DriverTransform.animation.CrossFade(this.HURT_UP);
                 if (this.collisionDelegate != null)
                     this.collisionDelegate(1f);
             }
             else
             {
-                if (!(bool)(UnityEngine.Object)collision.gameObject.GetComponent<Controller>() || this.collisionDelegate == null)
+                if (collision.gameObject.GetComponent<Controller>() == null || this.collisionDelegate == null)
                     return;
                 this.collisionDelegate(0.5f);
             }
@@ -970,39 +970,39 @@ public class DinoController : Controller
         {
             return;
         }
-        if (((UnityEngine.Object)collision.gameObject).name == "Terrain")
+        if (collision.gameObject.name == "Terrain")
         {
             this.offGround = false;
             this.isGrounded = true;
-            if (!((UnityEngine.Object)this.collider != (UnityEngine.Object)null) || !((UnityEngine.Object)this.lastCollider != (UnityEngine.Object)null))
+            if (this.collider == null || this.lastCollider == null)
                 return;
             Physics.IgnoreCollision(this.lastCollider, this.collider, false);
-            this.lastCollider = (Collider)null;
+            this.lastCollider = null;
         }
         else
         {
-            if ((UnityEngine.Object)this.particleMgr.SparkParticle != (UnityEngine.Object)null && (UnityEngine.Object)collision.gameObject.GetComponent<Controller>() != (UnityEngine.Object)null)
-                UnityEngine.Object.Instantiate((UnityEngine.Object)this.particleMgr.SparkParticle, collision.contacts[0].point, Quaternion.identity);
+            if (this.particleMgr.SparkParticle != null && collision.gameObject.GetComponent<Controller>() != null)
+                UnityEngine.Object.Instantiate(this.particleMgr.SparkParticle, collision.contacts[0].point, Quaternion.identity);
             Controller otherDino = collision.gameObject.GetComponent<Controller>();
-            if ((UnityEngine.Object)otherDino != (UnityEngine.Object)null)
+            if (otherDino != null)
             {
                 // A rival ahead slows this dino by 2 and a rival behind speeds it up by 2, never
-                // below otherHitMinSpeed.
-                Vector3 dirToOther = (((Component)otherDino).transform.position - this.transform.position).normalized;
-                if ((double)Vector3.Dot(this.transform.forward, dirToOther) < 0.0)
+                // below otherDinoHitMinSpeed.
+                Vector3 dirToOther = (otherDino.transform.position - this.transform.position).normalized;
+                if (Vector3.Dot(this.transform.forward, dirToOther) < 0.0)
                     this.reqSpeed += 2f;
                 else
                     this.reqSpeed -= 2f;
-                if ((double)this.reqSpeed < (double)this.otherDinoHitMinSpeed)
+                if (this.reqSpeed < this.otherDinoHitMinSpeed)
                     this.reqSpeed = this.otherDinoHitMinSpeed;
                 // In the air, contact with a rival is turned off and back on on alternate frames,
                 // so the two do not stay stuck together; landing on the terrain turns it back on.
-                if (this.isGrounded || !((UnityEngine.Object)this.collider != (UnityEngine.Object)null) || !((UnityEngine.Object)collision.collider != (UnityEngine.Object)null))
+                if (this.isGrounded || this.collider == null || collision.collider == null)
                     return;
-                if ((UnityEngine.Object)this.lastCollider != (UnityEngine.Object)null)
+                if (this.lastCollider != null)
                 {
                     Physics.IgnoreCollision(this.lastCollider, this.collider, false);
-                    this.lastCollider = (Collider)null;
+                    this.lastCollider = null;
                 }
                 else
                 {
@@ -1020,12 +1020,12 @@ public class DinoController : Controller
                 else if (this.currState == Controller.PathState.ON_MAIN_PATH)
                     this.transform.rotation = Quaternion.LookRotation(Vector3.Lerp(this.transform.forward, this.targetDir[0], 0.05f));
                 this.reqSpeed -= 0.1f;
-                if ((double)this.reqSpeed < 0.0)
+                if (this.reqSpeed < 0.0)
                     this.reqSpeed = 0.0f;
-                if ((UnityEngine.Object)this.collider != (UnityEngine.Object)null && (UnityEngine.Object)this.lastCollider != (UnityEngine.Object)null)
+                if (this.collider != null && this.lastCollider != null)
                 {
                     Physics.IgnoreCollision(this.lastCollider, this.collider, false);
-                    this.lastCollider = (Collider)null;
+                    this.lastCollider = null;
                 }
             }
         }
@@ -1037,7 +1037,7 @@ public class DinoController : Controller
         {
             return;
         }
-        if (!(((UnityEngine.Object)collision.gameObject).name == "Terrain"))
+        if (collision.gameObject.name != "Terrain")
             return;
         this.offGround = true;
         this.UngroundedInstant = Time.time;
@@ -1050,18 +1050,18 @@ public class DinoController : Controller
             return;
         }
         base.OnTriggerStay(other);
-        if (((UnityEngine.Object)((Component)other).gameObject).name == "Crouch_01" && (double)this.reqSpeed > 0.0)
+        if (other.gameObject.name == "Crouch_01" && this.reqSpeed > 0.0)
             this.bCrouch = true;
         // The end-of-race smoke is spawned once, on the third lap when the Race_End trigger is
         // reached.
-        if (this.lapNumber != 3 || !((UnityEngine.Object)((Component)other).gameObject).name.Contains("Race_End") || this.bSmokeParAct)
+        if (this.lapNumber != 3 || !other.gameObject.name.Contains("Race_End") || this.bSmokeParAct)
             return;
         Vector3 position1 = GameObject.Find("Smoke_Spawn_Position_00").transform.position;
         Vector3 position2 = GameObject.Find("Smoke_Spawn_Position_01").transform.position;
-        if ((UnityEngine.Object)this.particleMgr.Race_End_Smoke != (UnityEngine.Object)null)
+        if (this.particleMgr.Race_End_Smoke != null)
         {
-            UnityEngine.Object.Instantiate((UnityEngine.Object)this.particleMgr.Race_End_Smoke, position1, Quaternion.Euler(-90f, 0.0f, 0.0f));
-            UnityEngine.Object.Instantiate((UnityEngine.Object)this.particleMgr.Race_End_Smoke, position2, Quaternion.Euler(-90f, 0.0f, 0.0f));
+            UnityEngine.Object.Instantiate(this.particleMgr.Race_End_Smoke, position1, Quaternion.Euler(-90f, 0.0f, 0.0f));
+            UnityEngine.Object.Instantiate(this.particleMgr.Race_End_Smoke, position2, Quaternion.Euler(-90f, 0.0f, 0.0f));
         }
         this.bSmokeParAct = true;
     }
@@ -1091,7 +1091,7 @@ public class DinoController : Controller
         // Remaining distance is the full laps left, taken from the first path distance, plus the
         // distance to the next and end nodes; after lap 3 it is 0.
         if (this.mainPath != null && this.lapNumber <= 3)
-            return (float)((double)this.mainPath.distances[0] * (double)(3 - this.lapNumber) + ((double)this.distanceToNextNode + (double)this.distanceToEndNode));
+            return this.mainPath.distances[0] * (3 - this.lapNumber) + (this.distanceToNextNode + this.distanceToEndNode);
         return 0.0f;
     }
 
