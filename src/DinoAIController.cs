@@ -249,7 +249,7 @@ public class DinoAIController : Controller {
 		}
 		
 		// Past lap 3 the racer brakes by one unit of Acceleration per physics step until it stops.
-		if (lapNumber > 3) {
+		if (lapNumber > DinoConstants.MAX_LAPS) {
 			if (Acceleration > 0.0f) {
 				Acceleration--;
 			}
@@ -395,7 +395,7 @@ public class DinoAIController : Controller {
 		GetNextGoal ();
 		PlayerAnimationStateMachine ();
 
-		if ((int)m_currentPlayerState != 0) {
+		if (m_currentPlayerState != EDinoPlayerState.eDinoPlayerState_idle) {
 			// Only the instance stored in the static aiController runs the shared grouping, so the
 			// grouping is done once for all racers. Start sets that field, so the last racer to
 			// start takes the role.
@@ -411,7 +411,7 @@ public class DinoAIController : Controller {
 	void GetNextGoal ()
 	{
 		
-		if (lapNumber > 3) {
+		if (lapNumber > DinoConstants.MAX_LAPS) {
 			return;
 		}
 		
@@ -840,7 +840,7 @@ public class DinoAIController : Controller {
 			return;
 		}
 
-		if ((int)m_currentPlayerState != 0) {
+		if (m_currentPlayerState != EDinoPlayerState.eDinoPlayerState_idle) {
 			if (aiController != null && aiController == this) {
 				GeneratePositions ();
 			}
@@ -862,7 +862,7 @@ public class DinoAIController : Controller {
 	}
 	
 	public void CheckRespawnOnStruck(){
-		if ((int)m_currentPlayerState == 0) {
+		if (m_currentPlayerState == EDinoPlayerState.eDinoPlayerState_idle) {
 			return;
 		}
 

@@ -390,7 +390,7 @@ public class DinoController : Controller
             float t2 = this.reqSpeed / this.MaxSpeed;
             // Laps 1 to 3 take player input; once lapNumber passes 3 the race is over and the
             // target speed only decays to zero.
-            if (this.lapNumber <= 3)
+            if (this.lapNumber <= DinoConstants.MAX_LAPS)
             {
                 if (this.isBoostOn)
                 {
@@ -550,7 +550,7 @@ public class DinoController : Controller
             if (ApplicationManager.appMng != null && ApplicationManager.appMng.textDisplay != null)
                 ApplicationManager.appMng.textDisplay.displayMessage(properties);
         }
-        if (this.lapNumber == 3 && this.particleMgr.LastLap != null)
+        if (this.lapNumber == DinoConstants.MAX_LAPS && this.particleMgr.LastLap != null)
         {
             MessageProperties properties = new MessageProperties();
             TextList.GetString(AppStrings.MSG_FINAL_LAP, ref properties.msg);
@@ -559,7 +559,7 @@ public class DinoController : Controller
                 ApplicationManager.appMng.textDisplay.displayMessage(properties);
         }
         // Only a lap number above 3 ends the race; before that only the lap messages are shown.
-        if (this.lapNumber <= 3)
+        if (this.lapNumber <= DinoConstants.MAX_LAPS)
             return;
         this.raceCompleted = true;
         this.bRaceOver = true;
@@ -668,7 +668,7 @@ public class DinoController : Controller
         if (Application.isEditor && Input.GetKey(KeyCode.F))
         {
             PlayerProfile.profile.playerStatus.beatenOwnRecord = true;
-            this.lapNumber = 3;
+            this.lapNumber = DinoConstants.MAX_LAPS;
             this.myRacePosition = 0;
             this.CrystalsCollected = 100;
             this.OnLapCompleted();
@@ -799,7 +799,7 @@ public class DinoController : Controller
     private void Move()
     {
         this.turningLeft = this.turningRight = false;
-        if (this.lapNumber > 3)
+        if (this.lapNumber > DinoConstants.MAX_LAPS)
             return;
         if (this.isGrounded)
         {
@@ -1054,7 +1054,7 @@ public class DinoController : Controller
             this.bCrouch = true;
         // The end-of-race smoke is spawned once, on the third lap when the Race_End trigger is
         // reached.
-        if (this.lapNumber != 3 || !other.gameObject.name.Contains("Race_End") || this.bSmokeParAct)
+        if (this.lapNumber != DinoConstants.MAX_LAPS || !other.gameObject.name.Contains("Race_End") || this.bSmokeParAct)
             return;
         Vector3 position1 = GameObject.Find("Smoke_Spawn_Position_00").transform.position;
         Vector3 position2 = GameObject.Find("Smoke_Spawn_Position_01").transform.position;
@@ -1090,8 +1090,8 @@ public class DinoController : Controller
     {
         // Remaining distance is the full laps left, taken from the first path distance, plus the
         // distance to the next and end nodes; after lap 3 it is 0.
-        if (this.mainPath != null && this.lapNumber <= 3)
-            return this.mainPath.distances[0] * (3 - this.lapNumber) + (this.distanceToNextNode + this.distanceToEndNode);
+        if (this.mainPath != null && this.lapNumber <= DinoConstants.MAX_LAPS)
+            return this.mainPath.distances[0] * (DinoConstants.MAX_LAPS - this.lapNumber) + (this.distanceToNextNode + this.distanceToEndNode);
         return 0.0f;
     }
 

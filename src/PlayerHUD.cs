@@ -352,7 +352,7 @@ public class PlayerHUD : MonoBehaviour
 				if (temp.name == "crystal_img")
 					pickUpsStyles[0] = temp;
 				if (temp.name == "crystal_img")
-					controls[3].style = temp;
+					controls[GEM_IMAGE].style = temp;
 
 				// Update indexes this array by (int)PICKUPS, so these slots must line up with the
 				// PICKUPS values.
@@ -782,7 +782,7 @@ public class PlayerHUD : MonoBehaviour
 		{
 			 // Past lap 3 the HUD values, the map window and the wrong-way state stop updating,
 			 // but the icons below are still refreshed.
-			 if (avatar.lapNumber > 3)
+			 if (avatar.lapNumber > DinoConstants.MAX_LAPS)
 				return;
 			
 			Gems = avatar.CrystalsCollected;

@@ -749,9 +749,9 @@ public class SetupGame : MonoBehaviour
 		CrystalPattern.crystalID = 1;
 		// Lap 1 receives the remainder. With the defaults, 33 + 100 - 99 = 34, so the totals are
 		// 33, 33 and 34, making 100.
-		int lapCrystalls = crystalsPerlap+crystalsPerGame-crystalsPerlap*3;
+		int lapCrystalls = crystalsPerlap+crystalsPerGame-crystalsPerlap*DinoConstants.MAX_LAPS;
 		// Laps are generated in the order 3, 2, 1. Crystal IDs restart at 1 before this loop.
-		for(int currLap=3;currLap>0;currLap--)
+		for(int currLap=DinoConstants.MAX_LAPS;currLap>0;currLap--)
 		{			
 			if(mainPath!=null)
 			{
