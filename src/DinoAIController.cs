@@ -1081,7 +1081,7 @@ public class DinoAIController : Controller {
 			
 			// With 3 laps this is 350/5 = 70 units of distance gap over which speedVariation ramps
 			// from zero to its limit.
-			skillVariationSpan = totalOffSetSpan/(float)(DinoConstants.MAX_LAPS+2);
+			skillVariationSpan = totalOffSetSpan/(DinoConstants.MAX_LAPS+2);
 
 			if (currAiGrp == AIGroups.ADVANCED_GROUP) {
 				minOffSet = 0.0f;

@@ -85,8 +85,8 @@ public class ParticleManager : MonoBehaviour
 	private void Start()
 	{
 		// Expects a camera object with this exact name. Find returns null if it is missing.
-		GameObject gameObject = GameObject.Find("DC_Cam_prefab");
-		t_hud = gameObject.GetComponent<PlayerHUD>();
+		GameObject hudCamera = GameObject.Find("DC_Cam_prefab");
+		t_hud = hudCamera.GetComponent<PlayerHUD>();
 		if (t_hud == null)
 		{
 			Debug.LogError("Hud cannot be found @ParticleManager");
@@ -138,7 +138,7 @@ public class ParticleManager : MonoBehaviour
 
 	private void Update()
 	{
-		if (currSeq != null && seqCounter < currSeq.Length && !(currParticleSys == null))
+		if (currSeq != null && seqCounter < currSeq.Length && currParticleSys != null)
 		{
 			pTime += Time.deltaTime;
 			// The next step starts once the current step's start lifetime has passed.
@@ -151,20 +151,20 @@ public class ParticleManager : MonoBehaviour
 
 	public void startHurtParticle(Transform t, bool isPlayer)
 	{
-		int num = Random.Range(0, hurtParticles.Length);
-		if (hurtParticles[num] == null)
+		int index = Random.Range(0, hurtParticles.Length);
+		if (hurtParticles[index] == null)
 		{
 			Debug.LogError("Instance not created");
 		}
-		if (hurtParticles[num].particle.isPlaying)
+		if (hurtParticles[index].particle.isPlaying)
 		{
-			hurtParticles[num].particle.Stop(true);
+			hurtParticles[index].particle.Stop(true);
 		}
-		hurtParticles[num].gObject.transform.parent = t;
+		hurtParticles[index].gObject.transform.parent = t;
 		// The effect is placed 2 units behind and 2 units above the target, in the target's local
 		// space.
-		hurtParticles[num].gObject.transform.localPosition = -Vector3.forward * 2f;
-		hurtParticles[num].gObject.transform.localPosition += Vector3.up * 2f;
-		hurtParticles[num].particle.Play(true);
+		hurtParticles[index].gObject.transform.localPosition = -Vector3.forward * 2f;
+		hurtParticles[index].gObject.transform.localPosition += Vector3.up * 2f;
+		hurtParticles[index].particle.Play(true);
 	}
 }

@@ -301,10 +301,10 @@ public class SetupGame : MonoBehaviour
 				// idNumber would throw here.
 				while(objIdNo >= spwPnts.Count )
 				{
-					spwPnts.Add((SpawnPointScript)null);//make sure that this can store id up to idNumber
+					spwPnts.Add(null);//make sure that this can store id up to idNumber
 				}
 				// When two points share an id, the first one found is kept.
-				if((SpawnPointScript)spwPnts[objIdNo] == null)
+				if(spwPnts[objIdNo] == null)
 				{
 					spwPnts[objIdNo] = (SpawnPointScript)objs[j];
 				}

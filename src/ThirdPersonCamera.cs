@@ -104,7 +104,7 @@ public class ThirdPersonCamera : AvatarMainCamera {
 				if (timeleft <= 0.0) {
 						//show FPS
 			
-						float fps = (float)(accum / frames);
+						float fps = accum / frames;
 						string format = System.String.Format ("{0:F2} FPS", fps);
 						fpsString = format;
 			
@@ -159,7 +159,7 @@ public class ThirdPersonCamera : AvatarMainCamera {
 						// Slower height damping during a jump; the previous value is restored when
 						// the jump ends.
 						heightDamping = 0.5f;
-						(this).isJumping = true;
+						this.isJumping = true;
 						jumpStatTime = 0.0f;
 						// Records the target-to-camera height gap so the jump curve in LateUpdate
 						// is applied relative to the starting separation.
@@ -168,7 +168,7 @@ public class ThirdPersonCamera : AvatarMainCamera {
 						height = initialHeight;
 						reqYOffSet = InitialYOffSet;
 						heightDamping = lastHeightDamping;
-						(this).isJumping = false;
+						this.isJumping = false;
 				}
 		}
 		
