@@ -213,15 +213,15 @@ public class Controller : DinoConstants
 				driver.DinoType = dinoType;
 
 			}
-            Transform nk = null;
-            GetTransByName("chest_J", gameObject.transform, ref nk);
-            if (nk != null)
+            Transform chestBone = null;
+            GetTransByName("chest_J", gameObject.transform, ref chestBone);
+            if (chestBone != null)
             {
                 // The player is moved onto the bone before being parented to it, so it sits at the
                 // bone's origin with no rotation of its own. Once seated, its root is the creature.
-                player.transform.position = new Vector3(nk.position.x, nk.position.y, nk.position.z);
-                player.transform.rotation = nk.rotation;
-                player.transform.parent = nk;
+                player.transform.position = new Vector3(chestBone.position.x, chestBone.position.y, chestBone.position.z);
+                player.transform.rotation = chestBone.rotation;
+                player.transform.parent = chestBone;
                 _DriverTransform = player.transform;
                 return true;
             }
@@ -716,14 +716,14 @@ public class Controller : DinoConstants
                 // Loops over index 0 (main) and index 1 (side) and stops at the first zero target.
                 while (targetPoint[ind] != Vector3.zero)
                 {
-                    Vector3 UIPos = prevPoint[ind] + Vector3.Project(myPos - prevPoint[ind], targetDir[ind]);
+                    Vector3 pointOnSegment = prevPoint[ind] + Vector3.Project(myPos - prevPoint[ind], targetDir[ind]);
 
-                    distanceToNextNode = Vector3.Distance(UIPos, targetPoint[ind]);
+                    distanceToNextNode = Vector3.Distance(pointOnSegment, targetPoint[ind]);
 
-                    distanceToLine = Vector3.Distance(UIPos, myPos);
-                    directionToLine = myPos - UIPos;
+                    distanceToLine = Vector3.Distance(pointOnSegment, myPos);
+                    directionToLine = myPos - pointOnSegment;
 
-                    currDist = Vector3.Distance(prevPoint[ind], UIPos);
+                    currDist = Vector3.Distance(prevPoint[ind], pointOnSegment);
                     // A node touched here switches the state immediately, but the loop can still
                     // process index 1 in the same frame.
                     if (currDist >= distToTarget[ind] && distanceToNextNode < nodeTouchRadius)
@@ -855,10 +855,10 @@ public class Controller : DinoConstants
     /// </summary>
     public void AdjustSpawnHeight()
     {
-        Vector3 nV = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+        Vector3 startPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
         transform.position = new Vector3(transform.position.x, transform.position.y + 1, transform.position.z);
         RaycastHit hit;
-        if (Physics.Raycast(nV, -Vector3.up, out hit))
+        if (Physics.Raycast(startPos, -Vector3.up, out hit))
         {
             transform.position = new Vector3(hit.point.x, hit.point.y, hit.point.z);
             if (rigidbody != null)
@@ -867,7 +867,7 @@ public class Controller : DinoConstants
         }
         else
         {
-            transform.position = new Vector3(nV.x, nV.y, nV.z);
+            transform.position = new Vector3(startPos.x, startPos.y, startPos.z);
         }        
 
     }
