@@ -240,10 +240,10 @@ public class SetupGame : MonoBehaviour
 
 				foreach (SpawnPointScript spp in spwPnts)
 				{
-					float d1;
-					d1 = Vector3.Dot(rightVec,spp.transform.position-spwPntsMid);
+					float sideOffset;
+					sideOffset = Vector3.Dot(rightVec,spp.transform.position-spwPntsMid);
 					
-					if(d1<0.0f)
+					if(sideOffset<0.0f)
 					{
 						spp.isLeftSideToPath = true;
 						leftCurrDist -= currDist;
