@@ -145,7 +145,7 @@ public class DinoController : Controller
     {
         if (this.isBoostOn)
         {
-            if (this.particleMgr.BoostParticle != null & !this.bBoostParActive)
+            if (this.particleMgr.BoostParticle != null && !this.bBoostParActive)
             {
                 this.bBoostParActive = true;
                 // The boost particles are made once and parented to the dino; later boosts only
