@@ -97,19 +97,19 @@ public class GameManager
 					GUIStyle style = gSkin.customStyles[j];
 					if (style.name == "pause_img")
 					{
-						controls[1].style = style;
+						controls[(int)ControlsEnum.BUTTON_PAUSE].style = style;
 					}
 					if (style.name == "LoadingBG")
 					{
-						controls[2].style = style;
+						controls[(int)ControlsEnum.LABLE_LOADING].style = style;
 					}
 					if (style.name == "Button_FullScr_Max")
 					{
-						controls[3].style = style;
+						controls[(int)ControlsEnum.FULL_SCREEN].style = style;
 					}
 					if (style.name == "Button_FullScr_Min")
 					{
-						controls[4].style = style;
+						controls[(int)ControlsEnum.FULL_SCREEN_MIN].style = style;
 					}
 				}
 			}
@@ -136,32 +136,32 @@ public class GameManager
 		// The background covers the whole screen in pixels. The other controls use values that
 		// look like percentages of the screen, such as x 96 for the pause button near the right
 		// edge.
-		controls[0].rectRatio.x = 0f;
-		controls[0].rectRatio.y = 0f;
-		controls[0].rectRatio.width = UnityEngine.Screen.width;
-		controls[0].rectRatio.height = UnityEngine.Screen.height;
-		controls[1].rectRatio.x = 96f;
-		controls[1].rectRatio.y = 6f;
-		controls[1].rectRatio.width = 6f;
-		controls[1].rectRatio.height = 8f;
+		controls[(int)ControlsEnum.BACKGROUND].rectRatio.x = 0f;
+		controls[(int)ControlsEnum.BACKGROUND].rectRatio.y = 0f;
+		controls[(int)ControlsEnum.BACKGROUND].rectRatio.width = UnityEngine.Screen.width;
+		controls[(int)ControlsEnum.BACKGROUND].rectRatio.height = UnityEngine.Screen.height;
+		controls[(int)ControlsEnum.BUTTON_PAUSE].rectRatio.x = 96f;
+		controls[(int)ControlsEnum.BUTTON_PAUSE].rectRatio.y = 6f;
+		controls[(int)ControlsEnum.BUTTON_PAUSE].rectRatio.width = 6f;
+		controls[(int)ControlsEnum.BUTTON_PAUSE].rectRatio.height = 8f;
 		// This placeholder stays only if the localized PAUSE string is not found.
-		controls[1].text = "OP";
-		TextList.GetString(AppStrings.PAUSE, ref controls[1].text);
-		controls[2].rectRatio.x = 50f;
-		controls[2].rectRatio.y = 50f;
-		controls[2].rectRatio.width = 100f;
-		controls[2].rectRatio.height = 100f;
-		controls[2].text = "LOADING.......";
-		controls[3].rectRatio.x = 96.6f;
-		controls[3].rectRatio.y = 95.5f;
-		controls[3].rectRatio.width = 7.5f;
-		controls[3].rectRatio.height = 10f;
+		controls[(int)ControlsEnum.BUTTON_PAUSE].text = "OP";
+		TextList.GetString(AppStrings.PAUSE, ref controls[(int)ControlsEnum.BUTTON_PAUSE].text);
+		controls[(int)ControlsEnum.LABLE_LOADING].rectRatio.x = 50f;
+		controls[(int)ControlsEnum.LABLE_LOADING].rectRatio.y = 50f;
+		controls[(int)ControlsEnum.LABLE_LOADING].rectRatio.width = 100f;
+		controls[(int)ControlsEnum.LABLE_LOADING].rectRatio.height = 100f;
+		controls[(int)ControlsEnum.LABLE_LOADING].text = "LOADING.......";
+		controls[(int)ControlsEnum.FULL_SCREEN].rectRatio.x = 96.6f;
+		controls[(int)ControlsEnum.FULL_SCREEN].rectRatio.y = 95.5f;
+		controls[(int)ControlsEnum.FULL_SCREEN].rectRatio.width = 7.5f;
+		controls[(int)ControlsEnum.FULL_SCREEN].rectRatio.height = 10f;
 		// The minimise button shares the maximise button's rect. Only one of the two is drawn,
 		// depending on the full-screen state.
-		controls[4].rectRatio.x = 96.6f;
-		controls[4].rectRatio.y = 95.5f;
-		controls[4].rectRatio.width = 7.5f;
-		controls[4].rectRatio.height = 10f;
+		controls[(int)ControlsEnum.FULL_SCREEN_MIN].rectRatio.x = 96.6f;
+		controls[(int)ControlsEnum.FULL_SCREEN_MIN].rectRatio.y = 95.5f;
+		controls[(int)ControlsEnum.FULL_SCREEN_MIN].rectRatio.width = 7.5f;
+		controls[(int)ControlsEnum.FULL_SCREEN_MIN].rectRatio.height = 10f;
 	}
 
 	public void Awake()
@@ -497,7 +497,7 @@ public class GameManager
 			// The pause button and Escape key work only after PauseWait has run out.
 			if (PauseWait <= 0f)
 			{
-				if (controls[1].DisplayButtonStyle())
+				if (controls[(int)ControlsEnum.BUTTON_PAUSE].DisplayButtonStyle())
 				{
 					OnPause();
 				}
@@ -510,12 +510,12 @@ public class GameManager
 			// Either one toggles the mode.
 			if (!Screen.fullScreen)
 			{
-				if (controls[3].DisplayButtonStyle() && ApplicationManager.appMng != null)
+				if (controls[(int)ControlsEnum.FULL_SCREEN].DisplayButtonStyle() && ApplicationManager.appMng != null)
 				{
 					ApplicationManager.appMng.ToggleFullScreen();
 				}
 			}
-			else if (controls[4].DisplayButtonStyle() && ApplicationManager.appMng != null)
+			else if (controls[(int)ControlsEnum.FULL_SCREEN_MIN].DisplayButtonStyle() && ApplicationManager.appMng != null)
 			{
 				ApplicationManager.appMng.ToggleFullScreen();
 			}
