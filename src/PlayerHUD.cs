@@ -344,110 +344,110 @@ public class PlayerHUD : MonoBehaviour
 			// or keeps the style it had before.
 			for (int i = 0; i < gSkin.customStyles.Length; ++i)
 			{
-				GUIStyle temp = gSkin.customStyles[i];
+				GUIStyle style = gSkin.customStyles[i];
 				
-				if (temp.name == "testBG")
-					backGround.style = temp;
+				if (style.name == "testBG")
+					backGround.style = style;
 
-				if (temp.name == "crystal_img")
-					pickUpsStyles[0] = temp;
-				if (temp.name == "crystal_img")
-					controls[GEM_IMAGE].style = temp;
+				if (style.name == "crystal_img")
+					pickUpsStyles[0] = style;
+				if (style.name == "crystal_img")
+					controls[GEM_IMAGE].style = style;
 
 				// Update indexes this array by (int)PICKUPS, so these slots must line up with the
 				// PICKUPS values.
-				if (temp.name == "Spike_img")
-					pickUpsStyles[1] = temp;
-				if (temp.name == "Nico_img")
-					pickUpsStyles[3] = temp;
-				if (temp.name == "Twich_img")
-					pickUpsStyles[2] = temp;
-				if (temp.name == "emptyPickup_img")
-					pickUpsStyles[4] = temp;
+				if (style.name == "Spike_img")
+					pickUpsStyles[1] = style;
+				if (style.name == "Nico_img")
+					pickUpsStyles[3] = style;
+				if (style.name == "Twich_img")
+					pickUpsStyles[2] = style;
+				if (style.name == "emptyPickup_img")
+					pickUpsStyles[4] = style;
 
-				if (temp.name == "1st")
-					racePosStyles[0] = temp;
-				if (temp.name == "2nd")
-					racePosStyles[1] = temp;
-				if (temp.name == "3rd")
-					racePosStyles[2] = temp;
-				if (temp.name == "4th")
-					racePosStyles[3] = temp;
-				if (temp.name == "5th")
-					racePosStyles[4] = temp;
-				if (temp.name == "6th")
-					racePosStyles[5] = temp;
+				if (style.name == "1st")
+					racePosStyles[0] = style;
+				if (style.name == "2nd")
+					racePosStyles[1] = style;
+				if (style.name == "3rd")
+					racePosStyles[2] = style;
+				if (style.name == "4th")
+					racePosStyles[3] = style;
+				if (style.name == "5th")
+					racePosStyles[4] = style;
+				if (style.name == "6th")
+					racePosStyles[5] = style;
 
-				if (temp.name == "lap1")
-					lapNOStyles[0] = temp;
-				if (temp.name == "lap2")
-					lapNOStyles[1] = temp;
-				if (temp.name == "lap3")
-					lapNOStyles[2] = temp;
+				if (style.name == "lap1")
+					lapNOStyles[0] = style;
+				if (style.name == "lap2")
+					lapNOStyles[1] = style;
+				if (style.name == "lap3")
+					lapNOStyles[2] = style;
 				
-				if (temp.name == "stripLap")
-					controls[BOX_LAP].style = temp;
+				if (style.name == "stripLap")
+					controls[BOX_LAP].style = style;
 				
-				if (temp.name == "stripRecord")
-					controls[BOX_RECORD].style = temp;
+				if (style.name == "stripRecord")
+					controls[BOX_RECORD].style = style;
 				
-				if (temp.name == "stripTime")
-					controls[BOX_TIME].style = temp;
+				if (style.name == "stripTime")
+					controls[BOX_TIME].style = style;
 
-				if (temp.name == "Track01")
-					trackStyles[0] = temp;
-				if (temp.name == "Track02")
-					trackStyles[1] = temp;
-				if (temp.name == "Track03")
-					trackStyles[2] = temp;
+				if (style.name == "Track01")
+					trackStyles[0] = style;
+				if (style.name == "Track02")
+					trackStyles[1] = style;
+				if (style.name == "Track03")
+					trackStyles[2] = style;
 
-				if (temp.name == "font_time")
-					controls[LABLE_TIME_RECORD].style = temp;
+				if (style.name == "font_time")
+					controls[LABLE_TIME_RECORD].style = style;
 
-				if (temp.name == "font_time")
-					controls[LABLE_TIME_CURRENT].style = temp;
+				if (style.name == "font_time")
+					controls[LABLE_TIME_CURRENT].style = style;
 
-				if (temp.name == "font_number")
-					controls[GEMS_COUNT].style = temp;
+				if (style.name == "font_number")
+					controls[GEMS_COUNT].style = style;
 
-				if (temp.name == "Crc_gallimimus")
-					GALLIMIMUS_CrcStyle = temp;
+				if (style.name == "Crc_gallimimus")
+					GALLIMIMUS_CrcStyle = style;
 
-				if (temp.name == "Crc_stegosaurus")
-					STEGOSAURUS_CrcStyle = temp;
+				if (style.name == "Crc_stegosaurus")
+					STEGOSAURUS_CrcStyle = style;
 
-				if (temp.name == "Crc_vico")
-					VICO_CrcStyle = temp;
+				if (style.name == "Crc_vico")
+					VICO_CrcStyle = style;
 
-				if (temp.name == "Crc_youngTrex")
-					BABY_TREX_CrcStyle = temp;
+				if (style.name == "Crc_youngTrex")
+					BABY_TREX_CrcStyle = style;
 
-				if (temp.name == "Crc_Triceratop")
-					TRICERATOPS_CrcStyle = temp;
+				if (style.name == "Crc_Triceratop")
+					TRICERATOPS_CrcStyle = style;
 
-				if (temp.name == "Crc_max")
-					MAX_CrcStyle = temp;
+				if (style.name == "Crc_max")
+					MAX_CrcStyle = style;
 
-				if (temp.name == "Crc_leena")
-					LEENA_CrcStyle = temp;
+				if (style.name == "Crc_leena")
+					LEENA_CrcStyle = style;
 
-				if (temp.name == "Crc_shadowMaster")
-					SHADOW_MASTER_CrcStyle = temp;
+				if (style.name == "Crc_shadowMaster")
+					SHADOW_MASTER_CrcStyle = style;
 
-				if (temp.name == "Crc_quanfeleena")
-					QUEEN_FELEENA_CrcStyle = temp;
+				if (style.name == "Crc_quanfeleena")
+					QUEEN_FELEENA_CrcStyle = style;
 
-				if (temp.name == "Crc_redcircle")
-					RED_CIRCLE_CrcStyle = temp;
+				if (style.name == "Crc_redcircle")
+					RED_CIRCLE_CrcStyle = style;
 
-				if (temp.name == "gemBG")
-					controls[BOX_GEM_BG].style = temp;
+				if (style.name == "gemBG")
+					controls[BOX_GEM_BG].style = style;
 
-				if (temp.name == "wrongDirFnt")
-					controls[LABLE_WRONG_DIR].style = temp;
+				if (style.name == "wrongDirFnt")
+					controls[LABLE_WRONG_DIR].style = style;
 
-				if (temp.name == "hud_new_bg")
-					controls[FRIEND_ASSIST_LABLE].style = temp;
+				if (style.name == "hud_new_bg")
+					controls[FRIEND_ASSIST_LABLE].style = style;
 			}
 
 			if (PlayerProfile.profile != null && PlayerProfile.profile.currTrack != null)
